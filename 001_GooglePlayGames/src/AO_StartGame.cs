@@ -1,0 +1,39 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class AO_StartGame : ActionObject
+{
+    [Tooltip("Point this at the POI_GameBoard you want to start")]
+    public string targetParameterName;
+
+    public override IEnumerator Execute(ActionObject.ActionObjectExecuteContext context)
+    {
+        GameObject obj = FindObjectFromContext(context, targetParameterName) as GameObject;
+
+        if (obj)
+        {
+            PointOfInterest_GameBoard b = obj.GetComponentInChildren<PointOfInterest_GameBoard>();
+
+            if (b)
+            {
+                b.StartGame();
+            }
+            else
+            {
+                Debug.Log("AOL_UnlockNavNode couldn't find target PointOfInterest_GameBoard!", obj);
+            }
+        }
+        else
+        {
+            Debug.Log("AOL_UnlockNavNode couldn't find target object!");
+        }
+
+        yield break;
+    }
+
+    public override bool CanRunAsync()
+    {
+        return false;
+    }
+}

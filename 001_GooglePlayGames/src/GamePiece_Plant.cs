@@ -1,0 +1,169 @@
+using System.Collections;
+using UnityEngine;
+
+public class GamePiece_Plant : GamePiece
+{
+	public GamePiece nextPlantLevelPrefab;
+
+	private bool isMature = true;
+
+	public override void PostSpawnInit(HexGrid grid)
+	{
+		base.PostSpawnInit(grid);
+		base.gameObject.AddComponent<BendController>();
+	}
+
+	public override bool CanInteractWith(GamePiece other)
+	{
+		if (GlobalSceneState.GetInstance().IsTutorial() && other.ParentMostGamePiece().specialTag != "tutorial")
+		{
+			return false;
+		}
+		if (other.mType == mType && isMature && other.IsMaturePlant() && nextPlantLevelPrefab != null)
+		{
+			return true;
+		}
+		if (other.mType == PieceType.None && IsMaturePlant())
+		{
+			return true;
+		}
+		return false;
+	}
+
+	public override bool CanBeSelected()
+	{
+		return bCanBeSelected && IsMaturePlant();
+	}
+
+	public override void DoInteraction(GamePiece other)
+	{
+		if (other.mType == PieceType.None)
+		{
+			GamePiece_Plant gamePiece_Plant = myGrid.SpawnGamePiece(other.gridLocation, BoardHandler.Instance().gameDef.mPlantPrefabs[0]) as GamePiece_Plant;
+			if ((bool)gamePiece_Plant)
+			{
+				gamePiece_Plant.SetIsMature(false, false);
+			}
+			SetIsMature(false, false);
+			AudioManager.Instance().Event_PlantPlaced(gamePiece_Plant.transform.position);
+			StartCoroutine(DoReseedAnimation(gamePiece_Plant.transform.position));
+			CylelinAnalytics.AddToCumulativeStat(EvergardenStats.pieceNames[(int)gamePiece_Plant.mType], 1f);
+		}
+		else if (other.IsMaturePlant())
+		{
+			Vector3 position = other.transform.position;
+			other.RecycleHighlightPiece();
+			GamePiece component = other.gameObject.GetComponent<GamePiece>();
+			if ((bool)component)
+			{
+				component.OnGameplayEvent(GameplayEventType.CustomEventName, component.myGrid, "combineTarget");
+			}
+			myGrid.DestroyGridObject(other.gameObject, false, 0.5f);
+			GamePiece gamePiece = myGrid.SpawnGamePiece(other.gridLocation, nextPlantLevelPrefab);
+			gamePiece.OnGameplayEvent(GameplayEventType.CustomEventName, myGrid, "combined");
+			float time = 0.3f;
+			BendController component2 = GetComponent<BendController>();
+			component2.StartSmear(position, time);
+			RecycleHighlightPiece();
+			myGrid.DestroyGridObject(base.gameObject, false, time);
+			CylelinAnalytics.AddToCumulativeStat(EvergardenStats.pieceNames[(int)gamePiece.mType], 1f);
+		}
+	}
+
+	public void SetIsMature(bool mature, bool animateGrowth, bool triggerGlowEvent = false, float seedGrowDelay = 0f)
+	{
+		bool flag = true;
+		bool flag2 = mature == flag;
+		if ((bool)myFruit)
+		{
+			bool flag3 = animateGrowth && seedGrowDelay > 0f;
+			myFruit.SetActive(flag2 && !flag3);
+		}
+		isMature = mature;
+		if (animateGrowth && (bool)myFruit)
+		{
+			StartCoroutine(AnimateFruitGrowth(triggerGlowEvent, seedGrowDelay));
+		}
+	}
+
+	protected IEnumerator AnimateFruitGrowth(bool triggerGlowEvent, float growDelay)
+	{
+		if (growDelay > 0f)
+		{
+			yield return new WaitForSeconds(growDelay);
+		}
+		myFruit.SetActive(value: true);
+		float growTime = 0.75f;
+		if (triggerGlowEvent)
+		{
+			OnGameplayEvent(GameplayEventType.CustomEventName, myGrid, "growSeed");
+		}
+		float time = 0f;
+		while (time < growTime)
+		{
+			float num = Mathf.Lerp(0f, 1f, time / growTime);
+			myFruit.transform.localScale = new Vector3(num, num, num);
+			time += Time.deltaTime;
+			yield return null;
+		}
+		myFruit.transform.localScale = Vector3.one;
+	}
+
+	public void DoGrowth()
+	{
+		if (!IsMaturePlant())
+		{
+			SetIsMature(true, true, triggerGlowEvent: true);
+			EffectsUtilities.PlayFX(GardenGame.Instance().fx_plantGrowthPrefab, base.transform.position);
+		}
+	}
+
+	public override bool IsMaturePlant()
+	{
+		return isMature;
+	}
+
+	private IEnumerator DoReseedAnimation(Vector3 seedTargetPos)
+	{
+		if ((bool)myFruit)
+		{
+			GameObject fruitCopy = Object.Instantiate(myFruit);
+			fruitCopy.SetActive(value: true);
+			fruitCopy.transform.SetParent(null);
+			float lerpTime = 0.25f;
+			Vector3 startPos = myFruit.transform.position;
+			Vector3 midPoint = (seedTargetPos + startPos) * 0.5f + Vector3.up * 1.5f;
+			StartCoroutine(InterpolateOnCurve(startPos, midPoint, seedTargetPos, fruitCopy.transform, lerpTime));
+			yield return new WaitForSeconds(lerpTime);
+			Object.Destroy(fruitCopy);
+		}
+	}
+
+	private IEnumerator InterpolateOnCurve(Vector3 startPos, Vector3 midPoint, Vector3 endPoint, Transform moveTransform, float lerpTime)
+	{
+		float time = 0f;
+		while (time < lerpTime)
+		{
+			time += Time.deltaTime;
+			float t = Mathf.Min(1f, time / lerpTime);
+			moveTransform.position = BezierCurve.GetPoint(startPos, midPoint, endPoint, t);
+			yield return null;
+		}
+	}
+
+	public override void OnGameplayEvent(GameplayEventType type, HexGrid ownerGrid, string customEventName = null)
+	{
+		base.OnGameplayEvent(type, ownerGrid, customEventName);
+		switch (type)
+		{
+		case GameplayEventType.GrowStarted:
+			DoGrowth();
+			break;
+		}
+	}
+
+	public void AOLMSG_EndTutorial()
+	{
+		BoardHandler.Instance().EndTutorial();
+	}
+}

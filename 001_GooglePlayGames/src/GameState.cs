@@ -1,0 +1,13 @@
+/// <summary>
+/// Phases of game flow, from launch through play, game over and meta screens.
+/// </summary>
+public enum GameState
+{
+    Undefined,
+    LaunchScreen,
+    Playing,
+    GameOver,
+    GameOver_WrapUp,
+    Meta,
+    PregamePowerupSelect,
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PlantFruit : MonoBehaviour
+{
+	public Transform fruit;
+
+	public void SetState(bool showFruit)
+	{
+		fruit.gameObject.SetActive(showFruit);
+	}
+}

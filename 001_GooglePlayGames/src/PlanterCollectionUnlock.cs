@@ -1,0 +1,131 @@
+using System.Collections;
+using UnityEngine;
+
+public class PlanterCollectionUnlock : UnlockableWorldObject
+{
+	public GamePiece_Planter[] planters;
+
+	[Tooltip("aolSequence to run on each planter.")]
+	public ActionListParameterPair[] aolSequencePerPlanter;
+
+	[Tooltip("AOLExecutor to run *after* aolSequencePerPlanter finishes.")]
+	public ActionObjectExecutor targetAOLExecutor;
+
+	public override void Start()
+	{
+		base.Start();
+		foreach (GamePiece_Planter gamePiece_Planter in planters)
+		{
+			if (gamePiece_Planter)
+			{
+				gamePiece_Planter.onGemStatusChanged += OnPlanterStatusChanged;
+			}
+			else
+			{
+				Debug.LogError("PlanterCollectionUnlock has a null planter reference", base.gameObject);
+			}
+		}
+	}
+
+	public override void RestoreFromSave()
+	{
+		if (GetUnlocked() || SaveGame.unlockAll)
+		{
+			unlocked = true;
+			foreach (GamePiece_Planter gamePiece_Planter in planters)
+			{
+				gamePiece_Planter.SetChallengeCompleted(false);
+				if (aolSequencePerPlanter.Length > 0)
+				{
+					ActionObjectEngine.Instance().ExecuteAOLSaveRestore(aolSequencePerPlanter, gamePiece_Planter, false);
+				}
+			}
+			if (targetAOLExecutor)
+			{
+				targetAOLExecutor.RestoreFromSave(true);
+			}
+			else
+			{
+				Debug.LogWarning("PlanterCollectionUnlock doesn't point at any targetAOLExecutor", base.gameObject);
+			}
+		}
+		for (int j = 0; j < planters.Length; j++)
+		{
+			if (planters[j])
+			{
+				string planterKey = SaveKey() + j;
+				planters[j].SetSaveKey(planterKey);
+				planters[j].LoadGemState();
+			}
+		}
+	}
+
+	private void OnPlanterStatusChanged(GamePiece_Planter planter)
+	{
+		StartCoroutine(UpdatePlanterStatus());
+	}
+
+	public void DoCheatSolve()
+	{
+		foreach (GamePiece_Planter gamePiece_Planter in planters)
+		{
+			if (gamePiece_Planter)
+			{
+				gamePiece_Planter.DoCheatSolve();
+			}
+		}
+	}
+
+	private IEnumerator UpdatePlanterStatus()
+	{
+		yield return new WaitForEndOfFrame();
+		if (GetUnlocked())
+		{
+			yield break;
+		}
+		bool anyLocked = false;
+		foreach (GamePiece_Planter gamePiece_Planter in planters)
+		{
+			if (!gamePiece_Planter.HasCorrectGems())
+			{
+				anyLocked = true;
+			}
+		}
+		if (!anyLocked)
+		{
+			if (UI_InventoryDisplay.IsDraggingItem())
+			{
+				UI_InventoryDisplay.ForceReleaseDraggedItem();
+			}
+			SetUnlocked();
+			foreach (GamePiece_Planter gamePiece_Planter2 in planters)
+			{
+				gamePiece_Planter2.SetChallengeCompleted(true);
+			}
+			if (aolSequencePerPlanter.Length > 0)
+			{
+				foreach (GamePiece_Planter planter in planters)
+				{
+					for (int j = 0; j < aolSequencePerPlanter.Length; j++)
+					{
+						if (aolSequencePerPlanter[j].actionList != null)
+						{
+							if (aolSequencePerPlanter[j].runAsyncronously)
+							{
+								ActionObjectEngine.Instance().ExecuteAOL(aolSequencePerPlanter[j].actionList, planter, aolSequencePerPlanter[j].optionalParameters);
+							}
+							else
+							{
+								yield return ActionObjectEngine.Instance().ExecuteAOL(aolSequencePerPlanter[j].actionList, planter, aolSequencePerPlanter[j].optionalParameters);
+							}
+						}
+					}
+				}
+			}
+			if (targetAOLExecutor)
+			{
+				targetAOLExecutor.Execute();
+			}
+		}
+	}
+}
