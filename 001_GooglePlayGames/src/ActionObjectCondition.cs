@@ -24,7 +24,7 @@ public class ActionObjectCondition {
         [System.ComponentModel.Description("!=")]
         NotEqualTo };
 
-	public enum VariableType {SaveKey, ObjectVar};
+	public enum VariableType {SaveKey, ObjectVar, SaveGame = SaveKey};
 
     private const int DEFAULT_INT_VALUE = -99999;
     private const int DEFAULT_OBJECT_VAR_VALUE = -9999;

@@ -75,7 +75,7 @@ public class ActionObjectEngine : MonoBehaviour {
         globalAOLListsRunning--;
     }
 
-    public Coroutine ExecuteAOL (ActionObjectList aol, ScriptObjectBase targetObject, ActionObjectParameter[] optionalStaticParameters, List<ActionObjectParameter> optionalDynamicParameters = null) {
+    public Coroutine ExecuteAOL (ActionObjectList aol, ScriptObjectBase targetObject, ActionObjectParameter[] optionalStaticParameters = null, List<ActionObjectParameter> optionalDynamicParameters = null) {
         ActionObject.ActionObjectExecuteContext context = new ActionObject.ActionObjectExecuteContext();
         context.eventTarget = targetObject;
         context.optionalParameters = optionalStaticParameters;

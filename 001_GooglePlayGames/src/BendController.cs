@@ -151,7 +151,7 @@ public class BendController : MonoBehaviour
         }
     }
 
-    public void ResetBend(bool snap)
+    public void ResetBend(bool snap = false)
     {
         targetBendOffset = defaultBendOffset;
 

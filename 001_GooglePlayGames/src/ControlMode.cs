@@ -12,7 +12,8 @@ public class ControlMode : MonoBehaviour
         MOUSE,
         TOUCH,
         GAMEPAD,
-        POINTER
+        POINTER,
+        MOUSE_KEYBOARD = MOUSE
     };    
 
     /// <summary>

@@ -42,7 +42,7 @@ public class EffectsUtilities : MonoBehaviour
 		Instance().StartCoroutine(floatUpObj(f, delay));
 	}
 
-    public static GameObject PlayFX(GameObject prefab, Vector3 loc, float lifetime)
+    public static GameObject PlayFX(GameObject prefab, Vector3 loc, float lifetime = 2.5f)
     {
         GameObject fx_instance = (GameObject)GameObject.Instantiate(prefab, loc, prefab.transform.rotation);
         GameObject.Destroy(fx_instance, lifetime);

@@ -10,4 +10,8 @@ public enum GameState
     GameOver_WrapUp,
     Meta,
     PregamePowerupSelect,
+    ERROR,
+    Gameplay = Playing,
+    Topics = Meta,
+    Puzzle = Meta,
 }

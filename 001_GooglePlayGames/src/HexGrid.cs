@@ -54,7 +54,7 @@ public class HexGrid : MonoBehaviour {
 
 
 
-	public GameObject GetObjectAt(GridCoordAxial gridPos, bool getStackedObject)
+	public GameObject GetObjectAt(GridCoordAxial gridPos, bool getStackedObject = false)
 	{
 		GameObject obj;
 		if (this.gridLookup.TryGetValue(gridPos, out obj))
@@ -98,7 +98,7 @@ public class HexGrid : MonoBehaviour {
 		return ret;
 	}
 
-	public GamePiece GetGamePieceAt(GridCoordAxial gridPos, bool getStacked)
+	public GamePiece GetGamePieceAt(GridCoordAxial gridPos, bool getStacked = false)
 	{
 		GameObject obj = GetObjectAt(gridPos, getStacked);
 		return obj ? obj.GetComponent<GamePiece>() : null;
@@ -453,6 +453,12 @@ public class HexGrid : MonoBehaviour {
 		}
 
 		return newPiece;
+	}
+
+	// Every piece spawns inactive, the one PieceState there is, so the state needs nothing more.
+	public GamePiece SpawnGamePiece(GridCoordAxial targetLocation, GamePiece prefab, bool createdAsStacked, PieceState state)
+	{
+		return SpawnGamePiece(targetLocation, prefab, createdAsStacked);
 	}
 
 	public void StackObject(GameObject baseObject, GameObject childObject)

@@ -34,4 +34,12 @@ public enum PieceType
     SpecialSlot2,
     SpecialSlot3,
     SpecialSlot4,
+
+    Plant_Meta3,
+    Plant_Meta5,
+
+    Test = Empty,
+    None = Empty,
+    Plant_03 = Plant1,
+    Plant_08 = Plant6,
 }

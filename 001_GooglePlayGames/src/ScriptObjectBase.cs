@@ -58,7 +58,7 @@ public class ScriptObjectBase : MonoBehaviour
 		}
 	}
 
-	public int GetNamedIntVariable(string name, int defaultValue)
+	public int GetNamedIntVariable(string name, int defaultValue = 0)
 	{
         int retValue = defaultValue;
         // TryGetValue writes 0 on a miss, so the default is put back; example: default 7 with the

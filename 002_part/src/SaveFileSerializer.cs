@@ -166,7 +166,7 @@ public sealed class SaveFileSerializer: TypeModel {
     protected override int GetKeyImpl(System.Type type) {
         return ((IList)knownTypes).IndexOf(type);
     }
-    protected internal override void Serialize(int key, object value, ProtoWriter dest) {
+    protected override void Serialize(int key, object value, ProtoWriter dest) {
         switch (key) {
         case 0:
             Write((SaveFile)value, dest);
@@ -179,7 +179,7 @@ public sealed class SaveFileSerializer: TypeModel {
             break;
         }
     }
-    protected internal override object Deserialize(int key, object value, ProtoReader source) {
+    protected override object Deserialize(int key, object value, ProtoReader source) {
         switch (key) {
         case 0:
             return Read((SaveFile)value, source);

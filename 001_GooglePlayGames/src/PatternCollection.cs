@@ -1,0 +1,9 @@
+/*
+ * The set of HexPatterns the game uses, as an asset that GardenGame holds. Written by issue "Tend
+ * the meta garden".
+ */
+using UnityEngine;
+
+public class PatternCollection : ScriptableObject
+{
+}

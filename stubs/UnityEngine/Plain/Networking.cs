@@ -1,0 +1,42 @@
+// Stand-in for Unity's WWW (UnityEngine) and the UnityEngine.Networking namespace: there is no network, so every request is
+// done at once and reports an error.
+namespace UnityEngine
+{
+    public class WWW : CustomYieldInstruction
+    {
+        public WWW(string url)
+        {
+        }
+
+        public string error
+        {
+            get { return "Cannot resolve destination host"; }
+        }
+
+        public bool isDone
+        {
+            get { return true; }
+        }
+
+        public Texture2D texture
+        {
+            get { return null; }
+        }
+
+        public override bool keepWaiting
+        {
+            get { return false; }
+        }
+    }
+}
+
+namespace UnityEngine.Networking
+{
+    // Placeholder so the namespace exists; web requests are not stood in for.
+    public sealed class UnityWebRequest
+    {
+        private UnityWebRequest()
+        {
+        }
+    }
+}

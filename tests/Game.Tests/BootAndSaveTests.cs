@@ -1,0 +1,34 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class BootAndSaveTests
+    {
+        [Fact]
+        public void PlainStartMeetsNotOwnedAndQuits()
+        {
+            Fresh.Boot(Fresh.NewDataFolder(), false);
+            Assert.True(EngineLoop.RunUntilQuit(10));
+            Assert.False(Platform.Get().IsInitialized());
+        }
+
+        [Fact]
+        public void SavedValuesAreReadBackByAFreshLoad()
+        {
+            string data = Fresh.NewDataFolder();
+            Fresh.Boot(data, true);
+            Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance().mGameState == GameState.LaunchScreen, 60));
+            SaveGame.SetInt("testInt", 42);
+            SaveGame.SetString("testString", "hello");
+            EngineLoop.RunFrames(60);
+
+            Fresh.Boot(data, true);
+            EngineLoop.RunFrames(5);
+            Assert.Equal(42, SaveGame.GetInt("testInt", 0));
+            Assert.Equal("hello", SaveGame.GetString("testString"));
+            Assert.False(EngineLoop.QuitRequested);
+            Assert.Empty(Fresh.Exceptions);
+        }
+    }
+}

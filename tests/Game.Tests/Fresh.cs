@@ -1,0 +1,77 @@
+// Starts the game as the host does, in a fresh data folder, with the game's statics as a new process has them.
+using System;
+using System.IO;
+using System.Reflection;
+using Steamworks;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    public static class Fresh
+    {
+        // What the game logged as an exception since the last Boot (the engine logs them and goes on, as Unity does).
+        public static readonly System.Collections.Generic.List<string> Exceptions = new System.Collections.Generic.List<string>();
+
+        static Fresh()
+        {
+            Application.logMessageReceived += (message, stack, type) =>
+            {
+                if (type == LogType.Exception)
+                {
+                    Exceptions.Add(message + "\n" + stack);
+                }
+            };
+        }
+
+        // Test code alone may make the Steam stand-in answer "owned".
+        public static void SetOwned(bool owned)
+        {
+            typeof(SteamApps).GetField("s_subscribed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, owned);
+        }
+
+        public static string NewDataFolder()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        // Boots "Entry" on a clean engine; the data folder survives, as a disk does between runs.
+        public static void Boot(string dataFolder, bool owned)
+        {
+            SteamAPI.Shutdown();
+            EngineLoop.Reset();
+            Exceptions.Clear();
+            foreach (Type t in typeof(GameLoader).Assembly.GetTypes())
+            {
+                ResetStatics(t);
+            }
+            EngineLoop.Configure(dataFolder, false);
+            SetOwned(owned);
+            Host.Content.Register();
+            EngineLoop.Boot("Entry", typeof(GameLoader).Assembly);
+        }
+
+        static void ResetStatics(Type t)
+        {
+            if (t.ContainsGenericParameters)
+            {
+                return;
+            }
+            if (t.TypeInitializer != null)
+            {
+                t.TypeInitializer.Invoke(null, null);
+                return;
+            }
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (!f.IsLiteral && !f.IsInitOnly)
+                {
+                    f.SetValue(null, null);
+                }
+            }
+        }
+    }
+}
