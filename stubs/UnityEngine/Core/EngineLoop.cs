@@ -92,6 +92,7 @@ namespace UnityEngine
             Application.ClearEvents();
             SceneManager.ClearEvents();
             PlayerPrefs.Forget();
+            PlainState.Reset();
         }
 
         public static void Configure(string dataPath, bool debugBuild)
