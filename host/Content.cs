@@ -103,8 +103,9 @@ namespace Host
             game.powerupInventoryPrefab.persistInventory = true;
             game.powerupInventoryPrefab.inventorySaveID = "pinv_";
 
-            game.allMetaInventoryItemPossibilities = new GamePieceDefinition[0];
             game.allPowerupItems = new GamePieceDefinition[0];
+            GameState_Board(game);
+            GameState_Garden(game);
             game.audioMixer = new AudioMixer();
             game.defaultMixerGroup = new AudioMixerGroup { audioMixer = game.audioMixer };
             game.sfxMixerGroup = new AudioMixerGroup { audioMixer = game.audioMixer };
@@ -128,6 +129,7 @@ namespace Host
             GameObject cam = Child("IconCamera", go);
             GamePieceIconManager icons = cam.AddComponent<GamePieceIconManager>();
             icons.renderCamera = cam.AddComponent<Camera>();
+            icons.renderCamera.targetTexture = new RenderTexture(128, 128, 24);
             return go;
         }
 

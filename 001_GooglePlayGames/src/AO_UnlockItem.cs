@@ -17,7 +17,7 @@ public class AO_UnlockItem : ActionObject
 
     public override IEnumerator Execute(ActionObject.ActionObjectExecuteContext context)
     {
-        GamePieceDefinition itemDefinitionToGive = (GamePieceDefinition)FindObjectFromContext(context, itemDefTargetParameterName);
+        GamePieceDefinition itemDefinitionToGive = FindObjectFromContext(context, itemDefTargetParameterName) as GamePieceDefinition;
         if (itemDefinitionToGive == null)
         {
             itemDefinitionToGive = itemDef;
@@ -36,7 +36,7 @@ public class AO_UnlockItem : ActionObject
 
     private void DoUnlock(ActionObject.ActionObjectExecuteContext context)
     {     
-        GamePieceDefinition itemDefinitionToGive = (GamePieceDefinition)FindObjectFromContext(context, itemDefTargetParameterName);
+        GamePieceDefinition itemDefinitionToGive = FindObjectFromContext(context, itemDefTargetParameterName) as GamePieceDefinition;
         if(itemDefinitionToGive == null)
 		{
             itemDefinitionToGive = itemDef;

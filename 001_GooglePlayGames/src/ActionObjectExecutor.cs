@@ -152,7 +152,7 @@ public class ActionObjectExecutor : ScriptObjectBase {
 
     public void OnMouseExit() {
         if (!WorldInteraction.IsNonInteractiveMode) {
-            NotifyEventTriggered(GameplayEventType.OnMouseEnter);
+            NotifyEventTriggered(GameplayEventType.OnMouseExit);
         }
     }
 

@@ -193,9 +193,10 @@ public class DebugScreen : MonoBehaviour
             showProjectors = !showProjectors;
         }
 
-        if (GUILayout.Button("Toggle Sun Light: " + showBounceLight))
+        if (GUILayout.Button("Toggle Sun Light: " + showSunlight))
         {
             sunLight.SetActive(!sunLight.activeSelf);
+            showSunlight = !showSunlight;
         }
 
         if (GUILayout.Button("Toggle Bounce Light: " + showBounceLight))

@@ -38,7 +38,7 @@ public class EvergardenStats : GameSpecificStats
     public const string GEMS = "Gems";
     public const string SCORE = "Score";
 	public static List<string> pieceNames = new List<string>(){
-		"Empty", "Rock", "Water", "Plant1", "Plant2", "Plant3", "Plant4", "Plant5", "Plant6", "Grass", "RollingStone", "Rabbit", "RabbitHole", "Monolith", "Planter", "Meta_Dirt", "Meta_Gem1", "Meta_Gem2", "Meta_Gem3", "Meta_Gem4", "InactiveGameBoard", "Unspecified"
+		"Empty", "Rock", "Water", "Plant1", "Plant2", "Plant3", "Plant4", "Plant5", "Plant6", "Grass", "RollingStone", "Rabbit", "RabbitHole", "Monolith", "Planter", "Meta_Dirt", "Meta_Gem1", "Meta_Gem2", "Meta_Gem3", "Meta_Gem4", "InactiveGameBoard", "Unspecified", "SpecialSlot1", "SpecialSlot2", "SpecialSlot3", "SpecialSlot4", "Plant_Meta3", "Plant_Meta5"
 	};
 
 	private static Dictionary<string, int> roundTotals = new Dictionary<string, int>();
@@ -148,10 +148,11 @@ public class EvergardenStats : GameSpecificStats
 	{
 		foreach(string key in roundTotals.Keys)
 		{
-			int prev_hi = SaveGame.GetInt(key, 0);
+			string s = key + StatType.ROUND_HIGHEST.ToString();
+			int prev_hi = SaveGame.GetInt(s, 0);
 			if(roundTotals[key] > prev_hi)
 			{
-				SaveGame.SetInt(key, roundTotals[key], true);
+				SaveGame.SetInt(s, roundTotals[key], true);
                 Platform.Get().SetStat(key, roundTotals[key], true);
 			}
 		}

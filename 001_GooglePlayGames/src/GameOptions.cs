@@ -41,6 +41,7 @@ public class GameOptions : MonoBehaviour
 	public static void SetResolution(Resolution res)
 	{
         Screen.SetResolution(res.width, res.height, m_Fullscreen);
+        m_Resolution = res;
         PlayerPrefs.Save();
 	}
 

@@ -16,11 +16,10 @@ public class GamePiece_RainShower : GamePiece
             case GameplayEventType.Spawned:
             {
                 StartCoroutine(DoGrowth(ownerGrid));
+                CylelinAnalytics.AddToCumulativeStat("RainShowers", 1f);
             }
             break;
         }
-
-        CylelinAnalytics.AddToCumulativeStat("RainShowers", 1f);
     }
 
     private IEnumerator DoGrowth(HexGrid ownerGrid)

@@ -6,4 +6,13 @@ using UnityEngine;
 
 public class HexPattern : ScriptableObject
 {
+    [System.Serializable]
+    public struct Cell
+    {
+        public GridCoordAxial offset;
+        public PieceType type;
+    }
+
+    // offsets are relative to the pattern's origin; a cell of the caller's wildcard type matches any piece
+    public Cell[] cells = new Cell[0];
 }

@@ -28,7 +28,7 @@ public class MetaPatternManager : MonoBehaviour
         return instance;
     }
 
-    public void OnAwake()
+    public void Awake()
     {
         instance = this;
     }

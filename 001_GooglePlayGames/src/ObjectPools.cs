@@ -1,14 +1,17 @@
 /*
  * Pools reused objects: audio sources for one-shot sounds, and instances of any prefab handed out
  * active and taken back by the same prefab. Instance() creates the pool on first use and keeps it
- * across scene loads; GameLoader destroys it on a game reset. The pooling itself is written by
- * issue "Play a board round".
+ * across scene loads; GameLoader destroys it on a game reset.
  */
+using System.Collections.Generic;
 using UnityEngine;
 
 public class ObjectPools : MonoBehaviour
 {
     static ObjectPools instance;
+
+    List<AudioSource> freeAudioSources = new List<AudioSource>();
+    Dictionary<GameObject, List<GameObject>> freeObjects = new Dictionary<GameObject, List<GameObject>>();
 
     public static ObjectPools Instance()
     {
@@ -22,21 +25,61 @@ public class ObjectPools : MonoBehaviour
 
     public AudioSource GetAudioSource()
     {
-        throw new System.NotImplementedException("ObjectPools.GetAudioSource: written by issue \"Play a board round\"");
+        AudioSource source = null;
+        while (!source && freeAudioSources.Count > 0)
+        {
+            source = freeAudioSources[freeAudioSources.Count - 1];
+            freeAudioSources.RemoveAt(freeAudioSources.Count - 1);
+        }
+        if (!source)
+        {
+            source = new GameObject("PooledAudioSource").AddComponent<AudioSource>();
+            source.transform.SetParent(transform, false);
+        }
+        source.gameObject.SetActive(true);
+        return source;
     }
 
     public void RecycleAudioSource(AudioSource source)
     {
-        throw new System.NotImplementedException("ObjectPools.RecycleAudioSource: written by issue \"Play a board round\"");
+        source.Stop();
+        source.clip = null;
+        source.gameObject.SetActive(false);
+        freeAudioSources.Add(source);
     }
 
     public GameObject GetGeneric(GameObject prefab)
     {
-        throw new System.NotImplementedException("ObjectPools.GetGeneric: written by issue \"Play a board round\"");
+        List<GameObject> free;
+        if (freeObjects.TryGetValue(prefab, out free))
+        {
+            while (free.Count > 0)
+            {
+                GameObject pooled = free[free.Count - 1];
+                free.RemoveAt(free.Count - 1);
+                if (pooled)
+                {
+                    pooled.transform.SetParent(null, false);
+                    pooled.SetActive(true);
+                    return pooled;
+                }
+            }
+        }
+        GameObject obj = Instantiate(prefab);
+        obj.SetActive(true);
+        return obj;
     }
 
     public void RecycleGeneric(GameObject prefab, GameObject pooledObject)
     {
-        throw new System.NotImplementedException("ObjectPools.RecycleGeneric: written by issue \"Play a board round\"");
+        List<GameObject> free;
+        if (!freeObjects.TryGetValue(prefab, out free))
+        {
+            free = new List<GameObject>();
+            freeObjects.Add(prefab, free);
+        }
+        pooledObject.SetActive(false);
+        pooledObject.transform.SetParent(transform, false);
+        free.Add(pooledObject);
     }
 }

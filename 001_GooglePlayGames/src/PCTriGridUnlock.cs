@@ -156,6 +156,14 @@ public class PCTriGridUnlock : PlanterCollectionUnlock
 				patternTypes.Add(item.type);
 				usedCoords.Add(coord);
 				Transform slot = gridLookup[coord];
+				foreach (GamePiece_Planter gemPlanter in planters)
+				{
+					int slotIndex = gemPlanter.childSlots.IndexOf(slot);
+					if (slotIndex >= 0)
+					{
+						gemPlanter.desiredPieceTypes[slotIndex] = item.type;
+					}
+				}
 				Vector3 offset = (slot.position - GridCenter.position) * 0.3f;
 				offset.y = 0f;
 				previewObjs.Add(UnityEngine.Object.Instantiate(item.hint, offset + previewRoot.transform.position, slot.rotation, previewRoot.transform));

@@ -24,7 +24,7 @@ public class PointOfInterest_GameBoard : PointOfInterest
     public override void OnGainedFocus(){
         hasFocus = true;
         base.OnGainedFocus();
-        playButton.GetComponentInChildren<Button>().Select();
+        playButton.GetComponentInChildren<Button>(true).Select();
         gameGuideCreature.OnGainedFocus();
     }
 

@@ -25,9 +25,8 @@ public class SaveGame : MonoBehaviour
     }
 
     public static string GetString(string key, string defaultVal = null){
-        string ret = defaultVal;
-        stringValues.TryGetValue(key, out ret);
-        return ret;
+        string ret;
+        return stringValues.TryGetValue(key, out ret) ? ret : defaultVal;
     }
 
     public static void SetInt(string key, int val, bool doSave = true){

@@ -1,10 +1,22 @@
-// Stand-in for the OpenInFileBrowser helper script: declared now, written for real by a later issue.
+// Stand-in for the OpenInFileBrowser helper script: hands the folder to the desktop's opener (xdg-open) where the
+// machine has one, otherwise logs the folder.
 using System;
+using System.Diagnostics;
+using System.IO;
 
 public static class OpenInFileBrowser
 {
     public static void Open(string path)
     {
-        throw new NotImplementedException("OpenInFileBrowser.Open is written by issue \"Menus, pause, options and saves\"");
+        foreach (string dir in (Environment.GetEnvironmentVariable("PATH") ?? "").Split(Path.PathSeparator))
+        {
+            string opener = Path.Combine(dir, "xdg-open");
+            if (dir.Length > 0 && File.Exists(opener))
+            {
+                Process.Start(opener, new[] { path }).Dispose();
+                return;
+            }
+        }
+        UnityEngine.Debug.Log("Folder: " + path);
     }
 }

@@ -92,7 +92,7 @@ namespace Rewired
         static readonly Dictionary<string, Binding> bindings = new Dictionary<string, Binding>
         {
             { "Submit", new Binding("Default", new[] { KeyCode.Return, KeyCode.KeypadEnter, KeyCode.Space }, null) },
-            { "Cancel", new Binding("Default", new[] { KeyCode.Escape }, null) },
+            { "Cancel", new Binding("Default", new[] { KeyCode.Backspace }, null) },
             { "Grow", new Binding("Default", new[] { KeyCode.G }, null) },
             { "Horizontal", new Binding("Default", new[] { KeyCode.RightArrow, KeyCode.D }, new[] { KeyCode.LeftArrow, KeyCode.A }) },
             { "Vertical", new Binding("Default", new[] { KeyCode.UpArrow, KeyCode.W }, new[] { KeyCode.DownArrow, KeyCode.S }) },

@@ -1,56 +1,109 @@
-// Stand-in for the Trello API client (Trello.Trello): declared now, written for real by a later issue. Lives beside TrelloCard.cs (game code), which it uses.
+// Stand-in for the Trello API client (Trello.Trello), which talks to Trello's web service: the same calls do the work on a local folder.
+// A board is a folder, its lists are its subfolders; a card is a folder named by its id in its list (name.txt, desc.txt, attachments/).
+// The folder is TRELLO_DIR, or "trello" in Application.persistentDataPath. Lives beside TrelloCard.cs (game code), which it uses.
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
 
 namespace Trello
 {
     public class Trello
     {
-        const string Later = " is written by issue \"File a bug report\"";
+        readonly string root;
+        List<string> boards;
+        List<string> lists;
+        string currentBoard;
+        string currentList;
 
         public Trello(string key, string token)
         {
-            throw new NotImplementedException("Trello.Trello" + Later);
+            string dir = Environment.GetEnvironmentVariable("TRELLO_DIR");
+            root = string.IsNullOrEmpty(dir) ? Path.Combine(Application.persistentDataPath, "trello") : dir;
+        }
+
+        static List<string> Folders(string dir)
+        {
+            List<string> names = new List<string>();
+            if (Directory.Exists(dir))
+            {
+                foreach (string d in Directory.GetDirectories(dir))
+                {
+                    names.Add(Path.GetFileName(d));
+                }
+            }
+            return names;
         }
 
         public IEnumerator populateBoards()
         {
-            throw new NotImplementedException("Trello.populateBoards" + Later);
+            boards = Folders(root);
+            yield break;
         }
 
         public void setCurrentBoard(string name)
         {
-            throw new NotImplementedException("Trello.setCurrentBoard" + Later);
+            if (boards == null || !boards.Contains(name))
+            {
+                throw new TrelloException("No such board found: " + name);
+            }
+            currentBoard = Path.Combine(root, name);
         }
 
         public IEnumerator populateLists()
         {
-            throw new NotImplementedException("Trello.populateLists" + Later);
+            lists = Folders(currentBoard);
+            yield break;
         }
 
         public void setCurrentList(string name)
         {
-            throw new NotImplementedException("Trello.setCurrentList" + Later);
+            if (lists == null || !lists.Contains(name))
+            {
+                throw new TrelloException("No such list found: " + name);
+            }
+            currentList = name;
         }
 
         public TrelloCard newCard()
         {
-            throw new NotImplementedException("Trello.newCard" + Later);
+            TrelloCard card = new TrelloCard();
+            card.idList = currentList;
+            return card;
+        }
+
+        string CardFolder(TrelloCard card)
+        {
+            string dir = Path.Combine(currentBoard, card.idList, card.id);
+            if (!Directory.Exists(dir))
+            {
+                throw new TrelloException("No such card found: " + card.id);
+            }
+            return dir;
         }
 
         public IEnumerator uploadCard(TrelloCard card)
         {
-            throw new NotImplementedException("Trello.uploadCard" + Later);
+            card.id = Guid.NewGuid().ToString("N").Substring(0, 24);
+            string dir = Path.Combine(currentBoard, card.idList, card.id);
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "name.txt"), card.name);
+            File.WriteAllText(Path.Combine(dir, "desc.txt"), card.desc);
+            yield break;
         }
 
         public IEnumerator postAttachment(TrelloCard card, byte[] data, string fileName, string mimeType)
         {
-            throw new NotImplementedException("Trello.postAttachment" + Later);
+            string dir = Path.Combine(CardFolder(card), "attachments");
+            Directory.CreateDirectory(dir);
+            File.WriteAllBytes(Path.Combine(dir, fileName), data);
+            yield break;
         }
 
         public IEnumerator postAttachment(TrelloCard card, string text, string fileName, string mimeType)
         {
-            throw new NotImplementedException("Trello.postAttachment" + Later);
+            return postAttachment(card, System.Text.Encoding.UTF8.GetBytes(text), fileName, mimeType);
         }
     }
 }

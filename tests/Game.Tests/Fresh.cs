@@ -60,17 +60,21 @@ namespace Game.Tests
             {
                 return;
             }
-            if (t.TypeInitializer != null)
-            {
-                t.TypeInitializer.Invoke(null, null);
-                return;
-            }
             foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
                 if (!f.IsLiteral && !f.IsInitOnly)
                 {
                     f.SetValue(null, null);
                 }
+            }
+            if (t.TypeInitializer != null)
+            {
+                // Reflection's Invoke no longer re-runs a type initializer; a call from IL does.
+                System.Reflection.Emit.DynamicMethod rerun = new System.Reflection.Emit.DynamicMethod("cctor", null, Type.EmptyTypes, t.Module, true);
+                System.Reflection.Emit.ILGenerator il = rerun.GetILGenerator();
+                il.Emit(System.Reflection.Emit.OpCodes.Call, t.TypeInitializer);
+                il.Emit(System.Reflection.Emit.OpCodes.Ret);
+                rerun.Invoke(null, null);
             }
         }
     }

@@ -50,6 +50,12 @@ namespace UnityEngine
 
         public static bool QuitRequested { get; internal set; }
 
+        // The IMGUI controls laid out in the last frame's OnGUI calls: text and screen rect (origin bottom left).
+        public static IReadOnlyList<KeyValuePair<string, Rect>> GuiControls
+        {
+            get { return GUILayout.s_Drawn; }
+        }
+
         public static void Reset()
         {
             foreach (GameObject go in s_Objects)
@@ -89,10 +95,10 @@ namespace UnityEngine
             Time.Reset();
             Input.Reset();
             Physics.queriesHitTriggers = true;
+            PlainState.Reset();
             Application.ClearEvents();
             SceneManager.ClearEvents();
             PlayerPrefs.Forget();
-            PlainState.Reset();
         }
 
         public static void Configure(string dataPath, bool debugBuild)
@@ -248,7 +254,9 @@ namespace UnityEngine
             {
                 if (!mb.m_Started || mb.m_Destroyed || !mb.m_EnabledState) continue;
                 MethodInfo m = Lifecycle.FindMethod(mb.GetType(), message, false);
-                if (m != null) Lifecycle.Invoke(mb, m, null);
+                if (m == null) continue;
+                if (message == "OnGUI") GUILayout.BeginOnGUI();
+                Lifecycle.Invoke(mb, m, null);
             }
         }
 
@@ -319,13 +327,12 @@ namespace UnityEngine
             while (any)
             {
                 any = false;
-                foreach (KeyValuePair<Object, float> p in s_PendingDestroys.ToArray())
-                {
-                    if (p.Value > Time.time) continue;
-                    s_PendingDestroys.Remove(p);
-                    Lifecycle.DestroyNow(p.Key);
-                    any = true;
-                }
+                int i = s_PendingDestroys.FindIndex(p => p.Value <= Time.time);
+                if (i < 0) continue;
+                Object due = s_PendingDestroys[i].Key;
+                s_PendingDestroys.RemoveAt(i);
+                Lifecycle.DestroyNow(due);
+                any = true;
             }
         }
 

@@ -1,0 +1,206 @@
+// The scripted actions' part of World1: executors with their action lists (built in code, as the editor's assets
+// would be), the objects the actions act on, a piece with gameplay-event links and the guide creature.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Rendering.PostProcessing;
+using Object = UnityEngine.Object;
+
+namespace Host
+{
+    public static partial class Content
+    {
+        static T Act<T>(Action<T> set = null) where T : ActionObject
+        {
+            T action = ScriptableObject.CreateInstance<T>();
+            if (set != null)
+            {
+                set(action);
+            }
+            return action;
+        }
+
+        static ActionObjectList Aol(string name, params ActionObject[] actions)
+        {
+            ActionObjectList list = ScriptableObject.CreateInstance<ActionObjectList>();
+            list.name = name;
+            list.actions.AddRange(actions);
+            return list;
+        }
+
+        // A list with its static parameters, given as name, object, name, object...
+        static ActionListParameterPair Pair(ActionObjectList list, params object[] parms)
+        {
+            ActionObjectParameter[] p = new ActionObjectParameter[parms.Length / 2];
+            for (int i = 0; i < p.Length; i++)
+            {
+                p[i] = new ActionObjectParameter { name = (string)parms[2 * i], parm = (Object)parms[2 * i + 1] };
+            }
+            return new ActionListParameterPair { actionList = list, optionalParameters = p };
+        }
+
+        static ActionObjectExecutor Executor(string name, params ActionListParameterPair[] sequence)
+        {
+            ActionObjectExecutor executor = new GameObject(name).AddComponent<ActionObjectExecutor>();
+            executor.actionListSequence = sequence;
+            executor.conditions = new ActionObjectCondition[0];
+            executor.eventTriggers = new ActionObjectExecutor.EventTrigger[0];
+            return executor;
+        }
+
+        static ActionObject SaveKey(string key, int value, ActionObjectCondition.VariableType type = ActionObjectCondition.VariableType.SaveKey)
+        {
+            return Act<AO_SetSaveKeyValue>(a => { a.keyName = key; a.intValue = value; a.type = type; });
+        }
+
+        static ActionObjectExecutor.EventTrigger Trigger(GameplayEventType type, ActionObjectList list)
+        {
+            return new ActionObjectExecutor.EventTrigger { eventType = type, aols = new[] { Pair(list) } };
+        }
+
+        static partial void World1_Actions()
+        {
+            // Job 1: a clickable gate, opened by its click script once its condition holds.
+            GameObject door = new GameObject("Act_Door");
+            ActionObjectExecutor gate = Executor("AOE_Gate", Pair(Aol("OpenGate", Act<AO_ActivateDeactivate>(a => a.targetParameterName = "door")), "door", door));
+            gate.transform.position = new Vector3(0, 40, 20);
+            gate.gameObject.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
+            gate.conditions = new[] { new ActionObjectCondition { type = ActionObjectCondition.VariableType.SaveKey, value1 = "gateKey", value2 = "1" } };
+            gate.eventTriggers = new[]
+            {
+                Trigger(GameplayEventType.OnMouseClick, Aol("ClickGate", SaveKey("gateKey", 1), Act<AO_TriggerAOLExecutor>(a => a.executorObjectName = "AOE_Gate"))),
+                Trigger(GameplayEventType.OnMouseEnter, Aol("HoverGate", SaveKey("hover", 1, ActionObjectCondition.VariableType.ObjectVar))),
+                Trigger(GameplayEventType.OnMouseExit, Aol("LeaveGate", SaveKey("hover", 0, ActionObjectCondition.VariableType.ObjectVar))),
+            };
+
+            // A point of interest runs its arrival executor; an unlock forces its executor's restore.
+            ActionObjectExecutor arrive = Executor("AOE_Arrive", Pair(Aol("Arrive", SaveKey("arrived", 1))));
+            new GameObject("Act_POI").AddComponent<PointOfInterest>().cameraArrivalAOL = arrive;
+            GameObject reward = Inactive("Act_Reward", null);
+            ActionObjectExecutor unlocked = Executor("AOE_Unlocked", Pair(Aol("Reward", Act<AO_ActivateDeactivate>(a => { a.targetParameterName = "reward"; a.activeState = true; })), "reward", reward));
+            PlanterCollectionUnlock unlock = new GameObject("Act_Unlock").AddComponent<PlanterCollectionUnlock>();
+            unlock.planters = new GamePiece_Planter[0];
+            unlock.aolSequencePerPlanter = new ActionListParameterPair[0];
+            unlock.targetAOLExecutor = unlocked;
+
+            // Job 2: the actions that stand alone, in one list.
+            GameObject lamp = new GameObject("Act_Lamp");
+            GameObject anim = new GameObject("Act_Anim");
+            anim.AddComponent<Animator>();
+            GameObject cube = new GameObject("Act_Cube");
+            cube.AddComponent<MeshRenderer>().sharedMaterials = new[] { new Material(Shader.Find("Standard")) };
+            GameObject marker = new GameObject("Act_Marker");
+            marker.transform.position = new Vector3(5, 0, 0);
+            GameObject junk = new GameObject("Act_Junk");
+            GameObject bud = EngineLoop.BuildAsset(() => new GameObject("Act_Bud"));
+            GamePieceDefinition item = ScriptableObject.CreateInstance<GamePieceDefinition>();
+            item.name = "Act_Item";
+            item.unlockSaveKey = "act_item";
+            GamePieceDefinition seed = GardenGame.Instance().defaultGameDef.mPlantPrefabs[0].pieceDefinition;
+            MoodManager.GlobalMoodSettings mood = new MoodManager.GlobalMoodSettings { overrideID = "act_mood", ambientColor = Color.red, blendInTime = 0, blendOutTime = 0 };
+            ActionObjectExecutor all = Executor("AOE_Actions", Pair(Aol("All",
+                Act<AO_ActivateDeactivate>(a => a.targetParameterName = "lamp"),
+                Act<AO_AnimationTrigger>(a => { a.targetParameterName = "anim"; a.triggerName = "go"; }),
+                Act<AO_SwapMaterial>(a => { a.targetParameter = "cube"; a.newMaterial = new Material(Shader.Find("Standard")); }),
+                SaveKey("act_key", 5),
+                SaveKey("act_var", 3, ActionObjectCondition.VariableType.ObjectVar),
+                Act<AO_SetIsTutorial>(a => a.mIsTutorial = true),
+                Act<AO_SpawnObject>(a => { a.spawnPrefab = bud; a.targetParameter = "cube"; a.spawnedObjectParameterName = "spawned"; a.lifeTime = 0; }),
+                Act<AO_MoveObject>(a => { a.moveObjectParameterName = "spawned"; a.targetObjectParameterName = "marker"; a.moveTime = 0.5f; }),
+                Act<AO_DestroyObject>(a => a.targetParameterName = "junk"),
+                Act<AO_ExecuteAOL>(a => a.aol = Aol("Nested", SaveKey("act_nested", 1))),
+                Act<AO_PlaySound>(a => { a.clip = Clip("ActSound"); a.runAsyncronously = true; }),
+                Act<AO_UnlockItem>(a => { a.itemDef = item; a.addToPowerupInventory = false; }),
+                Act<AO_SpawnInventoryItem>(a => { a.itemDefinition = seed; a.targetParameter = "cube"; }),
+                Act<AO_UnlockAchievement>(a => a.achievementName = "ACT_ACH"),
+                Act<AO_TextDisplay>(a => { a.localized = "act_message"; a.displayTime = 0.5f; }),
+                Act<AO_AmbientAndPostOverride>(a => { a.parameters = mood; a.runAsyncronously = true; }),
+                Act<AO_Delay>(a => a.delayTime = 1),
+                Act<AO_AmbientAndPostOverride_End>(a => a.overrideID = "act_mood"),
+                SaveKey("act_done", 1),
+                Act<AO_LoadScene>(a => a.sceneName = "World1")),
+                "lamp", lamp, "anim", anim, "cube", cube, "marker", marker, "junk", junk));
+            all.gameObject.AddComponent<AudioSource>();
+
+            // Job 3: a piece whose definition links gameplay events to lists.
+            GamePieceDefinition def = ScriptableObject.CreateInstance<GamePieceDefinition>();
+            def.eventActions = new[]
+            {
+                new GameplayEventActionLink { type = GameplayEventType.CustomEventName, customEventName = "bloom", AOL = Aol("Bloom",
+                    Act<AO_SpawnObject>(a => { a.spawnPrefab = bud; a.targetParameter = ""; a.spawnedObjectParameterName = "bud"; a.lifeTime = 0; }),
+                    SaveKey("bloomed", 1, ActionObjectCondition.VariableType.ObjectVar),
+                    Act<AO_PlaySound>(a => { a.clip = Clip("ActBloom"); a.runAsyncronously = true; }),
+                    Act<AO_GamePieceActionCount>()) },
+                new GameplayEventActionLink { type = GameplayEventType.CustomEventName, customEventName = "wilt", AOL = Aol("Wilt",
+                    Act<AO_ActivateDeactivate>(a => a.targetParameterName = "bud"),
+                    Act<AO_GamePieceActionCount>(a => a.incrementOrDecrement = AO_GamePieceActionCount.ActionType.Decrement)) },
+            };
+            new GameObject("Act_Piece").AddComponent<GamePiece>().pieceDefinition = def;
+
+            // Job 4: the guide creature, its head on a neck, and a thought bubble to show.
+            GameObject creature = new GameObject("Act_Creature");
+            creature.transform.position = new Vector3(-5, 0, 10);
+            GameObject neck = Child("Neck", creature);
+            GameObject head = Child("Head", neck);
+            head.transform.localPosition = new Vector3(0, 1, 0);
+            HeadLookController look = creature.AddComponent<HeadLookController>();
+            look.segments = new[] { new BendingSegment { firstTransform = neck.transform, lastTransform = head.transform, bendingMultiplier = 1, maxAngleDifference = 180, responsiveness = 60 } };
+            GuideCreature guide = creature.AddComponent<GuideCreature>();
+            guide.thoughtBubblePrefab = EngineLoop.BuildAsset(() =>
+            {
+                GameObject bubble = new GameObject("Act_ThoughtBubble");
+                ThoughtBubble tb = bubble.AddComponent<ThoughtBubble>();
+                tb.bubbleChildren = new[] { Child("Bubble", bubble).transform };
+                tb.mainChild = Child("Main", bubble).transform;
+                tb.textRenderer = Child("Text", bubble).AddComponent<TextMesh>();
+                tb.textRenderer.gameObject.AddComponent<MeshRenderer>();
+                tb.textureRenderer = Child("Texture", bubble);
+                return bubble;
+            });
+            GameObject lookAt = new GameObject("Act_LookAt");
+            lookAt.transform.position = new Vector3(5, 1, 10);
+            GameObject hintCamera = Inactive("Act_HintCamera", null);
+            hintCamera.AddComponent<Camera>();
+            Executor("AOE_Guide", Pair(Aol("Guide",
+                Act<AO_SendMessage>(a => { a.targetParameterName = "creature"; a.functionName = "AOMSG_Unlock"; }),
+                Act<AO_ThoughtBubble>(),
+                Act<AO_HeadLook>(a => { a.targetParameterName = "lookAt"; a.overrideTime = 1; }),
+                Act<AO_ThoughtBubbleEnd>()),
+                "creature", creature, "lookAt", lookAt, "camera", hintCamera));
+
+            // Job 2, the actions on the meta-world camera, its nodes and the post-processing.
+            NavNode node = new GameObject("Act_Node").AddComponent<NavNode>();
+            node.transform.position = new Vector3(0, 2, -10);
+            PostProcessProfile profile = ScriptableObject.CreateInstance<PostProcessProfile>();
+            profile.settings.Add(ScriptableObject.CreateInstance<DepthOfField>());
+            Executor("AOE_Meta", Pair(Aol("Meta",
+                Act<AO_CinematicMode>(),
+                Act<AO_UnlockNavNode>(a => a.targetParameterName = "node"),
+                Act<AO_PostProcessOverride>(a => { a.profile = profile; a.mTag = "act_pp"; a.runAsyncronously = true; }),
+                Act<AO_CameraOverride>(a => { a.targetParameterName = "lookAt"; a.overrideParms = new CameraOverrideParms { overrideTime = 0.5f, overrideID = "act_cam", activateCinematicMode = false }; }),
+                Act<AO_CameraOverride>(a => { a.targetParameterName = "lookAt"; a.overrideParms = new CameraOverrideParms { overrideTime = -1, overrideID = "act_cam2", activateCinematicMode = false }; a.runAsyncronously = true; }),
+                SaveKey("meta_step", 1),
+                Act<AO_Delay>(a => a.delayTime = 0.2f),
+                Act<AO_CameraOverrideEnd>(a => a.overrideID = "act_cam2"),
+                Act<AO_PostProcessEnd>(a => a.mTag = "act_pp"),
+                Act<AO_ScreenFade>(a => a.parms = new ScreenFadeParms { color = Color.black, duration = 0.3f }),
+                Act<AO_Screenshake>(a => a.shakeDuration = 0.3f),
+                Act<AO_CameraSetNode>(a => a.targetParameterName = "node"),
+                Act<AO_CinematicMode>(a => a.setEnabled = false),
+                SaveKey("meta_done", 1)),
+                "node", node.gameObject, "lookAt", lookAt));
+
+            // Job 2, the actions on the board round, and the overlay screens.
+            Executor("AOE_Board", Pair(Aol("Board",
+                Act<AO_StartGame>(a => a.targetParameterName = "board"),
+                Act<AO_Delay>(a => a.delayTime = 2.5f),
+                Act<AO_AddTurns>(a => a.numTurns = 3),
+                Act<AO_SpawnInventoryItem>(a => { a.itemDefinition = seed; a.inventoryType = AO_SpawnInventoryItem.InventoryType.InGame; a.targetParameter = "board"; }),
+                Act<AO_SpawnObject>(a => { a.spawnPrefab = bud; a.targetParameter = "board"; a.spawnedObjectParameterName = "roundBud"; a.cleanupOnRoundEnd = true; a.lifeTime = 0; }),
+                SaveKey("board_done", 1)),
+                "board", GameObject.Find("GameBoard")));
+            Executor("AOE_TextOverlay", Pair(Aol("TextOverlay", Act<AO_TextScreenOverlay>(a => a.localized = "act_text"), SaveKey("overlay_done", 1))));
+            Executor("AOE_UnlockOverlay", Pair(Aol("UnlockOverlay", Act<AO_UnlockScreenOverlay>(a => { a.localizedHeader = "act_header"; a.previewprefab = bud; }), SaveKey("overlay_done", 1))));
+        }
+    }
+}

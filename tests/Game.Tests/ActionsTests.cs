@@ -1,0 +1,365 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Rendering.PostProcessing;
+using Xunit;
+using Cond = ActionObjectCondition;
+
+namespace Game.Tests
+{
+    public class ActionsTests
+    {
+        // Boots (as a debug build if asked) to the launch screen.
+        static string Launch(string data = null, bool debugBuild = false)
+        {
+            data = data ?? Fresh.NewDataFolder();
+            Fresh.Boot(data, true);
+            EngineLoop.Configure(data, debugBuild);
+            Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance() != null && GardenGame.Instance().mGameState == GameState.LaunchScreen, 60));
+            return data;
+        }
+
+        // Walks into World1 with the launch screen's Play.
+        static string Enter(string data = null, bool debugBuild = false)
+        {
+            data = Launch(data, debugBuild);
+            Host.Program.Execute("click BTN_Play");
+            Assert.True(EngineLoop.RunUntil(() => GameLoader.Instance().FinishedLoading(), 300));
+            EngineLoop.RunFrames(30);
+            return data;
+        }
+
+        static T Find<T>(string name)
+        {
+            return GameObject.Find(name).GetComponent<T>();
+        }
+
+        static void Seconds(float s)
+        {
+            EngineLoop.RunFrames((int)(s * 60) + 2);
+        }
+
+        static void MouseOver(GameObject go)
+        {
+            EngineLoop.SetMousePosition(go ? Camera.main.WorldToScreenPoint(go.transform.position) : Vector3.zero);
+            EngineLoop.RunFrames(4);
+        }
+
+        static void NoExceptions()
+        {
+            Assert.True(Fresh.Exceptions.Count == 0, string.Join("\n----\n", Fresh.Exceptions.Take(3)));
+        }
+
+        [Fact]
+        public void ExecutorRunsByClickPointOfInterestAndUnlockAndRestoresAfterReload()
+        {
+            string data = Enter();
+            ActionObjectExecutor gate = Find<ActionObjectExecutor>("AOE_Gate");
+            GameObject door = GameObject.Find("Act_Door");
+            gate.Execute();
+            EngineLoop.RunFrames(2);
+            Assert.True(door.activeSelf);
+
+            MouseOver(gate.gameObject);
+            Assert.Equal(1, gate.GetNamedIntVariable("hover"));
+            EngineLoop.SetMouseButton(0, true);
+            EngineLoop.Step();
+            EngineLoop.SetMouseButton(0, false);
+            EngineLoop.RunFrames(3);
+            Assert.False(door.activeSelf);
+            Assert.True(gate.IsUnlocked());
+            MouseOver(null);
+            Assert.Equal(0, gate.GetNamedIntVariable("hover"));
+
+            Find<PointOfInterest>("Act_POI").OnGainedFocus();
+            EngineLoop.RunFrames(2);
+            Assert.Equal(1, SaveGame.GetInt("arrived", 0));
+            Find<PlanterCollectionUnlock>("Act_Unlock").SetUnlocked();
+            EngineLoop.RunFrames(60);
+            NoExceptions();
+
+            Enter(data);
+            Assert.Null(GameObject.Find("Act_Door"));
+            Assert.Equal(0, Find<ActionObjectExecutor>("AOE_Gate").GetNamedIntVariable("hover", -1));
+            Assert.NotNull(GameObject.Find("Act_Reward"));
+            Assert.True(Find<ActionObjectExecutor>("AOE_Unlocked").IsUnlocked());
+            NoExceptions();
+        }
+
+        [Fact]
+        public void StandaloneActionsDoWhatTheirCodeSays()
+        {
+            Enter();
+            ActionObjectExecutor all = Find<ActionObjectExecutor>("AOE_Actions");
+            GameObject lamp = GameObject.Find("Act_Lamp"), junk = GameObject.Find("Act_Junk");
+            Renderer cube = Find<Renderer>("Act_Cube");
+            Material before = cube.sharedMaterials[0];
+            Color ambient = RenderSettings.ambientLight;
+            all.Execute();
+            float start = Time.time;
+            Assert.True(EngineLoop.RunUntil(() => junk == null, 120));
+            Assert.True(Time.time - start >= 0.5f);
+            GameObject spawned = (GameObject)all.GetNamedParameter("spawned");
+            Assert.Equal(new Vector3(5, 0, 0), spawned.transform.position);
+            Assert.False(lamp.activeSelf);
+            Assert.True(Find<Animator>("Act_Anim").GetBool("go"));
+            Assert.NotSame(before, cube.sharedMaterials[0]);
+            Assert.Equal(5, SaveGame.GetInt("act_key", 0));
+            Assert.Equal(3, all.GetNamedIntVariable("act_var"));
+            Assert.True(GlobalSceneState.GetInstance().IsTutorial());
+
+            Assert.True(EngineLoop.RunUntil(() => UIManager.Instance().CurrentPlayerMessage == "act_message", 60));
+            Assert.Equal(1, SaveGame.GetInt("act_nested", 0));
+            Assert.True(all.GetComponent<AudioSource>().isPlaying);
+            Assert.Equal(1, SaveGame.GetInt("act_item", 0));
+            Assert.True(GardenGame.Instance().metaInventory.HasAtLeastOne(GardenGame.Instance().defaultGameDef.mPlantPrefabs[0].pieceDefinition));
+            Assert.Equal(1, EvergardenStats.GetStat("ACT_ACH", EvergardenStats.StatType.CUMULATIVE));
+            Assert.True(EngineLoop.RunUntil(() => RenderSettings.ambientLight == Color.red, 60));
+            Assert.Empty(UIManager.Instance().CurrentPlayerMessage);
+            Assert.True(EngineLoop.RunUntil(() => SaveGame.GetInt("act_done", 0) == 1, 120));
+            Assert.True(Time.time - start >= 2f);
+            Assert.Equal(ambient, RenderSettings.ambientLight);
+            Assert.True(EngineLoop.RunUntil(() => !GameLoader.Instance().FinishedLoading(), 5));
+            Assert.True(EngineLoop.RunUntil(() => GameLoader.Instance().FinishedLoading(), 120));
+            NoExceptions();
+        }
+
+        [Fact]
+        public void MetaWorldActionsDriveCameraNodesAndPostProcessing()
+        {
+            Enter();
+            MetaWorldCamera cam = MetaWorldCamera.Instance();
+            NavNode node = Find<NavNode>("Act_Node");
+            Find<ActionObjectExecutor>("AOE_Meta").Execute();
+            float start = Time.time;
+            EngineLoop.RunFrames(10);
+            Assert.True(CinematicMode.IsActive);
+            Assert.True(node.unlocked);
+            Assert.Equal(1, SaveGame.GetInt("World1Act_Node", 0));
+            Assert.Contains(Object.FindObjectsOfType<PostProcessVolume>(), v => v.priority == 100);
+            Assert.Equal("act_cam", cam.GetActiveOverride().parms.overrideID);
+
+            Assert.True(EngineLoop.RunUntil(() => SaveGame.GetInt("meta_step", 0) == 1, 120));
+            Assert.True(Time.time - start >= 0.5f);
+            Assert.Equal("act_cam2", cam.GetActiveOverride().parms.overrideID);
+            Assert.True(EngineLoop.RunUntil(() => Camera.main.transform.localRotation != Quaternion.identity, 120));
+            Assert.Null(cam.GetActiveOverride());
+            Assert.DoesNotContain(Object.FindObjectsOfType<PostProcessVolume>(), v => v.priority == 100);
+            Assert.True(EngineLoop.RunUntil(() => SaveGame.GetInt("meta_done", 0) == 1, 120));
+            Assert.True(Time.time - start >= 1.3f);
+            Assert.Same(node, cam.targetNode);
+            EngineLoop.RunFrames(3);
+            Assert.False(CinematicMode.IsActive);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void BoardActionsStartTheRoundAndAddTurnsAndItems()
+        {
+            Enter();
+            Find<ActionObjectExecutor>("AOE_Board").Execute();
+            Assert.True(EngineLoop.RunUntil(() => SaveGame.GetInt("board_done", 0) == 1, 300));
+            BoardHandler board = BoardHandler.Instance();
+            Assert.Equal(GardenGame.Instance().defaultGameDef.turnsPerGame + 3, board.GetTurnsLeft());
+            Assert.True(board.inventory.HasAtLeastOne(GardenGame.Instance().defaultGameDef.mPlantPrefabs[0].pieceDefinition));
+            Assert.NotNull(Find<ActionObjectExecutor>("AOE_Board").GetNamedParameter("roundBud"));
+            NoExceptions();
+        }
+
+        [Theory]
+        [InlineData("AOE_TextOverlay", "BTN_CloseText")]
+        [InlineData("AOE_UnlockOverlay", "BTN_CloseUnlock")]
+        public void OverlayActionsWaitUntilTheScreenIsClosed(string executor, string close)
+        {
+            Enter();
+            Find<ActionObjectExecutor>(executor).Execute();
+            EngineLoop.RunFrames(10);
+            Assert.Equal(0, SaveGame.GetInt("overlay_done", 0));
+            Assert.True(Host.Program.Click(close));
+            EngineLoop.RunFrames(5);
+            Assert.Equal(1, SaveGame.GetInt("overlay_done", 0));
+            NoExceptions();
+        }
+
+        [Fact]
+        public void GameplayEventsRunThePieceLinksWithThePieceAsTarget()
+        {
+            Enter();
+            GamePiece piece = Find<GamePiece>("Act_Piece");
+            piece.OnGameplayEvent(GameplayEventType.CustomEventName, null, "bloom");
+            EngineLoop.RunFrames(3);
+            GameObject bud = (GameObject)piece.GetNamedParameter("bud");
+            Assert.True(bud.activeSelf);
+            Assert.Equal(1, piece.GetNamedIntVariable("bloomed"));
+            Assert.True(piece.IsRunningActionObject());
+            Assert.Contains(Object.FindObjectsOfType<AudioSource>(), a => a.isPlaying && a.clip.name == "ActBloom");
+
+            piece.OnGameplayEvent(GameplayEventType.CustomEventName, null, "wilt");
+            EngineLoop.RunFrames(3);
+            Assert.False(bud.activeSelf);
+            Assert.False(piece.IsRunningActionObject());
+            NoExceptions();
+        }
+
+        [Fact]
+        public void GuideCreatureLooksAtTheTargetAndShowsItsThoughtBubble()
+        {
+            Enter();
+            GuideCreature guide = Find<GuideCreature>("Act_Creature");
+            HeadLookController look = guide.GetComponent<HeadLookController>();
+            Transform head = guide.transform.Find("Neck/Head");
+            Vector3 target = GameObject.Find("Act_LookAt").transform.position;
+            Find<ActionObjectExecutor>("AOE_Guide").Execute();
+            EngineLoop.RunFrames(20);
+            Assert.True(guide.IsUnlocked());
+            Assert.True(look.enabled);
+            Assert.Equal(target, look.target);
+            Assert.True(Vector3.Dot(head.forward, (target - head.position).normalized) > 0.9f);
+            Assert.True(ThoughtBubble.Instance().gameObject.activeSelf);
+
+            Seconds(1);
+            Assert.True(ThoughtBubble.Instance() == null);
+            Seconds(0.5f);
+            Assert.False(look.enabled);
+            Assert.Equal(Vector3.forward, head.forward);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void DebugMenuListsTheExecutorsAndRunsTheOneClicked()
+        {
+            Enter(null, true);
+            EngineLoop.PressKeys(KeyCode.LeftShift, KeyCode.A);
+            EngineLoop.RunFrames(2);
+            KeyValuePair<string, Rect> button = EngineLoop.GuiControls.First(c => c.Key == "AOE_Arrive");
+            Assert.Contains(EngineLoop.GuiControls, c => c.Key == "AOE_Gate");
+            EngineLoop.SetMousePosition(button.Value.center);
+            EngineLoop.SetMouseButton(0, true);
+            EngineLoop.Step();
+            EngineLoop.SetMouseButton(0, false);
+            EngineLoop.RunFrames(3);
+            Assert.Equal(1, SaveGame.GetInt("arrived", 0));
+            Assert.Null(Object.FindObjectOfType<AOLDebugManager>());
+            NoExceptions();
+        }
+    
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void OnlyAnExecutorSavedAsRunReplaysAfterReload(bool relock)
+        {
+            string data = Enter();
+            ActionObjectExecutor gate = Find<ActionObjectExecutor>("AOE_Gate");
+            SaveGame.SetInt("gateKey", 1);
+            gate.Execute();
+            EngineLoop.RunFrames(5);
+            if (relock)
+            {
+                gate.Relock();
+            }
+            EngineLoop.RunFrames(60);
+            Enter(data);
+            Assert.Equal(relock, GameObject.Find("Act_Door") != null);
+            NoExceptions();
+        }
+
+        [Theory]
+        [InlineData(Cond.VariableType.SaveKey, "k", "3", Cond.CompareType.Equals, true)]
+        [InlineData(Cond.VariableType.SaveKey, "k", "4", Cond.CompareType.LessThan, true)]
+        [InlineData(Cond.VariableType.SaveKey, "k", "3", Cond.CompareType.NotEqualTo, false)]
+        [InlineData(Cond.VariableType.SaveKey, "v", "3", Cond.CompareType.Equals, false)]
+        [InlineData(Cond.VariableType.ObjectVar, "v", "k", Cond.CompareType.Equals, true)]
+        [InlineData(Cond.VariableType.ObjectVar, "unset", "0", Cond.CompareType.MoreThanOrEqualTo, true)]
+        public void ConditionsCompareLiteralsObjectVariablesAndSaveKeys(Cond.VariableType type, string value1, string value2, Cond.CompareType compare, bool expected)
+        {
+            Launch();
+            SaveGame.SetInt("k", 3);
+            ScriptObjectBase obj = new GameObject("Obj").AddComponent<ScriptObjectBase>();
+            obj.SetNamedIntVariable("v", 3);
+            Cond condition = new Cond { type = type, value1 = value1, value2 = value2, compareType = compare };
+            Assert.Equal(expected, ActionObjectEngine.CheckConditions(new[] { condition }, obj));
+            Assert.False(ActionObjectEngine.CheckConditions(new[] { condition, new Cond { value1 = "1", value2 = "2" } }, obj));
+            NoExceptions();
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void AsynchronousActionsAndLinksAreNotAwaited(bool async)
+        {
+            Launch();
+            ScriptObjectBase obj = new GameObject("Obj").AddComponent<ScriptObjectBase>();
+            ActionObjectList list = ScriptableObject.CreateInstance<ActionObjectList>();
+            AO_Delay delay = ScriptableObject.CreateInstance<AO_Delay>();
+            delay.delayTime = 1;
+            delay.runAsyncronously = async;
+            AO_SetSaveKeyValue set = ScriptableObject.CreateInstance<AO_SetSaveKeyValue>();
+            set.keyName = "after";
+            set.intValue = 1;
+            list.actions.AddRange(new ActionObject[] { delay, set });
+            GameplayEventActionLink[] links = { new GameplayEventActionLink { type = GameplayEventType.Spawned, AOL = list, runAsyncronously = async } };
+
+            Coroutine run = ActionObjectEngine.Instance().ExecuteAOLForGameplayEvent(GameplayEventType.Spawned, links, obj, null);
+            Assert.Equal(async, run == null);
+            EngineLoop.RunFrames(5);
+            Assert.Equal(async ? 1 : 0, SaveGame.GetInt("after", 0));
+            Seconds(1);
+            Assert.Equal(1, SaveGame.GetInt("after", 0));
+            NoExceptions();
+        }
+
+        [Fact]
+        public void MoodOverridesLayerByPriorityAndExpireAfterTheirTime()
+        {
+            Launch();
+            Color start = RenderSettings.ambientLight;
+            Light light = new GameObject("Light").AddComponent<Light>();
+            MoodManager.GlobalMoodSettings high = new MoodManager.GlobalMoodSettings { overrideID = "high", priority = 2, ambientColor = Color.blue, blendInTime = 0, blendOutTime = 1, duration = 0.5f };
+            high.perLightSettings = new List<MoodManager.PerLightMoodSettings> { new MoodManager.PerLightMoodSettings { color = Color.green, intensity = 3 } };
+            MoodManager.GlobalMoodSettings low = new MoodManager.GlobalMoodSettings { overrideID = "low", priority = 1, ambientColor = Color.red, blendInTime = 0.5f, blendOutTime = 0 };
+            MoodManager.GlobalMoodOverrideInstance hi = MoodManager.Instance().AddMoodOverride(high, new List<Light> { light });
+            MoodManager.GlobalMoodOverrideInstance lo = MoodManager.Instance().AddMoodOverride(low, null);
+            Assert.True(RenderSettings.ambientLight == Color.blue);
+            Assert.True(light.color == Color.green && light.intensity == 3);
+
+            Seconds(1);
+            Color mid = RenderSettings.ambientLight;
+            Assert.True(mid.r > 0.1f && mid.b > 0.1f);
+            Seconds(0.5f);
+            Assert.True(hi.overrideTimeLeft <= 0);
+            Assert.True(RenderSettings.ambientLight == Color.red);
+            Assert.True(light.color == Color.white && light.intensity == 1);
+
+            MoodManager.Instance().EndMoodOverride("low");
+            EngineLoop.Step();
+            Assert.True(lo.overrideTimeLeft <= 0);
+            Assert.True(RenderSettings.ambientLight == start);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void HeadLookFollowsTheFirstPriorityAndBlendsOutAfterItsTime()
+        {
+            Enter();
+            GuideCreature guide = Find<GuideCreature>("Act_Creature");
+            HeadLookController look = guide.GetComponent<HeadLookController>();
+            guide.SetUnlocked();
+            Transform a = new GameObject("A").transform, b = new GameObject("B").transform, gone = new GameObject("Gone").transform;
+            a.position = Vector3.right;
+            guide.AddHeadLookOverride(a, 1, 2, Vector3.zero);
+            guide.AddHeadLookOverride(b, 0.5f, 1, Vector3.up);
+            guide.AddHeadLookOverride(gone, 5, 0, Vector3.zero);
+            Object.Destroy(gone.gameObject);
+            EngineLoop.RunFrames(2);
+            Assert.Equal(Vector3.up, look.target);
+
+            Seconds(0.5f);
+            Assert.Equal(Vector3.right, look.target);
+            Seconds(0.5f);
+            Assert.True(look.enabled && look.effect > 0 && look.effect < 1);
+            Seconds(0.5f);
+            Assert.False(look.enabled);
+            NoExceptions();
+        }
+    }
+}

@@ -1,0 +1,418 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class BoardTests
+    {
+        static readonly Vector3 RoundBar = new Vector3(300, 80, 0);
+        static readonly Vector3 PowerupBar = new Vector3(300, 400, 0);
+
+        // Boots, walks into World1 to the board's node and presses its play button: the round waits in the powerup screen.
+        static BoardHandler StartRound(int turns = 10, bool debugBuild = false, System.Action<GameDefinition> tune = null)
+        {
+            string data = Fresh.NewDataFolder();
+            Fresh.Boot(data, true);
+            EngineLoop.Configure(data, debugBuild);
+            Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance() != null && GardenGame.Instance().mGameState == GameState.LaunchScreen, 60));
+            GardenGame.Instance().defaultGameDef.turnsPerGame = turns;
+            Host.Program.Execute("click BTN_Play");
+            Assert.True(EngineLoop.RunUntil(() => GameLoader.Instance().FinishedLoading(), 300));
+            if (tune != null)
+            {
+                tune(GardenGame.Instance().defaultGameDef);
+            }
+            MetaWorldCamera.Instance().ForceSetTargetNode(GameObject.Find("NavNode_Board").GetComponent<NavNode>(), 0f);
+            EngineLoop.RunFrames(2);
+            Assert.True(Host.Program.Click("BTN_PlayBoard"));
+            EngineLoop.RunFrames(150);
+            return BoardHandler.Instance();
+        }
+
+        static BoardHandler Playing(int turns = 10, bool debugBuild = false, System.Action<GameDefinition> tune = null)
+        {
+            BoardHandler board = StartRound(turns, debugBuild, tune);
+            Assert.True(Host.Program.Click("BTN_PowerupPlay"));
+            EngineLoop.RunFrames(5);
+            return board;
+        }
+
+        static void Drag(Vector3 from, Vector3 to)
+        {
+            EngineLoop.SetMousePosition(from);
+            EngineLoop.SetMouseButton(0, true);
+            EngineLoop.RunFrames(2);
+            EngineLoop.SetMousePosition(to);
+            EngineLoop.RunFrames(3);
+            EngineLoop.SetMouseButton(0, false);
+            EngineLoop.RunFrames(3);
+        }
+
+        static void Click(Vector3 at)
+        {
+            EngineLoop.SetMousePosition(at);
+            EngineLoop.RunFrames(1);
+            EngineLoop.SetMouseButton(0, true);
+            EngineLoop.RunFrames(1);
+            EngineLoop.SetMouseButton(0, false);
+            EngineLoop.RunFrames(2);
+        }
+
+        // Where the piece shows on screen, if the pointer there reaches it (the top of what the ray hits, as WorldInteraction takes it).
+        static Vector3? ScreenOf(GamePiece piece)
+        {
+            Vector3 p = Camera.main.WorldToScreenPoint(piece.transform.position);
+            RaycastHit hit;
+            GamePiece top = Physics.Raycast(Camera.main.ScreenPointToRay(p), out hit, 50f) ? hit.transform.GetComponent<GamePiece>() : null;
+            while (top && top.StackedGamePiece())
+            {
+                top = top.StackedGamePiece();
+            }
+            return top == piece ? new Vector3(p.x, p.y, 0) : (Vector3?)null;
+        }
+
+        static GamePiece ReachableEmpty(BoardHandler board, System.Func<GamePiece, bool> also = null)
+        {
+            return board.GetAllEmptyPieces().First(p => ScreenOf(p) != null && (also == null || also(p)));
+        }
+
+        static List<T> Pieces<T>(BoardHandler board) where T : GamePiece
+        {
+            List<T> found = new List<T>();
+            board.grid.IterateGridGamePieces(HexGrid.PieceFilter.EVERYTHING, p => { if (p is T) found.Add((T)p); });
+            return found;
+        }
+
+        static void NoExceptions()
+        {
+            Assert.True(Fresh.Exceptions.Count == 0, string.Join("\n----\n", Fresh.Exceptions.Take(3)));
+        }
+
+        [Fact]
+        public void StartLaysOutTheBoardAndThePowerupChosenJoinsTheRound()
+        {
+            BoardHandler board = StartRound();
+            GameDefinition def = board.gameDef;
+            GamePieceDefinition seed = def.mPlantPrefabs[0].pieceDefinition;
+            Assert.Equal(GameState.PregamePowerupSelect, GardenGame.Instance().mGameState);
+            Assert.Equal(19, board.grid.gridLookup.Count);
+            Assert.Equal(3, board.GetItemCount(seed));
+            Assert.Equal(10, board.GetTurnsLeft());
+            Inventory powerups = GardenGame.Instance().powerupInventory;
+            powerups.TryAddItem(seed, Vector3.zero, true);
+            powerups.TryAddItem(seed, Vector3.zero, true);
+            EngineLoop.RunFrames(2);
+
+            Drag(PowerupBar, RoundBar);
+            Assert.Equal(1, board.inventory.GetItemCount(0));
+            Assert.Equal(2, powerups.GetItemCount(0));
+            Assert.True(Host.Program.Click("BTN_PowerupPlay"));
+            EngineLoop.RunFrames(70);
+
+            Assert.Equal(GameState.Playing, GardenGame.Instance().mGameState);
+            Assert.Equal(1, powerups.GetItemCount(0));
+            Assert.False(UIManager.Instance().screen_Powerups.gameObject.activeSelf);
+            Assert.True(UIManager.Instance().screen_playing.gameObject.activeSelf);
+            Assert.Equal("1", UIManager.Instance().screen_playing.inventoryUI.GetComponentInChildren<UI_InventoryItemSlot>().countLabel.text);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void PlacingAndGrowingKeepTurnsScoreAndCounts()
+        {
+            BoardHandler board = Playing();
+            GamePieceDefinition seed = board.gameDef.mPlantPrefabs[0].pieceDefinition;
+            board.inventory.TryAddItem(seed, Vector3.zero, true);
+            EngineLoop.RunFrames(2);
+            GamePiece target = ReachableEmpty(board);
+
+            Drag(RoundBar, ScreenOf(target).Value);
+            EngineLoop.RunFrames(5);
+            Assert.Equal(4, board.GetItemCount(seed));
+            Assert.Equal(9, board.GetTurnsLeft());
+            Assert.Equal(0, board.inventory.GetItemCount(0));
+            Assert.Equal("40", UIManager.Instance().screen_playing.scoreCounter.text);
+
+            // a ripe plant sows onto a free neighbour; growing ripens both
+            GamePiece_Plant plant = Pieces<GamePiece_Plant>(board).First(p => ScreenOf(p) != null && Neighbour(board, p) != null);
+            GamePiece free = Neighbour(board, plant);
+            Click(ScreenOf(plant).Value);
+            Click(ScreenOf(free).Value);
+            EngineLoop.RunFrames(5);
+            Assert.Equal(8, board.GetTurnsLeft());
+            Assert.Equal(5, board.GetItemCount(seed));
+            Assert.True(board.HasAnyUngrownPlants());
+            Assert.True(Host.Program.Click("BTN_Grow"));
+            EngineLoop.RunFrames(60);
+            Assert.False(board.HasAnyUngrownPlants());
+            Assert.Equal(8, board.GetTurnsLeft());
+            Assert.False(board.ProcessingPatterns());
+            Assert.True(Host.Program.Click("BTN_Leaderboard"));
+            Assert.True(UIManager.Instance().screen_Leaderboard.gameObject.activeSelf);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void TheLastTurnEndsTheRoundTalliesAndSubmitsTheScore()
+        {
+            BoardHandler board = Playing(1);
+            GameDefinition def = board.gameDef;
+            def.pointsPerGem = 25;
+            GameObject leftover = new GameObject("RoundLeftover");
+            board.AddRoundCleanupobject(leftover);
+            GamePiece_Plant plant = Pieces<GamePiece_Plant>(board).First(p => ScreenOf(p) != null && Neighbour(board, p) != null);
+            Click(ScreenOf(plant).Value);
+            Click(ScreenOf(Neighbour(board, plant)).Value);
+            Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance().mGameState == GameState.GameOver, 60));
+
+            UIScreen_GameOver over = UIManager.Instance().screen_GameOver;
+            Assert.True(over.gameObject.activeSelf);
+            EngineLoop.RunFrames(600);
+            Assert.Equal("40", over.finalScore.text);
+            Assert.Equal("1", over.gemCountLabel.text);
+            Assert.True(GardenGame.Instance().metaInventory.HasAtLeastOne(def.rewardItem));
+            Assert.Equal(40, SaveGame.GetInt(BoardHandler.HIGH_SCORE_KEY, 0));
+            Assert.True(UIManager.Instance().screen_playing.newHighScore.enabled);
+            List<Hashtable> rows = null;
+            Platform.Get().DownloadScores(1, 10, LeaderboardFilter.World, r => rows = r, m => { });
+            Assert.True(EngineLoop.RunUntil(() => rows != null, 60));
+            Assert.Equal("40", rows.Single()["score"]);
+
+            Assert.True(Host.Program.Click("BTN_GameOverOK"));
+            EngineLoop.RunFrames(3);
+            Assert.Equal(GameState.Meta, GardenGame.Instance().mGameState);
+            Assert.False(BoardHandler.Instance());
+            Assert.False(leftover);
+            Assert.True(GameObject.Find("GameBoard").GetComponent<PointOfInterest_GameBoard>().gamePieces.All(p => p.gameObject.activeSelf));
+            NoExceptions();
+        }
+
+        static void EndTurn(BoardHandler board)
+        {
+            board.EndTurn();
+            EngineLoop.RunFrames(30);
+        }
+
+        static void NoCreatures(GameDefinition def)
+        {
+            def.rabbitChanceStart = def.armadilloChanceStart = 0;
+            def.rabbitChanceIncrease = def.armadilloChanceIncrease = 0;
+        }
+
+        [Fact]
+        public void CreaturesSpawnAndRewardsDropOntoTheBoard()
+        {
+            BoardHandler board = Playing(10, false, def =>
+            {
+                def.rabbitStartRound = def.armadilloStartRound = 0;
+                def.rabbitChanceStart = def.armadilloChanceStart = 1;
+                def.rabbitPostSpawnResetChance = def.armadilloPostSpawnResetChance = 0;
+                def.rabbitChanceIncrease = def.armadilloChanceIncrease = 0;
+                def.rewardPossibilities = new[] { new RewardPossibility { type = RewardType.InventoryItem, itemDefinition = def.mPlantPrefabs[1].pieceDefinition, frequencyWeight = 1 } };
+            });
+            EndTurn(board);
+            Assert.Single(Pieces<GamePiece>(board).Where(p => p.mType == PieceType.RabbitHole));
+            Assert.Single(Pieces<GamePiece_Armadillo>(board));
+            EndTurn(board);
+            Assert.Empty(Pieces<GamePiece>(board).Where(p => p.mType == PieceType.RabbitHole));
+            Assert.Single(Pieces<Rabbit>(board));
+
+            board.SpawnRandomReward(board.GetCenterLocation(), board.gameDef);
+            EngineLoop.RunFrames(90);
+            GamePiece_Pickup pickup = Pieces<GamePiece_Pickup>(board).Single();
+            Click(ScreenOf(pickup).Value);
+            Assert.Empty(Pieces<GamePiece_Pickup>(board));
+            Assert.True(board.inventory.HasAtLeastOne(board.gameDef.mPlantPrefabs[1].pieceDefinition));
+            NoExceptions();
+        }
+
+        [Fact]
+        public void LeaderboardButtonShowsThePlatformsRows()
+        {
+            Fresh.Boot(Fresh.NewDataFolder(), true);
+            Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance() != null && GardenGame.Instance().mGameState == GameState.LaunchScreen, 60));
+            bool sent = false;
+            GardenGame.Instance().StartCoroutine(Platform.Get().SubmitScore(1234, () => sent = true, r => { }, m => { }));
+            Assert.True(EngineLoop.RunUntil(() => sent, 60));
+
+            Assert.True(Host.Program.Click("BTN_Leaderboard"));
+            EngineLoop.RunFrames(10);
+            UIScreen_Leaderboard board = UIManager.Instance().screen_Leaderboard;
+            Assert.Equal("#1", board.mRanks[0].text);
+            Assert.Equal("1,234", board.mScores[0].text);
+            Assert.Equal(string.Empty, board.mScores[1].text);
+            Assert.False(board.mUp.activeSelf);
+            Assert.False(board.mDown.activeSelf);
+            Assert.True(Host.Program.Click("BTN_CloseLeaderboard"));
+            Assert.False(board.gameObject.activeSelf);
+            NoExceptions();
+        }
+
+        static void ClickGui(string start)
+        {
+            KeyValuePair<string, Rect> c = EngineLoop.GuiControls.First(k => k.Key.StartsWith(start));
+            EngineLoop.SetMousePosition(c.Value.center);
+            EngineLoop.SetMouseButton(0, true);
+            EngineLoop.Step();
+            EngineLoop.SetMouseButton(0, false);
+            EngineLoop.RunFrames(2);
+        }
+
+        [Fact]
+        public void DebugCheatsFillTheRightInventoryAndDebugButtonsActOnTheBoard()
+        {
+            BoardHandler board = StartRound(10, true, NoCreatures);
+            GameDefinition def = board.gameDef;
+            EngineLoop.PressKeys(KeyCode.LeftAlt, KeyCode.Alpha1);
+            EngineLoop.Step();
+            EngineLoop.PressKeys(KeyCode.LeftAlt);
+            EngineLoop.RunFrames(2);
+            Assert.True(GardenGame.Instance().powerupInventory.HasAtLeastOne(def.mPlantPrefabs[1].pieceDefinition));
+            Assert.True(Host.Program.Click("BTN_PowerupPlay"));
+            EngineLoop.RunFrames(5);
+            EngineLoop.PressKeys(KeyCode.LeftAlt, KeyCode.Alpha0);
+            EngineLoop.Step();
+            EngineLoop.PressKeys(KeyCode.LeftAlt);
+            EngineLoop.RunFrames(2);
+            Assert.True(board.inventory.HasAtLeastOne(def.mPlantPrefabs[0].pieceDefinition));
+
+            EngineLoop.PressKeys(KeyCode.LeftAlt, KeyCode.D);
+            EngineLoop.RunFrames(2);
+            ClickGui("Spawn a rabbit");
+            ClickGui("Spawn a Armadillo");
+            ClickGui("Spawn a monolith");
+            Assert.Single(Pieces<GamePiece>(board).Where(p => p.mType == PieceType.RabbitHole));
+            Assert.Single(Pieces<GamePiece_Armadillo>(board));
+            Assert.Single(Pieces<GamePiece_Monolith>(board));
+            int turns = board.GetTurnsLeft();
+            int pickups = Pieces<GamePiece_Pickup>(board).Count;
+            ClickGui("Random Reward");
+            Assert.True(board.GetTurnsLeft() > turns || Pieces<GamePiece_Pickup>(board).Count > pickups);
+            NoExceptions();
+        }
+
+        // An action takes a turn, bonus turns add to them; a tutorial round counts none.
+        [Theory]
+        [InlineData(false, 9, 12)]
+        [InlineData(true, -1, -1)]
+        public void ActionsTakeTurnsAndBonusTurnsAddThem(bool tutorial, int afterAction, int afterBonus)
+        {
+            BoardHandler board = StartRound(10, false, def =>
+            {
+                NoCreatures(def);
+                GlobalSceneState.GetInstance().SetIsTutorial(tutorial);
+            });
+            Host.Program.Click("BTN_PowerupPlay");
+            EngineLoop.RunFrames(5);
+            WorldInteraction.Instance().QueuePlayerDidAction();
+            EngineLoop.RunFrames(5);
+            Assert.Equal(afterAction, board.GetTurnsLeft());
+            board.AddBonusTurns(3, Vector3.zero);
+            Assert.Equal(afterBonus, board.GetTurnsLeft());
+            Assert.Equal(GameState.Playing, GardenGame.Instance().mGameState);
+            NoExceptions();
+        }
+
+        // Rabbit holes and rabbits after two turns: from the start round on the chance spawns, drops to the reset
+        // chance after a spawn and rises by the increase, up to the max, after a miss.
+        [Theory]
+        [InlineData(0, 1f, 0f, 1f, 0f, 1)]
+        [InlineData(0, 1f, 0f, 1f, 1f, 2)]
+        [InlineData(0, 0f, 1f, 1f, 0f, 1)]
+        [InlineData(0, 0f, 1f, 0f, 0f, 0)]
+        [InlineData(5, 1f, 0f, 1f, 1f, 0)]
+        public void RabbitsSpawnByTheirChance(int startRound, float chance, float increase, float max, float reset, int creatures)
+        {
+            BoardHandler board = Playing(10, false, def =>
+            {
+                NoCreatures(def);
+                def.rabbitStartRound = startRound;
+                def.rabbitChanceStart = chance;
+                def.rabbitChanceIncrease = increase;
+                def.rabbitChanceMax = max;
+                def.rabbitPostSpawnResetChance = reset;
+            });
+            EndTurn(board);
+            EndTurn(board);
+            Assert.Equal(creatures, Pieces<GamePiece>(board).Count(p => p.mType == PieceType.RabbitHole || p is Rabbit));
+            NoExceptions();
+        }
+
+        [Theory]
+        [InlineData(1, 0, 0, 13, 0)]
+        [InlineData(0, 1, 0, 15, 0)]
+        [InlineData(0, 0, 1, 10, 1)]
+        [InlineData(0, 0, 5, 10, 1)]
+        public void RewardsComeByTheirWeight(int threeTurns, int fiveTurns, int item, int turns, int pickups)
+        {
+            BoardHandler board = Playing(10, false, def =>
+            {
+                NoCreatures(def);
+                def.rewardPossibilities[0].frequencyWeight = threeTurns;
+                def.rewardPossibilities[1].frequencyWeight = fiveTurns;
+                def.rewardPossibilities[2].frequencyWeight = item;
+            });
+            board.SpawnRandomReward(board.GetCenterLocation(), board.gameDef);
+            EngineLoop.RunFrames(60);
+            Assert.Equal(turns, board.GetTurnsLeft());
+            Assert.Equal(pickups, Pieces<GamePiece_Pickup>(board).Count);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void ThreeActiveMonolithsInALoopCombineAtTheEndOfTheTurn()
+        {
+            BoardHandler board = Playing(10, false, NoCreatures);
+            GameDefinition def = board.gameDef;
+            foreach (GridCoordAxial at in new[] { new GridCoordAxial(0, 0), new GridCoordAxial(2, 0), new GridCoordAxial(0, 2) })
+            {
+                GamePiece_Monolith mono = (GamePiece_Monolith)board.grid.SpawnGamePiece(at, def.mMonolithPrefab);
+                mono.SetNamedIntVariable("spawnComplete", 1);
+                mono.DoActivate();
+                EngineLoop.RunFrames(60);
+            }
+            Assert.Equal(3, board.grid.mBeams.Count);
+
+            board.EndTurn();
+            Assert.True(board.ProcessingPatterns());
+            EngineLoop.RunFrames(120);
+            GamePiece_Monolith combined = Pieces<GamePiece_Monolith>(board).Single(m => m.mLevel == 2);
+            Assert.Equal(450, combined.pointValue);
+            Assert.Equal(1, board.GetItemCount(def.mMonolithPrefab2.pieceDefinition));
+            Assert.Equal(0, board.monolithsCombining);
+            Assert.False(board.ProcessingPatterns());
+            NoExceptions();
+        }
+
+        // The game-over screen turns the round's points into energy: a gem for each whole pointsPerGem, the rest kept.
+        [Theory]
+        [InlineData(100, "", 0.3f)]
+        [InlineData(20, "1", 0.5f)]
+        [InlineData(7, "4", 0.2857f)]
+        public void GameOverTallyTurnsPointsIntoGems(int pointsPerGem, string gems, float energyLeft)
+        {
+            BoardHandler board = Playing(1, false, def =>
+            {
+                NoCreatures(def);
+                def.pointsPerGem = pointsPerGem;
+            });
+            WorldInteraction.Instance().QueuePlayerDidAction();
+            EngineLoop.RunFrames(1000);
+            UIScreen_GameOver over = UIManager.Instance().screen_GameOver;
+            Assert.Equal("30", over.finalScore.text);
+            Assert.Equal(gems, over.gemCountLabel.text);
+            Assert.Equal(energyLeft, GardenGame.Instance().metaInventory.redEnergy, 3);
+            NoExceptions();
+        }
+
+        static GamePiece Neighbour(BoardHandler board, GamePiece piece)
+        {
+            GamePiece[] around = new GamePiece[6];
+            board.grid.GetAdjacentPieces(piece.gridLocation, around);
+            return around.FirstOrDefault(p => p && p.mType == PieceType.Empty && ScreenOf(p) != null);
+        }
+    }
+}

@@ -1,0 +1,269 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Steamworks;
+using UnityEngine;
+using UnityEngine.Recorder;
+using UnityEngine.Recorder.Input;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class DebugTests
+    {
+        // Fresh.Boot, as a debug build or not, up to the launch screen.
+        static string Boot(bool debugBuild = true)
+        {
+            string data = Fresh.NewDataFolder();
+            Fresh.Boot(data, true);
+            EngineLoop.Configure(data, debugBuild);
+            Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance() != null && GardenGame.Instance().mGameState == GameState.LaunchScreen, 60));
+            return data;
+        }
+
+        static void ToWorld()
+        {
+            Host.Program.Execute("click BTN_Play");
+            Assert.True(EngineLoop.RunUntil(() => GameLoader.Instance().FinishedLoading(), 300));
+        }
+
+        static string Gui(string start)
+        {
+            return EngineLoop.GuiControls.Select(c => c.Key).FirstOrDefault(t => t.StartsWith(start));
+        }
+
+        // Presses and releases the left button over the IMGUI control whose text starts so.
+        static void ClickGui(string start)
+        {
+            KeyValuePair<string, Rect> c = EngineLoop.GuiControls.First(k => k.Key.StartsWith(start));
+            EngineLoop.SetMousePosition(c.Value.center);
+            EngineLoop.SetMouseButton(0, true);
+            EngineLoop.Step();
+            EngineLoop.SetMouseButton(0, false);
+            EngineLoop.RunFrames(2);
+        }
+
+        [Fact]
+        public void DebugScreenOpensOnAltDAndItsButtonsWork()
+        {
+            Boot();
+            ToWorld();
+            Host.Program.Execute("LeftAlt+D");
+            EngineLoop.RunFrames(2);
+            Camera cam = Camera.main;
+            Assert.NotNull(cam.GetComponent<DebugScreen>());
+
+            ClickGui("Toggle Sun Light: True");
+            Assert.Null(GameObject.Find("SunLight (1)"));
+            Assert.NotNull(Gui("Toggle Sun Light: False"));
+            Assert.NotNull(Gui("Toggle Bounce Light: True"));
+            ClickGui("Down");
+            Assert.Equal(4, QualitySettings.GetQualityLevel());
+
+            ClickGui("Show FPS");
+            EngineLoop.RunFrames(120);
+            Assert.Matches("^6[01] FPS$", EngineLoop.GuiControls.Last().Key);
+
+            ClickGui("Exit");
+            Assert.Null(cam.GetComponent<DebugScreen>());
+            Assert.Empty(Fresh.Exceptions);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void DebugScreenButtonOpensItOnlyInADebugBuild(bool debugBuild)
+        {
+            Boot(debugBuild);
+            ToWorld();
+            Host.Program.Execute("click BTN_DebugScreen");
+            EngineLoop.RunFrames(2);
+            Assert.Equal(debugBuild, Camera.main.GetComponent<DebugScreen>() != null);
+            Assert.Equal(debugBuild, Gui("Exit") != null);
+            Assert.Empty(Fresh.Exceptions);
+        }
+
+        [Fact]
+        public void UnlockAchievementReachesSteam()
+        {
+            Boot(false);
+            AO_UnlockAchievement unlock = ScriptableObject.CreateInstance<AO_UnlockAchievement>();
+            unlock.achievementName = EvergardenStats.WINGED_RABBIT;
+            IEnumerator run = unlock.Execute(new ActionObject.ActionObjectExecuteContext());
+            while (run.MoveNext()) { }
+            int steam;
+            SteamUserStats.GetStat("WingedRabbit", out steam);
+            Assert.Equal(1, steam);
+            Assert.Equal(1, EvergardenStats.GetStat("WingedRabbit", EvergardenStats.StatType.CUMULATIVE));
+            Assert.True(Platform.Get().StoreStats());
+            Assert.Contains("\"WingedRabbit\": 1", File.ReadAllText(Path.Combine(Application.persistentDataPath, "steam", "stats.json")));
+            Assert.Empty(Fresh.Exceptions);
+        }
+
+        // CUMULATIVE adds up, HIGHEST keeps the best, ROUND_HIGHEST only counts in memory until the round's end.
+        [Theory]
+        [InlineData(EvergardenStats.StatType.CUMULATIVE, 7, 7)]
+        [InlineData(EvergardenStats.StatType.HIGHEST, 4, 4)]
+        [InlineData(EvergardenStats.StatType.ROUND_HIGHEST, 0, 0)]
+        public void UpdateStatSavesAndPushesByType(EvergardenStats.StatType type, int saved, int steam)
+        {
+            Boot(false);
+            EvergardenStats.UpdateStat("Gems", 4, type);
+            EvergardenStats.UpdateStat("Gems", 3, type);
+            int pushed;
+            SteamUserStats.GetStat("Gems", out pushed);
+            Assert.Equal(steam, pushed);
+            Assert.Equal(saved, EvergardenStats.GetStat("Gems", type));
+            Assert.Equal(saved, SaveGame.GetInt("Gems" + type, 0));
+            Assert.Empty(Fresh.Exceptions);
+        }
+
+        [Fact]
+        public void PlaytimeIsKeptInTheSaveAndSentWithEvents()
+        {
+            string data = Boot(false);
+            EngineLoop.FrameTime = 1f;
+            EngineLoop.RunFrames(125);
+            Host.Program.Execute("click BTN_Exit");
+            EngineLoop.RunFrames(5);
+            Assert.Equal(2, SaveGame.GetInt("playtime", 0));
+
+            Fresh.Boot(data, true);
+            Assert.True(EngineLoop.RunUntil(() => CylelinAnalytics.Instance() != null, 60));
+            Assert.Equal(2, SaveGame.GetInt("playtime", 0));
+            CylelinAnalytics.SendUnlock(CylelinAnalytics.UnlockType.UN, "Gate");
+            CylelinAnalytics.SetRoundTotal("Score", 10);
+            CylelinAnalytics.SendAndClearRoundTotal();
+            string[] log = File.ReadAllLines(Path.Combine(data, "analytics.log"));
+            Assert.Equal("UN_Gate {\"playtime\":2}", log[log.Length - 2]);
+            Assert.Equal("RoundEnd {\"Score_total\":10,\"playtime\":2}", log[log.Length - 1]);
+            Assert.Empty(Fresh.Exceptions);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void AnalyticsEventsAreLoggedOnlyWhileEnabled(bool enabled)
+        {
+            string data = Boot(false);
+            if (!enabled)
+            {
+                CylelinAnalytics.Disable();
+            }
+            CylelinAnalytics.SendUnlock(CylelinAnalytics.UnlockType.UI, "Shovel");
+            string log = Path.Combine(data, "analytics.log");
+            Assert.Equal(enabled, File.Exists(log) && File.ReadAllText(log).Contains("UI_Shovel"));
+            Assert.Empty(Fresh.Exceptions);
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void SRDebuggerStartsOnLoadWhenItsSettingsSaySo(bool enabled)
+        {
+            // A new process: no SRDebugger services yet.
+            ((IDictionary)typeof(SRF.Service.SRServiceManager).GetField("services", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            SRDebugger.Settings.Instance.IsEnabled = enabled;
+            try
+            {
+                Boot(false);
+            }
+            finally
+            {
+                SRDebugger.Settings.Instance.IsEnabled = true;
+            }
+            Assert.Equal(enabled, SRDebugger.Internal.Service.Console.Entries.Any(e => e.Message.StartsWith("Game Version")));
+            Assert.Empty(Fresh.Exceptions);
+        }
+
+        [Theory]
+        [InlineData(PNGRecordeOutputFormat.PNG, "png")]
+        [InlineData(PNGRecordeOutputFormat.JPEG, "jpg")]
+        [InlineData(PNGRecordeOutputFormat.EXR, "exr")]
+        public void RecordingSessionWritesOneImagePerFrame(PNGRecordeOutputFormat format, string ext)
+        {
+            string dir = Path.Combine(Fresh.NewDataFolder(), "shots");
+            ImageRecorderSettings settings = new ImageRecorderSettings { m_OutputFormat = format };
+            settings.m_DestinationPath.root = OutputPath.ERoot.Absolute;
+            settings.m_DestinationPath.leaf = dir;
+            settings.inputsSettings.Add(new ScreenCaptureInputSettings());
+            using (RecordingSession session = new RecordingSession(new ImageRecorder { settings = settings }))
+            {
+                session.SessionCreated();
+                Assert.True(session.BeginRecording());
+                for (int i = 0; i < 3; i++)
+                {
+                    session.PrepareNewFrame();
+                    session.RecordFrame();
+                }
+            }
+            Assert.Equal(new[] { "image_0000." + ext, "image_0001." + ext, "image_0002." + ext }, Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(n => n));
+        }
+
+        [Fact]
+        public void PieceIconIsRenderedOnceAndCachedPerDefinition()
+        {
+            Boot(false);
+            GamePieceDefinition def = ScriptableObject.CreateInstance<GamePieceDefinition>();
+            def.spawnPrefab = EngineLoop.BuildAsset(() => new GameObject("RockPiece").AddComponent<GamePiece>());
+            Texture icon = GamePieceIconManager.Instance().GetIcon(def);
+            Assert.IsType<Texture2D>(icon);
+            Assert.Equal(128, icon.width);
+            Assert.Same(icon, GamePieceIconManager.Instance().GetIcon(def));
+            GamePieceDefinition other = ScriptableObject.CreateInstance<GamePieceDefinition>();
+            other.spawnPrefab = def.spawnPrefab;
+            Assert.NotSame(icon, GamePieceIconManager.Instance().GetIcon(other));
+            Assert.Null(GameObject.Find("RockPiece(Clone)"));
+            Assert.Empty(Fresh.Exceptions);
+        }
+
+        // Where the piece shows on screen, if the pointer there reaches it (the top of what the ray hits).
+        static Vector3? ScreenOf(GamePiece piece)
+        {
+            Vector3 p = Camera.main.WorldToScreenPoint(piece.transform.position);
+            RaycastHit hit;
+            GamePiece top = Physics.Raycast(Camera.main.ScreenPointToRay(p), out hit, 50f) ? hit.transform.GetComponent<GamePiece>() : null;
+            while (top && top.StackedGamePiece())
+            {
+                top = top.StackedGamePiece();
+            }
+            return top == piece ? new Vector3(p.x, p.y, 0) : (Vector3?)null;
+        }
+
+        [Fact]
+        public void GridDebugShowsTheHoveredPieceAndDeleteRemovesAStackedOne()
+        {
+            Boot();
+            ToWorld();
+            MetaWorldCamera.Instance().ForceSetTargetNode(GameObject.Find("NavNode_Board").GetComponent<NavNode>(), 0f);
+            EngineLoop.RunFrames(2);
+            Assert.True(Host.Program.Click("BTN_PlayBoard"));
+            EngineLoop.RunFrames(150);
+            Assert.True(Host.Program.Click("BTN_PowerupPlay"));
+            EngineLoop.RunFrames(5);
+            BoardHandler board = BoardHandler.Instance();
+            GamePiece under = board.GetAllEmptyPieces()[0];
+
+            Host.Program.Execute("LeftAlt+D");
+            EngineLoop.RunFrames(2);
+            ClickGui("Spawn a monolith");
+            ClickGui("Exit");
+            GamePiece mono = under.StackedGamePiece();
+            Assert.Equal(PieceType.Monolith, mono.mType);
+
+            // the D of LeftAlt+D also turned the grid debug on
+            EngineLoop.SetMousePosition(ScreenOf(mono).Value);
+            EngineLoop.RunFrames(2);
+            Assert.StartsWith("Type: Monolith. axial: " + under.gridLocation + ", cube:", Gui("Type: "));
+            Host.Program.Execute("Delete");
+            EngineLoop.RunFrames(2);
+            Assert.False(mono);
+            Host.Program.Execute("D");
+            EngineLoop.RunFrames(2);
+            Assert.Null(WorldInteraction.Instance().GetComponent<GridDebugGUI>());
+            Assert.Empty(Fresh.Exceptions);
+        }
+    }
+}

@@ -1,0 +1,283 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class GardenTests
+    {
+        static readonly int Today = System.DateTime.Now.DayOfYear + System.DateTime.Now.Year * 365;
+
+        static string Enter(string data = null, bool debugBuild = false, System.Action saved = null)
+        {
+            data = data ?? Fresh.NewDataFolder();
+            Fresh.Boot(data, true);
+            EngineLoop.Configure(data, debugBuild);
+            Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance().mGameState == GameState.LaunchScreen, 60));
+            if (saved != null)
+            {
+                saved();
+            }
+            Host.Program.Execute("click BTN_Play");
+            Assert.True(EngineLoop.RunUntil(() => GameLoader.Instance().FinishedLoading(), 300));
+            EngineLoop.RunFrames(40);
+            return data;
+        }
+
+        static T Find<T>(string name)
+        {
+            return GameObject.Find(name).GetComponent<T>();
+        }
+
+        static void Click(GameObject go)
+        {
+            EngineLoop.SetMousePosition(Camera.main.WorldToScreenPoint(go.transform.position));
+            EngineLoop.Step();
+            EngineLoop.SetMouseButton(0, true);
+            EngineLoop.Step();
+            EngineLoop.SetMouseButton(0, false);
+            EngineLoop.RunFrames(3);
+        }
+
+        // At the board's node, starts a round and takes no powerup.
+        static BoardHandler PlayRound()
+        {
+            MetaWorldCamera.Instance().ForceSetTargetNode(Find<NavNode>("NavNode_Board"), 0f);
+            EngineLoop.RunFrames(10);
+            Assert.True(Host.Program.Click("BTN_PlayBoard"));
+            EngineLoop.RunFrames(10);
+            Assert.True(Host.Program.Click("BTN_PowerupPlay"));
+            EngineLoop.RunFrames(5);
+            return BoardHandler.Instance();
+        }
+
+        static void NoExceptions()
+        {
+            Assert.True(Fresh.Exceptions.Count == 0, string.Join("\n----\n", Fresh.Exceptions.GetRange(0, System.Math.Min(3, Fresh.Exceptions.Count))));
+        }
+
+        [Fact]
+        public void TouchedPatternTableIsCompletedByAMatchInARound()
+        {
+            Enter();
+            GamePiece_MetaPatternTable table = Find<GamePiece_MetaPatternTable>("PatternTable");
+            Click(table.gameObject);
+            Assert.True(table.activatedChild.gameObject.activeSelf);
+            UIWidget_MetaPatternPreview preview = Object.FindObjectOfType<UIWidget_MetaPatternPreview>();
+            Assert.Equal(table.desiredPattern, preview.myPattern);
+            Assert.Equal(3, preview.patternPreviewRoot.transform.childCount);
+
+            BoardHandler board = PlayRound();
+            GridCoordAxial c = GridUtilities.PositionToAxial(board.grid.transform.InverseTransformPoint(board.GetCenterLocation()), GridUtilities.GRID_RADIUS);
+            GamePiece_Plant plant = null;
+            foreach (GridCoordAxial cell in new[] { c, new GridCoordAxial(c.q + 1, c.r), new GridCoordAxial(c.q, c.r + 1) })
+            {
+                plant = (GamePiece_Plant)board.grid.SpawnGamePiece(cell, board.gameDef.mPlantPrefabs[1]);
+            }
+            plant.SetIsMature(false, false);    // something for the grow button to grow
+            Assert.True(Host.Program.Click("BTN_Grow"));
+
+            EngineLoop.RunFrames(60);
+            Assert.True(table.CompletedChallenge());
+            Assert.Equal(table.transform, MetaWorldCamera.Instance().GetActiveOverride().targetTransform);
+            EngineLoop.RunFrames(120);
+            Assert.Null(Object.FindObjectOfType<UIWidget_MetaPatternPreview>());
+            NoExceptions();
+        }
+
+        static GamePieceDefinition Item(string name)
+        {
+            return System.Array.Find(GardenGame.Instance().allMetaInventoryItemPossibilities, d => d.name == name);
+        }
+
+        // Drags the meta inventory's item at index onto a world object and lets go there.
+        static void DragTo(int index, GameObject target)
+        {
+            EngineLoop.SetMousePosition(Camera.main.WorldToScreenPoint(target.transform.position));
+            EngineLoop.SetMouseButton(0, true);
+            EngineLoop.Step();
+            GameObject.Find("MetaInventory").transform.GetChild(index).GetComponentInChildren<UI_InventoryItemDisplay>().StartDrag();
+            EngineLoop.RunFrames(3);
+            EngineLoop.SetMouseButton(0, false);
+            EngineLoop.RunFrames(3);
+        }
+
+        [Fact]
+        public void GemsDroppedIntoPlantersUnlockAndStayAfterReload()
+        {
+            string data = Enter();
+            Inventory inventory = GardenGame.Instance().metaInventory;
+            inventory.TryAddItem(Item("Gem_Red"), Vector3.zero, true);
+            inventory.TryAddItem(Item("Gem_Blue"), Vector3.zero, true);
+            GamePiece_Planter planter = Find<GamePiece_Planter>("GemPlanter");
+            Click(GameObject.Find("GemPlanterView"));
+            EngineLoop.RunFrames(90);
+            Assert.True(UIManager.Instance().screen_metaInventory.gameObject.activeSelf);
+
+            DragTo(0, planter.childSlots[0].gameObject);
+            Assert.Equal(PieceType.Meta_GemRed, planter.childPieces[0].mType);
+            Assert.Equal("1,0", SaveGame.GetString("World1PlanterCollectionUnlockGemPlanterUnlock0gems"));
+            Assert.Equal(0, inventory.GetItemCount(0));
+            Click(planter.childPieces[0].gameObject);   // taken back out
+            Assert.Null(planter.childPieces[0]);
+            Assert.Equal(1, inventory.GetItemCount(0));
+
+            DragTo(0, planter.childSlots[0].gameObject);
+            DragTo(1, planter.childSlots[1].gameObject);
+            EngineLoop.RunFrames(10);
+            Assert.True(GameObject.Find("GemPlanterReward").activeSelf);
+            Assert.True(planter.CompletedChallenge());
+            Assert.True(Host.Program.Click("BTN_Transplant"));    // only reads the hovered piece
+
+            Enter(data);
+            planter = Find<GamePiece_Planter>("GemPlanter");
+            Assert.True(GameObject.Find("GemPlanterReward").activeSelf);
+            Assert.Equal(PieceType.Meta_GemBlue, planter.childPieces[1].mType);
+            Assert.True(planter.CompletedChallenge());
+            NoExceptions();
+        }
+
+        [Fact]
+        public void DailyMosaicIsMadeForTodaySolvedByCheatAndReset()
+        {
+            Enter(null, true);
+            PCTriGridUnlock mosaic = Find<PCTriGridUnlock>("DailyMosaic");
+            Assert.Equal(Today, SaveGame.GetInt("DailyMosaicLastGenerated", 0));
+            Assert.Equal(3, mosaic.previewRoot.transform.childCount);
+            Click(GameObject.Find("MosaicView"));
+            EngineLoop.RunFrames(90);
+            Host.Program.Execute("S");
+            EngineLoop.RunFrames(10);
+            Assert.Equal(Today, SaveGame.GetInt("DailyMosaicLastUnlock", 0));
+            Assert.True(GardenGame.Instance().dailyChallengeComplete);
+            Assert.True(GameObject.Find("MosaicReward").activeSelf);
+
+            Host.Program.Execute("LeftAlt+D");
+            EngineLoop.RunFrames(2);
+            EngineLoop.SetMousePosition(EngineLoop.GuiControls.First(c => c.Key == "Reset Daily Challenge").Value.center);
+            EngineLoop.SetMouseButton(0, true);
+            EngineLoop.Step();
+            EngineLoop.SetMouseButton(0, false);
+            EngineLoop.RunFrames(2);
+            Assert.False(GardenGame.Instance().dailyChallengeComplete);
+            Assert.False(mosaic.targetAOLExecutor.IsUnlocked());
+            NoExceptions();
+        }
+
+        [Theory]
+        [InlineData("1,2", PieceType.Meta_GemRed, PieceType.Meta_GemBlue)]
+        [InlineData("0,3", PieceType.Empty, PieceType.Meta_GemYellow)]
+        [InlineData("2", PieceType.Meta_GemBlue, PieceType.Empty)]
+        public void SavedGemsAreReadBackIntoTheirSlots(string saved, PieceType first, PieceType second)
+        {
+            Enter(null, false, () => SaveGame.SetString("World1PlanterCollectionUnlockGemPlanterUnlock0gems", saved));
+            GamePiece[] gems = Find<GamePiece_Planter>("GemPlanter").childPieces;
+            Assert.Equal(first, gems[0] ? gems[0].mType : PieceType.Empty);
+            Assert.Equal(second, gems[1] ? gems[1].mType : PieceType.Empty);
+            NoExceptions();
+        }
+
+        // A red gem in the mosaic's middle slot, on a mosaic made and solved daysAgo.
+        [Theory]
+        [InlineData(1, true)]
+        [InlineData(0, false)]
+        public void MosaicIsRemadeWhenTheDayChanges(int daysAgo, bool remade)
+        {
+            int day = Today - daysAgo;
+            Enter(null, false, () =>
+            {
+                SaveGame.SetInt("DailyMosaicLastGenerated", day);
+                SaveGame.SetInt("DailyMosaicLastUnlock", day);
+                SaveGame.SetString("World1PCTriGridUnlockDailyMosaic0gems", "1,0,0,0,0,0,0");
+            });
+            Assert.Equal(remade, Find<PCTriGridUnlock>("DailyMosaic").planters[0].childPieces[0] == null);
+            Assert.Equal(remade ? 1 : 0, GardenGame.Instance().metaInventory.GetItemCount(0));
+            Assert.Equal(!remade, GardenGame.Instance().dailyChallengeComplete);
+            Assert.Equal(Today, SaveGame.GetInt("DailyMosaicLastGenerated", 0));
+            NoExceptions();
+        }
+
+        [Fact]
+        public void GemsWonInARoundAreKeptAndShownOnTheMetaInventory()
+        {
+            string data = Enter(null, false, () =>
+            {
+                GardenGame.Instance().defaultGameDef.turnsPerGame = 1;
+                GardenGame.Instance().defaultGameDef.pointsPerGem = 10;
+            });
+            PlayRound();
+            WorldInteraction.Instance().QueuePlayerDidAction();     // the round's one move
+            EngineLoop.RunFrames(600);
+            GamePieceDefinition reward = GardenGame.Instance().defaultGameDef.rewardItem;
+            int index = System.Array.IndexOf(GardenGame.Instance().allMetaInventoryItemPossibilities, reward);
+            int won = GardenGame.Instance().metaInventory.GetItemCount(index);
+            Assert.True(won > 0);
+            Assert.True(Host.Program.Click("BTN_GameOverOK"));
+            EngineLoop.RunFrames(60);
+
+            Enter(data);
+            Assert.Equal(won, GardenGame.Instance().metaInventory.GetItemCount(index));
+            Click(GameObject.Find("GemPlanterView"));
+            EngineLoop.RunFrames(90);
+            Assert.Contains(Object.FindObjectsOfType<UI_InventoryItemDisplay>(), d => d.itemDefinition == GardenGame.Instance().defaultGameDef.rewardItem);
+            NoExceptions();
+        }
+
+        [Fact]
+        public void BulbGrowsIntoAMetaPlantWhenARoundFinishes()
+        {
+            Enter();
+            GamePiece dirt = Find<GamePiece>("BulbDirt");
+            PlayRound();
+            Assert.True(Host.Program.Click("BTN_Back"));
+            EngineLoop.RunFrames(30);
+            Assert.Null(GameObject.Find("Bulb"));
+            Assert.Equal(PieceType.Plant_Meta3, dirt.StackedGamePiece().mType);
+            NoExceptions();
+        }
+
+        // A Plant1 at (0,0) and one more piece; the pattern asks for Plant1 at its origin and patternType one step along +q.
+        [Theory]
+        [InlineData(1, 0, PieceType.Plant2, PieceType.Plant2, false, 0)]       // found as drawn
+        [InlineData(0, 1, PieceType.Plant2, PieceType.Plant2, false, 1)]       // found turned by 60 degrees
+        [InlineData(1, 0, PieceType.Plant2, PieceType.Plant2, true, -1)]       // the cell is excluded
+        [InlineData(1, 0, PieceType.Rock, PieceType.Plant2, false, -1)]        // wrong piece
+        [InlineData(1, 0, PieceType.Rock, PieceType.Unspecified, false, 0)]    // wildcard cell takes any piece
+        public void FindAPatternMatchRules(int q, int r, PieceType boardType, PieceType patternType, bool excluded, int rotation)
+        {
+            Fresh.Boot(Fresh.NewDataFolder(), false);
+            HexGrid grid = new GameObject("Grid").AddComponent<HexGrid>();
+            Piece(grid, 0, 0, PieceType.Plant1);
+            Piece(grid, q, r, boardType);
+            HexPattern pattern = ScriptableObject.CreateInstance<HexPattern>();
+            pattern.cells = new[] { Cell(0, 0, PieceType.Plant1), Cell(1, 0, patternType) };
+            List<GridCoordAxial> exclude = new List<GridCoordAxial>();
+            if (excluded)
+            {
+                exclude.Add(new GridCoordAxial(q, r));
+            }
+
+            PatternInstance found;
+            Assert.Equal(rotation >= 0, PatternUtilities.FindAPatternMatch(grid, pattern, PieceType.Unspecified, exclude, out found));
+            if (rotation >= 0)
+            {
+                Assert.Equal(rotation, found.rotation);
+                Assert.Equal(new[] { new GridCoordAxial(0, 0), new GridCoordAxial(q, r) }, found.locations);
+            }
+            Assert.Empty(Fresh.Exceptions);
+        }
+
+        static void Piece(HexGrid grid, int q, int r, PieceType type)
+        {
+            GamePiece piece = new GameObject(type.ToString()).AddComponent<GamePiece>();
+            piece.mType = type;
+            grid.AddObjectToGrid(piece.gameObject, new GridCoordAxial(q, r));
+        }
+
+        static HexPattern.Cell Cell(int q, int r, PieceType type)
+        {
+            return new HexPattern.Cell { offset = new GridCoordAxial(q, r), type = type };
+        }
+    }
+}
