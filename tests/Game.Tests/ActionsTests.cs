@@ -45,11 +45,6 @@ namespace Game.Tests
             EngineLoop.RunFrames(4);
         }
 
-        static void NoExceptions()
-        {
-            Assert.True(Fresh.Exceptions.Count == 0, string.Join("\n----\n", Fresh.Exceptions.Take(3)));
-        }
-
         [Fact]
         public void ExecutorRunsByClickPointOfInterestAndUnlockAndRestoresAfterReload()
         {
@@ -76,14 +71,14 @@ namespace Game.Tests
             Assert.Equal(1, SaveGame.GetInt("arrived", 0));
             Find<PlanterCollectionUnlock>("Act_Unlock").SetUnlocked();
             EngineLoop.RunFrames(60);
-            NoExceptions();
+            Fresh.NoExceptions();
 
             Enter(data);
             Assert.Null(GameObject.Find("Act_Door"));
             Assert.Equal(0, Find<ActionObjectExecutor>("AOE_Gate").GetNamedIntVariable("hover", -1));
             Assert.NotNull(GameObject.Find("Act_Reward"));
             Assert.True(Find<ActionObjectExecutor>("AOE_Unlocked").IsUnlocked());
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         [Fact]
@@ -121,7 +116,7 @@ namespace Game.Tests
             Assert.Equal(ambient, RenderSettings.ambientLight);
             Assert.True(EngineLoop.RunUntil(() => !GameLoader.Instance().FinishedLoading(), 5));
             Assert.True(EngineLoop.RunUntil(() => GameLoader.Instance().FinishedLoading(), 120));
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         [Fact]
@@ -150,7 +145,7 @@ namespace Game.Tests
             Assert.Same(node, cam.targetNode);
             EngineLoop.RunFrames(3);
             Assert.False(CinematicMode.IsActive);
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         [Fact]
@@ -163,7 +158,7 @@ namespace Game.Tests
             Assert.Equal(GardenGame.Instance().defaultGameDef.turnsPerGame + 3, board.GetTurnsLeft());
             Assert.True(board.inventory.HasAtLeastOne(GardenGame.Instance().defaultGameDef.mPlantPrefabs[0].pieceDefinition));
             Assert.NotNull(Find<ActionObjectExecutor>("AOE_Board").GetNamedParameter("roundBud"));
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         [Theory]
@@ -178,7 +173,7 @@ namespace Game.Tests
             Assert.True(Host.Program.Click(close));
             EngineLoop.RunFrames(5);
             Assert.Equal(1, SaveGame.GetInt("overlay_done", 0));
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         [Fact]
@@ -198,7 +193,7 @@ namespace Game.Tests
             EngineLoop.RunFrames(3);
             Assert.False(bud.activeSelf);
             Assert.False(piece.IsRunningActionObject());
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         [Fact]
@@ -222,7 +217,7 @@ namespace Game.Tests
             Seconds(0.5f);
             Assert.False(look.enabled);
             Assert.Equal(Vector3.forward, head.forward);
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         [Fact]
@@ -240,7 +235,7 @@ namespace Game.Tests
             EngineLoop.RunFrames(3);
             Assert.Equal(1, SaveGame.GetInt("arrived", 0));
             Assert.Null(Object.FindObjectOfType<AOLDebugManager>());
-            NoExceptions();
+            Fresh.NoExceptions();
         }
     
         [Theory]
@@ -260,7 +255,7 @@ namespace Game.Tests
             EngineLoop.RunFrames(60);
             Enter(data);
             Assert.Equal(relock, GameObject.Find("Act_Door") != null);
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         [Theory]
@@ -279,7 +274,7 @@ namespace Game.Tests
             Cond condition = new Cond { type = type, value1 = value1, value2 = value2, compareType = compare };
             Assert.Equal(expected, ActionObjectEngine.CheckConditions(new[] { condition }, obj));
             Assert.False(ActionObjectEngine.CheckConditions(new[] { condition, new Cond { value1 = "1", value2 = "2" } }, obj));
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         [Theory]
@@ -305,7 +300,7 @@ namespace Game.Tests
             Assert.Equal(async ? 1 : 0, SaveGame.GetInt("after", 0));
             Seconds(1);
             Assert.Equal(1, SaveGame.GetInt("after", 0));
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         [Fact]
@@ -334,7 +329,7 @@ namespace Game.Tests
             EngineLoop.Step();
             Assert.True(lo.overrideTimeLeft <= 0);
             Assert.True(RenderSettings.ambientLight == start);
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         [Fact]
@@ -359,7 +354,7 @@ namespace Game.Tests
             Assert.True(look.enabled && look.effect > 0 && look.effect < 1);
             Seconds(0.5f);
             Assert.False(look.enabled);
-            NoExceptions();
+            Fresh.NoExceptions();
         }
     }
 }

@@ -51,16 +51,6 @@ namespace Game.Tests
             EngineLoop.RunFrames(3);
         }
 
-        static void Click(Vector3 at)
-        {
-            EngineLoop.SetMousePosition(at);
-            EngineLoop.RunFrames(1);
-            EngineLoop.SetMouseButton(0, true);
-            EngineLoop.RunFrames(1);
-            EngineLoop.SetMouseButton(0, false);
-            EngineLoop.RunFrames(2);
-        }
-
         // Where the piece shows on screen, if the pointer there reaches it (the top of what the ray hits, as WorldInteraction takes it).
         static Vector3? ScreenOf(GamePiece piece)
         {
@@ -84,11 +74,6 @@ namespace Game.Tests
             List<T> found = new List<T>();
             board.grid.IterateGridGamePieces(HexGrid.PieceFilter.EVERYTHING, p => { if (p is T) found.Add((T)p); });
             return found;
-        }
-
-        static void NoExceptions()
-        {
-            Assert.True(Fresh.Exceptions.Count == 0, string.Join("\n----\n", Fresh.Exceptions.Take(3)));
         }
 
         [Fact]
@@ -117,7 +102,7 @@ namespace Game.Tests
             Assert.False(UIManager.Instance().screen_Powerups.gameObject.activeSelf);
             Assert.True(UIManager.Instance().screen_playing.gameObject.activeSelf);
             Assert.Equal("1", UIManager.Instance().screen_playing.inventoryUI.GetComponentInChildren<UI_InventoryItemSlot>().countLabel.text);
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         [Fact]
@@ -139,8 +124,8 @@ namespace Game.Tests
             // a ripe plant sows onto a free neighbour; growing ripens both
             GamePiece_Plant plant = Pieces<GamePiece_Plant>(board).First(p => ScreenOf(p) != null && Neighbour(board, p) != null);
             GamePiece free = Neighbour(board, plant);
-            Click(ScreenOf(plant).Value);
-            Click(ScreenOf(free).Value);
+            Fresh.ClickAt(ScreenOf(plant).Value, 2);
+            Fresh.ClickAt(ScreenOf(free).Value, 2);
             EngineLoop.RunFrames(5);
             Assert.Equal(8, board.GetTurnsLeft());
             Assert.Equal(5, board.GetItemCount(seed));
@@ -152,7 +137,7 @@ namespace Game.Tests
             Assert.False(board.ProcessingPatterns());
             Assert.True(Host.Program.Click("BTN_Leaderboard"));
             Assert.True(UIManager.Instance().screen_Leaderboard.gameObject.activeSelf);
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         [Fact]
@@ -164,8 +149,8 @@ namespace Game.Tests
             GameObject leftover = new GameObject("RoundLeftover");
             board.AddRoundCleanupobject(leftover);
             GamePiece_Plant plant = Pieces<GamePiece_Plant>(board).First(p => ScreenOf(p) != null && Neighbour(board, p) != null);
-            Click(ScreenOf(plant).Value);
-            Click(ScreenOf(Neighbour(board, plant)).Value);
+            Fresh.ClickAt(ScreenOf(plant).Value, 2);
+            Fresh.ClickAt(ScreenOf(Neighbour(board, plant)).Value, 2);
             Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance().mGameState == GameState.GameOver, 60));
 
             UIScreen_GameOver over = UIManager.Instance().screen_GameOver;
@@ -187,7 +172,7 @@ namespace Game.Tests
             Assert.False(BoardHandler.Instance());
             Assert.False(leftover);
             Assert.True(GameObject.Find("GameBoard").GetComponent<PointOfInterest_GameBoard>().gamePieces.All(p => p.gameObject.activeSelf));
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         static void EndTurn(BoardHandler board)
@@ -223,10 +208,10 @@ namespace Game.Tests
             board.SpawnRandomReward(board.GetCenterLocation(), board.gameDef);
             EngineLoop.RunFrames(90);
             GamePiece_Pickup pickup = Pieces<GamePiece_Pickup>(board).Single();
-            Click(ScreenOf(pickup).Value);
+            Fresh.ClickAt(ScreenOf(pickup).Value, 2);
             Assert.Empty(Pieces<GamePiece_Pickup>(board));
             Assert.True(board.inventory.HasAtLeastOne(board.gameDef.mPlantPrefabs[1].pieceDefinition));
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         [Fact]
@@ -248,17 +233,7 @@ namespace Game.Tests
             Assert.False(board.mDown.activeSelf);
             Assert.True(Host.Program.Click("BTN_CloseLeaderboard"));
             Assert.False(board.gameObject.activeSelf);
-            NoExceptions();
-        }
-
-        static void ClickGui(string start)
-        {
-            KeyValuePair<string, Rect> c = EngineLoop.GuiControls.First(k => k.Key.StartsWith(start));
-            EngineLoop.SetMousePosition(c.Value.center);
-            EngineLoop.SetMouseButton(0, true);
-            EngineLoop.Step();
-            EngineLoop.SetMouseButton(0, false);
-            EngineLoop.RunFrames(2);
+            Fresh.NoExceptions();
         }
 
         [Fact]
@@ -281,17 +256,17 @@ namespace Game.Tests
 
             EngineLoop.PressKeys(KeyCode.LeftAlt, KeyCode.D);
             EngineLoop.RunFrames(2);
-            ClickGui("Spawn a rabbit");
-            ClickGui("Spawn a Armadillo");
-            ClickGui("Spawn a monolith");
+            Fresh.ClickGui("Spawn a rabbit");
+            Fresh.ClickGui("Spawn a Armadillo");
+            Fresh.ClickGui("Spawn a monolith");
             Assert.Single(Pieces<GamePiece>(board).Where(p => p.mType == PieceType.RabbitHole));
             Assert.Single(Pieces<GamePiece_Armadillo>(board));
             Assert.Single(Pieces<GamePiece_Monolith>(board));
             int turns = board.GetTurnsLeft();
             int pickups = Pieces<GamePiece_Pickup>(board).Count;
-            ClickGui("Random Reward");
+            Fresh.ClickGui("Random Reward");
             Assert.True(board.GetTurnsLeft() > turns || Pieces<GamePiece_Pickup>(board).Count > pickups);
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         // An action takes a turn, bonus turns add to them; a tutorial round counts none.
@@ -313,7 +288,7 @@ namespace Game.Tests
             board.AddBonusTurns(3, Vector3.zero);
             Assert.Equal(afterBonus, board.GetTurnsLeft());
             Assert.Equal(GameState.Playing, GardenGame.Instance().mGameState);
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         // Rabbit holes and rabbits after two turns: from the start round on the chance spawns, drops to the reset
@@ -338,7 +313,7 @@ namespace Game.Tests
             EndTurn(board);
             EndTurn(board);
             Assert.Equal(creatures, Pieces<GamePiece>(board).Count(p => p.mType == PieceType.RabbitHole || p is Rabbit));
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         [Theory]
@@ -359,7 +334,7 @@ namespace Game.Tests
             EngineLoop.RunFrames(60);
             Assert.Equal(turns, board.GetTurnsLeft());
             Assert.Equal(pickups, Pieces<GamePiece_Pickup>(board).Count);
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         [Fact]
@@ -384,7 +359,7 @@ namespace Game.Tests
             Assert.Equal(1, board.GetItemCount(def.mMonolithPrefab2.pieceDefinition));
             Assert.Equal(0, board.monolithsCombining);
             Assert.False(board.ProcessingPatterns());
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         // The game-over screen turns the round's points into energy: a gem for each whole pointsPerGem, the rest kept.
@@ -405,7 +380,7 @@ namespace Game.Tests
             Assert.Equal("30", over.finalScore.text);
             Assert.Equal(gems, over.gemCountLabel.text);
             Assert.Equal(energyLeft, GardenGame.Instance().metaInventory.redEnergy, 3);
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         static GamePiece Neighbour(BoardHandler board, GamePiece piece)

@@ -34,17 +34,6 @@ namespace Game.Tests
             return EngineLoop.GuiControls.Select(c => c.Key).FirstOrDefault(t => t.StartsWith(start));
         }
 
-        // Presses and releases the left button over the IMGUI control whose text starts so.
-        static void ClickGui(string start)
-        {
-            KeyValuePair<string, Rect> c = EngineLoop.GuiControls.First(k => k.Key.StartsWith(start));
-            EngineLoop.SetMousePosition(c.Value.center);
-            EngineLoop.SetMouseButton(0, true);
-            EngineLoop.Step();
-            EngineLoop.SetMouseButton(0, false);
-            EngineLoop.RunFrames(2);
-        }
-
         [Fact]
         public void DebugScreenOpensOnAltDAndItsButtonsWork()
         {
@@ -55,18 +44,18 @@ namespace Game.Tests
             Camera cam = Camera.main;
             Assert.NotNull(cam.GetComponent<DebugScreen>());
 
-            ClickGui("Toggle Sun Light: True");
+            Fresh.ClickGui("Toggle Sun Light: True");
             Assert.Null(GameObject.Find("SunLight (1)"));
             Assert.NotNull(Gui("Toggle Sun Light: False"));
             Assert.NotNull(Gui("Toggle Bounce Light: True"));
-            ClickGui("Down");
+            Fresh.ClickGui("Down");
             Assert.Equal(4, QualitySettings.GetQualityLevel());
 
-            ClickGui("Show FPS");
+            Fresh.ClickGui("Show FPS");
             EngineLoop.RunFrames(120);
             Assert.Matches("^6[01] FPS$", EngineLoop.GuiControls.Last().Key);
 
-            ClickGui("Exit");
+            Fresh.ClickGui("Exit");
             Assert.Null(cam.GetComponent<DebugScreen>());
             Assert.Empty(Fresh.Exceptions);
         }
@@ -248,8 +237,8 @@ namespace Game.Tests
 
             Host.Program.Execute("LeftAlt+D");
             EngineLoop.RunFrames(2);
-            ClickGui("Spawn a monolith");
-            ClickGui("Exit");
+            Fresh.ClickGui("Spawn a monolith");
+            Fresh.ClickGui("Exit");
             GamePiece mono = under.StackedGamePiece();
             Assert.Equal(PieceType.Monolith, mono.mType);
 

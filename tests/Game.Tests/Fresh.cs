@@ -54,6 +54,40 @@ namespace Game.Tests
             EngineLoop.Boot("Entry", typeof(GameLoader).Assembly);
         }
 
+        public static void NoExceptions()
+        {
+            Xunit.Assert.True(Exceptions.Count == 0, string.Join("\n----\n", Exceptions.GetRange(0, Math.Min(3, Exceptions.Count))));
+        }
+
+        // Moves the mouse to a screen point, then presses and releases the left button there, a frame each.
+        public static void ClickAt(Vector3 screenPoint, int framesAfter = 1)
+        {
+            EngineLoop.SetMousePosition(screenPoint);
+            EngineLoop.Step();
+            EngineLoop.SetMouseButton(0, true);
+            EngineLoop.Step();
+            EngineLoop.SetMouseButton(0, false);
+            EngineLoop.RunFrames(framesAfter);
+        }
+
+        // Clicks the IMGUI control (laid out last frame) whose text starts so.
+        public static void ClickGui(string start)
+        {
+            foreach (System.Collections.Generic.KeyValuePair<string, Rect> c in EngineLoop.GuiControls)
+            {
+                if (c.Key.StartsWith(start))
+                {
+                    EngineLoop.SetMousePosition(c.Value.center);
+                    EngineLoop.SetMouseButton(0, true);
+                    EngineLoop.Step();
+                    EngineLoop.SetMouseButton(0, false);
+                    EngineLoop.RunFrames(2);
+                    return;
+                }
+            }
+            throw new InvalidOperationException("No IMGUI control " + start);
+        }
+
         static void ResetStatics(Type t)
         {
             if (t.ContainsGenericParameters)

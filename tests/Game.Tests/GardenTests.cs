@@ -30,16 +30,6 @@ namespace Game.Tests
             return GameObject.Find(name).GetComponent<T>();
         }
 
-        static void Click(GameObject go)
-        {
-            EngineLoop.SetMousePosition(Camera.main.WorldToScreenPoint(go.transform.position));
-            EngineLoop.Step();
-            EngineLoop.SetMouseButton(0, true);
-            EngineLoop.Step();
-            EngineLoop.SetMouseButton(0, false);
-            EngineLoop.RunFrames(3);
-        }
-
         // At the board's node, starts a round and takes no powerup.
         static BoardHandler PlayRound()
         {
@@ -52,17 +42,12 @@ namespace Game.Tests
             return BoardHandler.Instance();
         }
 
-        static void NoExceptions()
-        {
-            Assert.True(Fresh.Exceptions.Count == 0, string.Join("\n----\n", Fresh.Exceptions.GetRange(0, System.Math.Min(3, Fresh.Exceptions.Count))));
-        }
-
         [Fact]
         public void TouchedPatternTableIsCompletedByAMatchInARound()
         {
             Enter();
             GamePiece_MetaPatternTable table = Find<GamePiece_MetaPatternTable>("PatternTable");
-            Click(table.gameObject);
+            Fresh.ClickAt(Camera.main.WorldToScreenPoint(table.gameObject.transform.position), 3);
             Assert.True(table.activatedChild.gameObject.activeSelf);
             UIWidget_MetaPatternPreview preview = Object.FindObjectOfType<UIWidget_MetaPatternPreview>();
             Assert.Equal(table.desiredPattern, preview.myPattern);
@@ -83,7 +68,7 @@ namespace Game.Tests
             Assert.Equal(table.transform, MetaWorldCamera.Instance().GetActiveOverride().targetTransform);
             EngineLoop.RunFrames(120);
             Assert.Null(Object.FindObjectOfType<UIWidget_MetaPatternPreview>());
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         static GamePieceDefinition Item(string name)
@@ -111,7 +96,7 @@ namespace Game.Tests
             inventory.TryAddItem(Item("Gem_Red"), Vector3.zero, true);
             inventory.TryAddItem(Item("Gem_Blue"), Vector3.zero, true);
             GamePiece_Planter planter = Find<GamePiece_Planter>("GemPlanter");
-            Click(GameObject.Find("GemPlanterView"));
+            Fresh.ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find("GemPlanterView").transform.position), 3);
             EngineLoop.RunFrames(90);
             Assert.True(UIManager.Instance().screen_metaInventory.gameObject.activeSelf);
 
@@ -119,7 +104,7 @@ namespace Game.Tests
             Assert.Equal(PieceType.Meta_GemRed, planter.childPieces[0].mType);
             Assert.Equal("1,0", SaveGame.GetString("World1PlanterCollectionUnlockGemPlanterUnlock0gems"));
             Assert.Equal(0, inventory.GetItemCount(0));
-            Click(planter.childPieces[0].gameObject);   // taken back out
+            Fresh.ClickAt(Camera.main.WorldToScreenPoint(planter.childPieces[0].gameObject.transform.position), 3);   // taken back out
             Assert.Null(planter.childPieces[0]);
             Assert.Equal(1, inventory.GetItemCount(0));
 
@@ -135,7 +120,7 @@ namespace Game.Tests
             Assert.True(GameObject.Find("GemPlanterReward").activeSelf);
             Assert.Equal(PieceType.Meta_GemBlue, planter.childPieces[1].mType);
             Assert.True(planter.CompletedChallenge());
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         [Fact]
@@ -145,7 +130,7 @@ namespace Game.Tests
             PCTriGridUnlock mosaic = Find<PCTriGridUnlock>("DailyMosaic");
             Assert.Equal(Today, SaveGame.GetInt("DailyMosaicLastGenerated", 0));
             Assert.Equal(3, mosaic.previewRoot.transform.childCount);
-            Click(GameObject.Find("MosaicView"));
+            Fresh.ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find("MosaicView").transform.position), 3);
             EngineLoop.RunFrames(90);
             Host.Program.Execute("S");
             EngineLoop.RunFrames(10);
@@ -162,7 +147,7 @@ namespace Game.Tests
             EngineLoop.RunFrames(2);
             Assert.False(GardenGame.Instance().dailyChallengeComplete);
             Assert.False(mosaic.targetAOLExecutor.IsUnlocked());
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         [Theory]
@@ -175,7 +160,7 @@ namespace Game.Tests
             GamePiece[] gems = Find<GamePiece_Planter>("GemPlanter").childPieces;
             Assert.Equal(first, gems[0] ? gems[0].mType : PieceType.Empty);
             Assert.Equal(second, gems[1] ? gems[1].mType : PieceType.Empty);
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         // A red gem in the mosaic's middle slot, on a mosaic made and solved daysAgo.
@@ -195,7 +180,7 @@ namespace Game.Tests
             Assert.Equal(remade ? 1 : 0, GardenGame.Instance().metaInventory.GetItemCount(0));
             Assert.Equal(!remade, GardenGame.Instance().dailyChallengeComplete);
             Assert.Equal(Today, SaveGame.GetInt("DailyMosaicLastGenerated", 0));
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         [Fact]
@@ -218,10 +203,10 @@ namespace Game.Tests
 
             Enter(data);
             Assert.Equal(won, GardenGame.Instance().metaInventory.GetItemCount(index));
-            Click(GameObject.Find("GemPlanterView"));
+            Fresh.ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find("GemPlanterView").transform.position), 3);
             EngineLoop.RunFrames(90);
             Assert.Contains(Object.FindObjectsOfType<UI_InventoryItemDisplay>(), d => d.itemDefinition == GardenGame.Instance().defaultGameDef.rewardItem);
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         [Fact]
@@ -234,7 +219,7 @@ namespace Game.Tests
             EngineLoop.RunFrames(30);
             Assert.Null(GameObject.Find("Bulb"));
             Assert.Equal(PieceType.Plant_Meta3, dirt.StackedGamePiece().mType);
-            NoExceptions();
+            Fresh.NoExceptions();
         }
 
         // A Plant1 at (0,0) and one more piece; the pattern asks for Plant1 at its origin and patternType one step along +q.

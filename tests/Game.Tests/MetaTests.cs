@@ -36,17 +36,6 @@ namespace Game.Tests
             return Node(from).connections.Find(c => c.targetNode.name == to).arrow.gameObject;
         }
 
-        // Points at the object and clicks, as the mouse would.
-        static void ClickAt(Transform target)
-        {
-            EngineLoop.SetMousePosition(Camera.main.WorldToScreenPoint(target.position));
-            EngineLoop.Step();
-            EngineLoop.SetMouseButton(0, true);
-            EngineLoop.Step();
-            EngineLoop.SetMouseButton(0, false);
-            EngineLoop.Step();
-        }
-
         static CameraOverrideParms Parms(float hold, int priority = 0, string id = null)
         {
             return new CameraOverrideParms { overrideTime = hold, blendInTime = 0.5f, blendOutTime = 0.5f, priority = priority, overrideID = id, activateCinematicMode = false };
@@ -78,7 +67,7 @@ namespace Game.Tests
             camera.onCameraMoved += () => moved++;
             camera.onCameraMovedFinished += () => finished++;
 
-            ClickAt(Arrow("NavNode_Home", "NavNode_Lookout").transform);
+            Fresh.ClickAt(Camera.main.WorldToScreenPoint(Arrow("NavNode_Home", "NavNode_Lookout").transform.position));
             Assert.Equal(lookout, camera.targetNode);
             Assert.True(camera.IsDoingBlend);
             Assert.Equal(new[] { "lost" }, from.calls);
@@ -147,7 +136,7 @@ namespace Game.Tests
             camera.OnCameraOverrideBlendOutStart += o => events.Add("blendOut");
             camera.OnCameraOverrideEnded += o => events.Add("ended");
 
-            ClickAt(trigger.transform);
+            Fresh.ClickAt(Camera.main.WorldToScreenPoint(trigger.transform.position));
             Assert.Equal(new[] { "started" }, events);
             Assert.Same(trigger, camera.ActiveCameraTrigger);
             Assert.Same(trigger, camera.GetActiveOverride().triggerOwner);
@@ -255,7 +244,7 @@ namespace Game.Tests
         {
             MetaWorldCamera camera = Enter();
             GameObject arrow = Arrow("NavNode_Home", "NavNode_Lookout");
-            ClickAt(GameObject.Find("ZoomTrigger").transform);
+            Fresh.ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find("ZoomTrigger").transform.position));
             CinematicMode.SetActive(true);
             Assert.False(arrow.activeSelf);
             Assert.Null(camera.ActiveCameraTrigger);
