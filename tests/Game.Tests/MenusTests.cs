@@ -128,6 +128,10 @@ namespace Game.Tests
             Assert.False(UI.screen_Paused.gameObject.activeSelf);
 
             Keys(KeyCode.Escape);
+            Keys(KeyCode.Escape);
+            Assert.Equal(1f, Time.timeScale);
+            Assert.False(UI.screen_Paused.gameObject.activeSelf);
+            Keys(KeyCode.Escape);
             Click("BTN_MainMenu");
             Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance().mGameState == GameState.LaunchScreen, 60));
             Assert.Equal(5, SaveGame.GetInt("someProgress", 0));
