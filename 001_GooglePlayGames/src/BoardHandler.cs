@@ -69,12 +69,12 @@ public class BoardHandler : MonoBehaviour
         {
             for (int i = 0; i < startPiece.spawnCount; i++)
             {
-                List<GamePiece> empty = GetAllEmptyPieces();
-                if (empty.Count == 0)
+                GamePiece target = RandomEmptyPiece();
+                if (!target)
                 {
                     break;
                 }
-                GamePiece piece = grid.SpawnGamePiece(empty[Random.Range(0, empty.Count)].gridLocation, startPiece.piecePrefab, true);
+                GamePiece piece = grid.SpawnGamePiece(target.gridLocation, startPiece.piecePrefab, true);
                 if (startPiece.specialSpawnAOL)
                 {
                     ActionObjectEngine.Instance().ExecuteAOL(startPiece.specialSpawnAOL, piece);
@@ -366,6 +366,13 @@ public class BoardHandler : MonoBehaviour
         return empty;
     }
 
+    // One of GetAllEmptyPieces at random, or null when there is none.
+    GamePiece RandomEmptyPiece()
+    {
+        List<GamePiece> empty = GetAllEmptyPieces();
+        return empty.Count > 0 ? empty[Random.Range(0, empty.Count)] : null;
+    }
+
     public Vector3 GetCenterLocation()
     {
         Vector3 sum = Vector3.zero;
@@ -412,13 +419,12 @@ public class BoardHandler : MonoBehaviour
     // Drops a pickup of the item onto a random empty tile; with no room it goes straight to the inventory.
     public void TryDropPickupOnBoard(GamePieceDefinition pickupDef, Vector3 fromPos)
     {
-        List<GamePiece> empty = GetAllEmptyPieces();
-        if (empty.Count == 0)
+        GamePiece target = RandomEmptyPiece();
+        if (!target)
         {
             inventory.TryAddItem(pickupDef, fromPos);
             return;
         }
-        GamePiece target = empty[Random.Range(0, empty.Count)];
         GamePiece_Pickup pickup = Instantiate(GardenGame.Instance().pickupPrefab);
         pickup.InitAndDropIntoBoard(pickupDef, fromPos, target);
         pickup.PostSpawnInit(grid);
@@ -432,19 +438,19 @@ public class BoardHandler : MonoBehaviour
 
     public void SpawnARabbitHole()
     {
-        List<GamePiece> empty = GetAllEmptyPieces();
-        if (empty.Count > 0)
+        GamePiece target = RandomEmptyPiece();
+        if (target)
         {
-            grid.SpawnGamePiece(empty[Random.Range(0, empty.Count)].gridLocation, gameDef.mRabbitHolePrefab, true);
+            grid.SpawnGamePiece(target.gridLocation, gameDef.mRabbitHolePrefab, true);
         }
     }
 
     public void TrySpawnArmadillo()
     {
-        List<GamePiece> empty = GetAllEmptyPieces();
-        if (empty.Count > 0)
+        GamePiece target = RandomEmptyPiece();
+        if (target)
         {
-            grid.SpawnGamePiece(empty[Random.Range(0, empty.Count)].gridLocation, gameDef.mArmadilloPrefab, true);
+            grid.SpawnGamePiece(target.gridLocation, gameDef.mArmadilloPrefab, true);
             EvergardenStats.UpdateStat(EvergardenStats.ARMADILLOS, 1, EvergardenStats.StatType.CUMULATIVE);
         }
     }

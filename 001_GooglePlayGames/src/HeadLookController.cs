@@ -10,12 +10,8 @@ using UnityEngine;
 
 public class HeadLookController : MonoBehaviour
 {
-    public Transform rootNode;
     public BendingSegment[] segments = new BendingSegment[0];
     public NonAffectedJoints[] nonAffectedJoints = new NonAffectedJoints[0];
-    // The head's forward and up, in the space of each segment's last joint.
-    public Vector3 headLookVector = Vector3.forward;
-    public Vector3 headUpVector = Vector3.up;
 
     public Vector3 target;
     public float effect = 1.0f;
@@ -26,11 +22,6 @@ public class HeadLookController : MonoBehaviour
 
     void Start()
     {
-        if (!rootNode)
-        {
-            rootNode = transform;
-        }
-
         chains = new Transform[segments.Length][];
         bentRotations = new Quaternion[segments.Length][];
         for (int k = 0; k < segments.Length; k++)
@@ -54,9 +45,9 @@ public class HeadLookController : MonoBehaviour
             {
                 s.origRotations[i] = chain[i].localRotation;
             }
-            s.referenceLookDir = rootNode.InverseTransformDirection(s.lastTransform.rotation * headLookVector).normalized;
-            s.referenceUpDir = rootNode.InverseTransformDirection(s.lastTransform.rotation * headUpVector).normalized;
-            s.dirUp = s.referenceUpDir;
+            // the head's forward and up, from the pose it starts in
+            s.referenceLookDir = transform.InverseTransformDirection(s.lastTransform.forward);
+            s.referenceUpDir = transform.InverseTransformDirection(s.lastTransform.up);
         }
     }
 
@@ -116,7 +107,7 @@ public class HeadLookController : MonoBehaviour
     {
         Vector3 up = s.referenceUpDir;
         Vector3 forward = Vector3.ProjectOnPlane(s.referenceLookDir, up).normalized;
-        Vector3 look = rootNode.InverseTransformDirection(target - s.lastTransform.position);
+        Vector3 look = transform.InverseTransformDirection(target - s.lastTransform.position);
         Vector3 flat = Vector3.ProjectOnPlane(look, up);
 
         float wantH = Vector3.Angle(forward, flat) * (Vector3.Dot(up, Vector3.Cross(forward, flat)) < 0.0f ? -1.0f : 1.0f);
@@ -128,7 +119,7 @@ public class HeadLookController : MonoBehaviour
         float v = s.angleV * Mathf.Deg2Rad;
         Vector3 dir = Quaternion.AngleAxis(s.angleH, up) * (forward * Mathf.Cos(v) + up * Mathf.Sin(v));
         Quaternion turn = Quaternion.FromToRotation(forward, dir);
-        Quaternion worldTurn = rootNode.rotation * turn * Quaternion.Inverse(rootNode.rotation);
+        Quaternion worldTurn = transform.rotation * turn * Quaternion.Inverse(transform.rotation);
         // The same partial turn on every joint of the chain adds up to the whole turn at its end.
         Quaternion step = Quaternion.Slerp(Quaternion.identity, worldTurn, effect / Mathf.Max(1, s.chainLength));
 

@@ -1,8 +1,9 @@
 /*
  * Namespaces that some scripts import but take nothing from: States (HexGrid, HintArrow),
- * Serializer and RTFlappID.SF (GardenGame), SharedSave (PlatformSteam) and RewiredConsts
- * (GamePiece, GamePiece_Armadillo, GamePiece_Egg). A namespace exists only while a type is in it,
- * so each holds one empty class that keeps those using directives resolving.
+ * Serializer and RTFlappID.SF (GardenGame), SharedSave (PlatformSteam), RewiredConsts
+ * (GamePiece, GamePiece_Armadillo, GamePiece_Egg) and ProtobufSaveFile (SaveFileSerializer). A
+ * namespace exists only while a type is in it, so each holds one empty class that keeps those
+ * using directives resolving.
  */
 namespace States
 {
@@ -33,6 +34,13 @@ namespace SharedSave
 }
 
 namespace RewiredConsts
+{
+    internal static class NamespaceAnchor
+    {
+    }
+}
+
+namespace ProtobufSaveFile
 {
     internal static class NamespaceAnchor
     {

@@ -87,10 +87,7 @@ public class MetaWorldCamera : MonoBehaviour
             blendInTimeLeft = parms.blendInTime,
             blendOutTimeLeft = parms.blendOutTime,
             overrideTimeLeft = parms.overrideTime > 0f ? parms.overrideTime : float.PositiveInfinity,
-            isBlendingInOrOut = parms.blendInTime > 0f,
-            startLocation = transform.position,
-            startRotation = transform.rotation,
-            startFOV = myCamera.fieldOfView
+            isBlendingInOrOut = parms.blendInTime > 0f
         };
         if (parms.doFadeInsteadOfMove)
         {
@@ -223,16 +220,17 @@ public class MetaWorldCamera : MonoBehaviour
                 continue;
             }
             CameraOverrideParms p = o.parms;
+            float weight = Weight(o);
             if (o.targetTransform)
             {
                 Quaternion look = (p.orientToTargetTransform ? o.targetTransform.rotation : rotation) * Quaternion.Euler(p.rotationOffset);
                 o.targetLocation = o.targetTransform.position - look * Vector3.forward * p.distanceOverride + look * (Vector3)p.cameraSpaceOffset;
-                rotation = Quaternion.Slerp(rotation, look, Weight(o));
+                rotation = Quaternion.Slerp(rotation, look, weight);
             }
-            position = Vector3.Lerp(position, o.targetLocation, Weight(o));
+            position = Vector3.Lerp(position, o.targetLocation, weight);
             if (p.FOVOverride > 0f)
             {
-                fov = Mathf.Lerp(fov, p.FOVOverride, Weight(o));
+                fov = Mathf.Lerp(fov, p.FOVOverride, weight);
             }
         }
         transform.SetPositionAndRotation(position, rotation);

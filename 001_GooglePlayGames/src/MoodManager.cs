@@ -28,9 +28,7 @@ public class MoodManager : MonoBehaviour
         public float blendInTime = 1.0f;
         public float blendOutTime = 1.0f;
 
-        public bool overrideAmbient = true;
         public Color ambientColor = Color.white;
-        public float ambientIntensity = 1.0f;
 
         public PostProcessProfile postProfile;
 
@@ -61,7 +59,6 @@ public class MoodManager : MonoBehaviour
     List<GlobalMoodOverrideInstance> overrides = new List<GlobalMoodOverrideInstance>();
     Dictionary<Light, LightState> baseLights = new Dictionary<Light, LightState>();
     Color baseAmbient;
-    float baseAmbientIntensity;
 
     public static MoodManager Instance()
     {
@@ -82,7 +79,6 @@ public class MoodManager : MonoBehaviour
         if (overrides.Count == 0)
         {
             baseAmbient = RenderSettings.ambientLight;
-            baseAmbientIntensity = RenderSettings.ambientIntensity;
         }
 
         GlobalMoodOverrideInstance inst = new GlobalMoodOverrideInstance();
@@ -148,7 +144,6 @@ public class MoodManager : MonoBehaviour
 
             if (inst.overrideTimeLeft <= 0.0f)
             {
-                inst.weight = 0.0f;
                 if (inst.volume)
                 {
                     RuntimeUtilities.DestroyVolume(inst.volume, false, true);
@@ -178,7 +173,6 @@ public class MoodManager : MonoBehaviour
     void Apply()
     {
         Color ambient = baseAmbient;
-        float ambientIntensity = baseAmbientIntensity;
 
         foreach (KeyValuePair<Light, LightState> pair in baseLights)
         {
@@ -192,11 +186,7 @@ public class MoodManager : MonoBehaviour
         foreach (GlobalMoodOverrideInstance inst in overrides)
         {
             GlobalMoodSettings s = inst.settings;
-            if (s.overrideAmbient)
-            {
-                ambient = Color.Lerp(ambient, s.ambientColor, inst.weight);
-                ambientIntensity = Mathf.Lerp(ambientIntensity, s.ambientIntensity, inst.weight);
-            }
+            ambient = Color.Lerp(ambient, s.ambientColor, inst.weight);
 
             for (int i = 0; inst.lights != null && i < inst.lights.Count; i++)
             {
@@ -210,7 +200,6 @@ public class MoodManager : MonoBehaviour
         }
 
         RenderSettings.ambientLight = ambient;
-        RenderSettings.ambientIntensity = ambientIntensity;
 
         if (overrides.Count == 0)
         {

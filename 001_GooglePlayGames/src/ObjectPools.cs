@@ -25,13 +25,13 @@ public class ObjectPools : MonoBehaviour
 
     public AudioSource GetAudioSource()
     {
-        AudioSource source = null;
-        while (!source && freeAudioSources.Count > 0)
+        AudioSource source;
+        if (freeAudioSources.Count > 0)
         {
             source = freeAudioSources[freeAudioSources.Count - 1];
             freeAudioSources.RemoveAt(freeAudioSources.Count - 1);
         }
-        if (!source)
+        else
         {
             source = new GameObject("PooledAudioSource").AddComponent<AudioSource>();
             source.transform.SetParent(transform, false);
@@ -51,19 +51,13 @@ public class ObjectPools : MonoBehaviour
     public GameObject GetGeneric(GameObject prefab)
     {
         List<GameObject> free;
-        if (freeObjects.TryGetValue(prefab, out free))
+        if (freeObjects.TryGetValue(prefab, out free) && free.Count > 0)
         {
-            while (free.Count > 0)
-            {
-                GameObject pooled = free[free.Count - 1];
-                free.RemoveAt(free.Count - 1);
-                if (pooled)
-                {
-                    pooled.transform.SetParent(null, false);
-                    pooled.SetActive(true);
-                    return pooled;
-                }
-            }
+            GameObject pooled = free[free.Count - 1];
+            free.RemoveAt(free.Count - 1);
+            pooled.transform.SetParent(null, false);
+            pooled.SetActive(true);
+            return pooled;
         }
         GameObject obj = Instantiate(prefab);
         obj.SetActive(true);

@@ -5,8 +5,6 @@ using System.Collections.Generic;
 
 public class PatternInstance
 {
-    public HexPattern pattern;
-    public GridCoordAxial origin;
     // 60 degree steps, as GridUtilities.RotateCubeCoord takes them
     public int rotation;
     // the board cells of the pattern's cells, in the pattern's order

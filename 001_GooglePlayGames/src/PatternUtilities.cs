@@ -13,7 +13,7 @@ public static class PatternUtilities
     public static bool FindAPatternMatch(HexGrid grid, HexPattern pattern, PieceType wildcardType, List<GridCoordAxial> excludePieces, out PatternInstance foundPattern)
     {
         foundPattern = null;
-        if (grid == null || pattern == null || pattern.cells.Length == 0)
+        if (pattern.cells.Length == 0)
         {
             return false;
         }
@@ -41,7 +41,7 @@ public static class PatternUtilities
 
                 if (matches)
                 {
-                    foundPattern = new PatternInstance { pattern = pattern, origin = origin, rotation = rotation, locations = locations };
+                    foundPattern = new PatternInstance { rotation = rotation, locations = locations };
                     return true;
                 }
             }

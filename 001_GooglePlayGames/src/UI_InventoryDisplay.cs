@@ -89,7 +89,6 @@ public class UI_InventoryDisplay : MonoBehaviour
         UI_InventoryItemDisplay item = Instantiate(itemPrefab, slots[index].transform, false);
         item.gameObject.SetActive(true);
         item.transform.localPosition = Vector3.zero;
-        item.myInventorySlot = slots[index].transform;
         item.Init(index, inventory, inventory.TryGetItemDefAtIndex(index), this, dragTargetInventory);
         items[index] = item;
         return item;

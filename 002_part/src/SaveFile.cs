@@ -11,10 +11,10 @@ using ProtoBuf;
 [ProtoContract]
 public class SaveFile : IExtensible
 {
-    [ProtoMember(ProtobufSaveFile.SaveFileFields.StringValues)]
+    [ProtoMember(1)]
     public Dictionary<string, string> stringValues;
 
-    [ProtoMember(ProtobufSaveFile.SaveFileFields.IntValues)]
+    [ProtoMember(2)]
     public Dictionary<string, int> intValues;
 
     private IExtension extensionData;

@@ -114,18 +114,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T SetDelay<T>(this T t, float delay) where T : Tween
-        {
-            t.delay = delay;
-            return t;
-        }
-
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween
-        {
-            t.isIndependentUpdate = isIndependentUpdate;
-            return t;
-        }
-
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
             t.onComplete = action;
@@ -142,14 +130,6 @@ namespace DG.Tweening
         {
             s.Add(new ValueTweener<float>(() => 0f, x => { }, 0f, interval, Mathf.LerpUnclamped));
             return s;
-        }
-    }
-
-    public static class TweenExtensions
-    {
-        public static void Kill(this Tween t, bool complete = false)
-        {
-            TweenManager.Kill(t, complete);
         }
     }
 

@@ -38,7 +38,6 @@ namespace DG.Tweening
         internal bool isIndependentUpdate;
         internal bool active = true;
         internal bool isComplete;
-        internal bool isNested;
         internal TweenCallback onComplete;
         bool started;
 
@@ -176,7 +175,6 @@ namespace DG.Tweening
         internal void Add(Tween tween)
         {
             TweenManager.Remove(tween);
-            tween.isNested = true;
             children.Add(new KeyValuePair<float, Tween>(duration, tween));
             duration += tween.FullDuration;
         }

@@ -20,8 +20,6 @@ namespace UnityEngine.Recorder.Input
 
     public class RecorderInput : IDisposable
     {
-        public RecorderInputSettings settings { get; set; }
-
         public virtual void SessionCreated(RecordingSession session)
         {
         }

@@ -10,15 +10,8 @@ namespace UnityEngine.Recorder
     [AttributeUsage(AttributeTargets.Class)]
     public class RecorderAttribute : Attribute
     {
-        public Type settings;
-        public string category;
-        public string displayName;
-
         public RecorderAttribute(Type settingsType, string category, string displayName)
         {
-            settings = settingsType;
-            this.category = category;
-            this.displayName = displayName;
         }
     }
 
@@ -101,7 +94,6 @@ namespace UnityEngine.Recorder
             foreach (RecorderInputSettings inputSettings in settings.inputsSettings)
             {
                 RecorderInput input = (RecorderInput)Activator.CreateInstance(inputSettings.inputType);
-                input.settings = inputSettings;
                 m_Inputs.Add(input);
             }
             foreach (RecorderInput input in m_Inputs)

@@ -50,7 +50,6 @@ namespace Rewired
         protected Platforms.Platform platform;
         protected Platforms.WebplayerPlatform webplayerPlatform;
         protected bool isEditor;
-        Utils.Interfaces.IExternalTools externalTools;
 
         protected abstract void DetectPlatform();
 
@@ -62,7 +61,7 @@ namespace Rewired
         {
             DetectPlatform();
             CheckRecompile();
-            externalTools = GetExternalTools();
+            GetExternalTools();
         }
     }
 }

@@ -130,11 +130,6 @@ namespace Rewired
             return AnyKey(actionName, true, Input.GetKeyUp);
         }
 
-        public bool GetButton(string actionName)
-        {
-            return AnyKey(actionName, true, Input.GetKey);
-        }
-
         public float GetAxis(string actionName)
         {
             return GetAxisRaw(actionName);

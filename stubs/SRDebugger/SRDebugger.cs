@@ -57,7 +57,6 @@ namespace SRDebugger.Services
     {
         public string Message;
         public string StackTrace;
-        public LogType LogType;
     }
 
     public interface IConsoleService
@@ -103,7 +102,7 @@ namespace SRDebugger.Services
             {
                 entries.RemoveAt(0);
             }
-            entries.Add(new ConsoleEntry { Message = condition, StackTrace = stackTrace, LogType = type });
+            entries.Add(new ConsoleEntry { Message = condition, StackTrace = stackTrace });
         }
 
         public IEnumerator<ConsoleEntry> GetEnumerator()

@@ -65,11 +65,8 @@ namespace Steamworks
 
     public static class SteamClient
     {
-        private static SteamAPIWarningMessageHook_t s_warningHook;
-
         public static void SetWarningMessageHook(SteamAPIWarningMessageHook_t pFunction)
         {
-            s_warningHook = pFunction;
         }
     }
 

@@ -1,6 +1,5 @@
 // Stand-in for Unity's Camera (UnityEngine): keeps its settings, renders nothing, real perspective/orthographic screen geometry.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -12,15 +11,6 @@ namespace UnityEngine
         MotionVectors = 4
     }
 
-    public enum CameraClearFlags
-    {
-        Skybox = 1,
-        Color = 2,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
-    }
-
     public sealed class Camera : Behaviour
     {
         public float fieldOfView = 60f;
@@ -28,10 +18,7 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public float nearClipPlane = 0.3f;
         public float farClipPlane = 1000f;
-        public float depth;
         public int cullingMask = -1;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         public DepthTextureMode depthTextureMode;
         public RenderTexture targetTexture;
         float m_Aspect = -1f;
@@ -51,17 +38,6 @@ namespace UnityEngine
             }
         }
 
-        public static Camera[] allCameras
-        {
-            get
-            {
-                List<Camera> list = new List<Camera>();
-                foreach (Camera c in EngineLoop.s_Cameras)
-                    if (!c.m_Destroyed && c.isActiveAndEnabled) list.Add(c);
-                return list.ToArray();
-            }
-        }
-
         public int pixelWidth
         {
             get { return targetTexture != null ? targetTexture.width : Screen.width; }
@@ -76,11 +52,6 @@ namespace UnityEngine
         {
             get { return m_Aspect > 0f ? m_Aspect : (float)pixelWidth / Math.Max(1, pixelHeight); }
             set { m_Aspect = value; }
-        }
-
-        public void ResetAspect()
-        {
-            m_Aspect = -1f;
         }
 
         public void Render()

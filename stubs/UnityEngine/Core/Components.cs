@@ -40,16 +40,6 @@ namespace UnityEngine
             return m_GameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return m_GameObject.GetComponent(type);
-        }
-
-        public bool TryGetComponent<T>(out T component)
-        {
-            return m_GameObject.TryGetComponent(out component);
-        }
-
         public T[] GetComponents<T>()
         {
             return m_GameObject.GetComponents<T>();
@@ -60,19 +50,9 @@ namespace UnityEngine
             m_GameObject.GetComponents(results);
         }
 
-        public Component[] GetComponents(Type type)
-        {
-            return m_GameObject.GetComponents(type);
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {
             return m_GameObject.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentInChildren(type, includeInactive);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -80,49 +60,9 @@ namespace UnityEngine
             return m_GameObject.GetComponentsInChildren<T>(includeInactive);
         }
 
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentsInChildren(type, includeInactive);
-        }
-
         public T GetComponentInParent<T>()
         {
             return m_GameObject.GetComponentInParent<T>();
-        }
-
-        public Component GetComponentInParent(Type type)
-        {
-            return m_GameObject.GetComponentInParent(type);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentsInParent<T>(includeInactive);
-        }
-
-        public void SendMessage(string methodName)
-        {
-            m_GameObject.SendMessage(methodName);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            m_GameObject.SendMessage(methodName, value);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            m_GameObject.SendMessage(methodName, options);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            m_GameObject.SendMessage(methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            m_GameObject.BroadcastMessage(methodName, parameter, options);
         }
     }
 
@@ -182,56 +122,15 @@ namespace UnityEngine
             if (routine != null && routine.m_Owner == this) Coroutines.Stop(routine);
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in EngineLoop.s_Coroutines.ToArray())
-                if (c.m_Owner == this && c.m_Routine == routine) Coroutines.Stop(c);
-        }
-
         public void StopCoroutine(string methodName)
         {
             foreach (Coroutine c in EngineLoop.s_Coroutines.ToArray())
                 if (c.m_Owner == this && c.m_MethodName == methodName) Coroutines.Stop(c);
         }
 
-        public void StopAllCoroutines()
-        {
-            Coroutines.StopAll(this);
-        }
-
-        public void Invoke(string methodName, float time)
-        {
-            InvokeRepeating(methodName, time, -1f);
-        }
-
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             EngineLoop.s_Invokes.Add(new InvokeTimer { owner = this, method = methodName, due = Time.time + time, rate = repeatRate });
-        }
-
-        public void CancelInvoke()
-        {
-            EngineLoop.s_Invokes.RemoveAll(i => i.owner == this);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            EngineLoop.s_Invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return EngineLoop.s_Invokes.Exists(i => i.owner == this);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return EngineLoop.s_Invokes.Exists(i => i.owner == this && i.method == methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 
@@ -270,11 +169,6 @@ namespace UnityEngine
             }
             byName[key] = found;
             return found;
-        }
-
-        internal static bool Has(Object target, string name)
-        {
-            return FindMethod(target.GetType(), name, false) != null;
         }
 
         internal static object Invoke(Object target, MethodInfo m, object[] args)

@@ -12,7 +12,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour m_Owner;
-        internal IEnumerator m_Routine;
         internal string m_MethodName;
         internal readonly List<IEnumerator> m_Stack = new List<IEnumerator>();
         internal bool m_Done;
@@ -57,11 +56,8 @@ namespace UnityEngine
 
         public WaitForSecondsRealtime(float time)
         {
-            waitTime = time;
             m_Until = Time.realtimeSinceStartup + time;
         }
-
-        public float waitTime { get; set; }
 
         public override bool keepWaiting
         {
@@ -73,65 +69,22 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !m_Predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return m_Predicate(); }
-        }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         internal bool m_IsDone;
-        internal float m_Progress;
 
         public bool isDone
         {
             get { return m_IsDone; }
         }
 
-        public float progress
-        {
-            get { return m_Progress; }
-        }
-
         public bool allowSceneActivation { get; set; } = true;
-
-        public int priority { get; set; }
 
         public event Action<AsyncOperation> completed;
 
         internal void Complete()
         {
             m_IsDone = true;
-            m_Progress = 1f;
             if (completed != null) completed(this);
         }
     }
@@ -146,7 +99,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!", owner);
                 return null;
             }
-            Coroutine c = new Coroutine { m_Owner = owner, m_Routine = routine, m_MethodName = methodName };
+            Coroutine c = new Coroutine { m_Owner = owner, m_MethodName = methodName };
             c.m_Stack.Add(routine);
             EngineLoop.s_Coroutines.Add(c);
             Advance(c, false);

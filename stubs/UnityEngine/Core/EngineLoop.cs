@@ -98,14 +98,12 @@ namespace UnityEngine
             PlainState.Reset();
             Application.ClearEvents();
             SceneManager.ClearEvents();
-            PlayerPrefs.Forget();
         }
 
         public static void Configure(string dataPath, bool debugBuild)
         {
             Application.s_DataDir = dataPath;
             Debug.s_DebugBuild = debugBuild;
-            PlayerPrefs.Forget();
         }
 
         public static void RegisterScene(string name, Action build)

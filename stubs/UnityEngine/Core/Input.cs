@@ -11,7 +11,6 @@ namespace UnityEngine
         internal static HashSet<KeyCode> s_Queued = new HashSet<KeyCode>();
         internal static bool[] s_MouseWanted = new bool[7];
         internal static Vector3 s_MousePosition;
-        static string s_InputString = "";
 
         internal static void Reset()
         {
@@ -20,7 +19,6 @@ namespace UnityEngine
             s_Queued.Clear();
             s_MouseWanted = new bool[7];
             s_MousePosition = Vector3.zero;
-            s_InputString = "";
         }
 
         internal static void NextFrame()
@@ -33,20 +31,6 @@ namespace UnityEngine
             s_Queued.Clear();
             for (int i = 0; i < s_MouseWanted.Length; i++)
                 if (s_MouseWanted[i]) s_Held.Add(KeyCode.Mouse0 + i);
-            bool shift = s_Held.Contains(KeyCode.LeftShift) || s_Held.Contains(KeyCode.RightShift);
-            System.Text.StringBuilder sb = new System.Text.StringBuilder();
-            foreach (KeyCode k in s_Held)
-            {
-                if (s_Prev.Contains(k)) continue;
-                if (k >= KeyCode.A && k <= KeyCode.Z) sb.Append(shift ? char.ToUpperInvariant((char)k) : (char)k);
-                else if (k >= KeyCode.Alpha0 && k <= KeyCode.Alpha9) sb.Append((char)('0' + (k - KeyCode.Alpha0)));
-                else if (k >= KeyCode.Keypad0 && k <= KeyCode.Keypad9) sb.Append((char)('0' + (k - KeyCode.Keypad0)));
-                else if (k == KeyCode.Space) sb.Append(' ');
-                else if (k == KeyCode.Backspace) sb.Append('\b');
-                else if (k == KeyCode.Return || k == KeyCode.KeypadEnter) sb.Append('\n');
-                else if (k >= KeyCode.Exclaim && k <= KeyCode.BackQuote && (k < KeyCode.Alpha0 || k > KeyCode.Alpha9)) sb.Append((char)k);
-            }
-            s_InputString = sb.ToString();
         }
 
         public static bool GetKey(KeyCode key)
@@ -62,16 +46,6 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key)
         {
             return !s_Held.Contains(key) && s_Prev.Contains(key);
-        }
-
-        public static bool GetKey(string name)
-        {
-            return GetKey(KeyNames.Parse(name));
-        }
-
-        public static bool GetKeyDown(string name)
-        {
-            return GetKeyDown(KeyNames.Parse(name));
         }
 
         public static bool GetKeyUp(string name)
@@ -94,11 +68,6 @@ namespace UnityEngine
             return GetKeyUp(KeyCode.Mouse0 + button);
         }
 
-        public static bool anyKey
-        {
-            get { return s_Held.Count > 0; }
-        }
-
         public static bool anyKeyDown
         {
             get
@@ -107,11 +76,6 @@ namespace UnityEngine
                     if (!s_Prev.Contains(k)) return true;
                 return false;
             }
-        }
-
-        public static string inputString
-        {
-            get { return s_InputString; }
         }
 
         public static Vector3 mousePosition

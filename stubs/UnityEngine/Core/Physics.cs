@@ -1,4 +1,4 @@
-// Stand-in for Unity's colliders, Physics raycasts and LayerMask (UnityEngine): rays against collider world bounds, no simulation.
+// Stand-in for Unity's colliders and Physics raycasts (UnityEngine): rays against collider world bounds, no simulation.
 using System;
 using System.Collections.Generic;
 
@@ -116,22 +116,8 @@ namespace UnityEngine
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int IgnoreRaycastLayer = 1 << 2;
-        public const int AllLayers = ~0;
 
         public static bool queriesHitTriggers { get; set; } = true;
-
-        public static bool Raycast(Ray ray)
-        {
-            RaycastHit hit;
-            return Raycast(ray, out hit, float.PositiveInfinity, DefaultRaycastLayers);
-        }
-
-        public static bool Raycast(Ray ray, float maxDistance, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit hit;
-            return Raycast(ray, out hit, maxDistance, layerMask);
-        }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
@@ -148,11 +134,6 @@ namespace UnityEngine
             RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask);
             hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
             return hits.Length > 0;
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
         }
 
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
@@ -181,46 +162,6 @@ namespace UnityEngine
             if (nx >= ny && nx >= nz) return new Vector3(Math.Sign(d.x), 0f, 0f);
             if (ny >= nz) return new Vector3(0f, Math.Sign(d.y), 0f);
             return new Vector3(0f, 0f, Math.Sign(d.z));
-        }
-    }
-
-    public struct LayerMask
-    {
-        static readonly string[] s_Names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-
-        public int value { get; set; }
-
-        public static implicit operator int(LayerMask mask)
-        {
-            return mask.value;
-        }
-
-        public static implicit operator LayerMask(int intVal)
-        {
-            return new LayerMask { value = intVal };
-        }
-
-        public static string LayerToName(int layer)
-        {
-            return layer >= 0 && layer < s_Names.Length ? s_Names[layer] : "";
-        }
-
-        public static int NameToLayer(string layerName)
-        {
-            for (int i = 0; i < s_Names.Length; i++)
-                if (s_Names[i] == layerName && layerName != "") return i;
-            return -1;
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (string n in layerNames)
-            {
-                int l = NameToLayer(n);
-                if (l >= 0) mask |= 1 << l;
-            }
-            return mask;
         }
     }
 }

@@ -70,34 +70,6 @@ namespace UnityEngine.SceneManagement
             get { return m_Data != null ? m_Data.name : null; }
         }
 
-        public bool isLoaded
-        {
-            get { return m_Data != null && m_Data.loaded; }
-        }
-
-        public bool IsValid()
-        {
-            return m_Data != null;
-        }
-
-        public GameObject[] GetRootGameObjects()
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in EngineLoop.s_Objects)
-                if (!go.m_Destroyed && go.m_Transform.m_Parent == null && go.m_Scene == m_Data) list.Add(go);
-            return list.ToArray();
-        }
-
-        public static bool operator ==(Scene a, Scene b)
-        {
-            return a.m_Data == b.m_Data;
-        }
-
-        public static bool operator !=(Scene a, Scene b)
-        {
-            return a.m_Data != b.m_Data;
-        }
-
         public override bool Equals(object other)
         {
             return other is Scene && ((Scene)other).m_Data == m_Data;
@@ -116,11 +88,6 @@ namespace UnityEngine.SceneManagement
         internal static void ClearEvents()
         {
             sceneLoaded = null;
-        }
-
-        public static Scene GetActiveScene()
-        {
-            return new Scene(EngineLoop.s_ActiveScene);
         }
 
         public static void LoadScene(string sceneName)
@@ -160,11 +127,7 @@ namespace UnityEngine.SceneManagement
             List<PendingLoad> pending = new List<PendingLoad>(EngineLoop.s_PendingLoads);
             foreach (PendingLoad p in pending)
             {
-                if (!p.op.allowSceneActivation)
-                {
-                    p.op.m_Progress = 0.9f;
-                    continue;
-                }
+                if (!p.op.allowSceneActivation) continue;
                 EngineLoop.s_PendingLoads.Remove(p);
                 LoadNow(p.name, p.mode);
                 p.op.Complete();
@@ -195,7 +158,6 @@ namespace UnityEngine.SceneManagement
             if (mode == LoadSceneMode.Single || EngineLoop.s_ActiveScene == null || !EngineLoop.s_ActiveScene.loaded)
             {
                 EngineLoop.s_ActiveScene = sd;
-                Time.s_LevelLoadTime = Time.time;
             }
             SceneData previous = EngineLoop.s_BuildScene;
             EngineLoop.s_BuildScene = sd;

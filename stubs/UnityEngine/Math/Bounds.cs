@@ -1,4 +1,4 @@
-// Stand-in for Unity's Bounds (UnityEngine): an axis-aligned box with Encapsulate, Contains and slab-method ray tests.
+// Stand-in for Unity's Bounds (UnityEngine): an axis-aligned box with Encapsulate and slab-method ray tests.
 using System;
 
 namespace UnityEngine
@@ -16,7 +16,6 @@ namespace UnityEngine
         }
 
         public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-        public Vector3 size { get { return m_Extents * 2f; } set { m_Extents = value * 0.5f; } }
         public Vector3 extents { get { return m_Extents; } set { m_Extents = value; } }
         public Vector3 min { get { return m_Center - m_Extents; } set { SetMinMax(value, max); } }
         public Vector3 max { get { return m_Center + m_Extents; } set { SetMinMax(min, value); } }
@@ -36,13 +35,6 @@ namespace UnityEngine
         {
             Encapsulate(bounds.center - bounds.extents);
             Encapsulate(bounds.center + bounds.extents);
-        }
-
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min;
-            Vector3 hi = max;
-            return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
         }
 
         public bool IntersectRay(Ray ray, out float distance)
@@ -82,16 +74,6 @@ namespace UnityEngine
             }
             distance = Math.Max(0f, tNear);
             return true;
-        }
-
-        public static bool operator ==(Bounds a, Bounds b)
-        {
-            return a.center == b.center && a.extents == b.extents;
-        }
-
-        public static bool operator !=(Bounds a, Bounds b)
-        {
-            return !(a == b);
         }
 
         public bool Equals(Bounds other)

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Matrix4x4 (UnityEngine): a real 4x4 float matrix (mRowColumn fields) with TRS, products and point/vector transforms.
+// Stand-in for Unity's Matrix4x4 (UnityEngine): a real 4x4 float matrix (mRowColumn fields) with TRS, products and point transforms.
 using System;
 using System.Globalization;
 
@@ -11,8 +11,6 @@ namespace UnityEngine
         public float m01, m11, m21, m31;
         public float m02, m12, m22, m32;
         public float m03, m13, m23, m33;
-
-        public static Matrix4x4 zero { get { return new Matrix4x4(); } }
 
         public static Matrix4x4 identity
         {
@@ -101,30 +99,12 @@ namespace UnityEngine
             return new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]);
         }
 
-        public Vector3 MultiplyPoint(Vector3 p)
-        {
-            float x = m00 * p.x + m01 * p.y + m02 * p.z + m03;
-            float y = m10 * p.x + m11 * p.y + m12 * p.z + m13;
-            float z = m20 * p.x + m21 * p.y + m22 * p.z + m23;
-            float w = m30 * p.x + m31 * p.y + m32 * p.z + m33;
-            w = 1f / w;
-            return new Vector3(x * w, y * w, z * w);
-        }
-
         public Vector3 MultiplyPoint3x4(Vector3 p)
         {
             return new Vector3(
                 m00 * p.x + m01 * p.y + m02 * p.z + m03,
                 m10 * p.x + m11 * p.y + m12 * p.z + m13,
                 m20 * p.x + m21 * p.y + m22 * p.z + m23);
-        }
-
-        public Vector3 MultiplyVector(Vector3 v)
-        {
-            return new Vector3(
-                m00 * v.x + m01 * v.y + m02 * v.z,
-                m10 * v.x + m11 * v.y + m12 * v.z,
-                m20 * v.x + m21 * v.y + m22 * v.z);
         }
 
         public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
@@ -138,16 +118,6 @@ namespace UnityEngine
                 }
             }
             return m;
-        }
-
-        public static bool operator ==(Matrix4x4 a, Matrix4x4 b)
-        {
-            return a.Equals(b);
-        }
-
-        public static bool operator !=(Matrix4x4 a, Matrix4x4 b)
-        {
-            return !a.Equals(b);
         }
 
         public bool Equals(Matrix4x4 other)

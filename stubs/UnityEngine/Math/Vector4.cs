@@ -1,4 +1,4 @@
-// Stand-in for Unity's Vector4 (UnityEngine): four floats with the Vector2/Vector3 conversions shader parameters take.
+// Stand-in for Unity's Vector4 (UnityEngine): four floats with the Vector3 conversion shader parameters take.
 using System;
 using System.Globalization;
 
@@ -20,16 +20,6 @@ namespace UnityEngine
             this.w = w;
         }
 
-        public Vector4(float x, float y, float z)
-        {
-            this.x = x;
-            this.y = y;
-            this.z = z;
-            w = 0f;
-        }
-
-        public static Vector4 zero { get { return new Vector4(0f, 0f, 0f, 0f); } }
-
         public float sqrMagnitude { get { return x * x + y * y + z * z + w * w; } }
 
         public static implicit operator Vector4(Vector3 v)
@@ -37,34 +27,9 @@ namespace UnityEngine
             return new Vector4(v.x, v.y, v.z, 0f);
         }
 
-        public static implicit operator Vector3(Vector4 v)
-        {
-            return new Vector3(v.x, v.y, v.z);
-        }
-
-        public static implicit operator Vector4(Vector2 v)
-        {
-            return new Vector4(v.x, v.y, 0f, 0f);
-        }
-
-        public static implicit operator Vector2(Vector4 v)
-        {
-            return new Vector2(v.x, v.y);
-        }
-
-        public static Vector4 operator +(Vector4 a, Vector4 b)
-        {
-            return new Vector4(a.x + b.x, a.y + b.y, a.z + b.z, a.w + b.w);
-        }
-
         public static Vector4 operator -(Vector4 a, Vector4 b)
         {
             return new Vector4(a.x - b.x, a.y - b.y, a.z - b.z, a.w - b.w);
-        }
-
-        public static Vector4 operator *(Vector4 a, float d)
-        {
-            return new Vector4(a.x * d, a.y * d, a.z * d, a.w * d);
         }
 
         public static bool operator ==(Vector4 a, Vector4 b)

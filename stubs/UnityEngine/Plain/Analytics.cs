@@ -34,11 +34,6 @@ namespace UnityEngine.Analytics
             return enabled ? AnalyticsResult.Ok : AnalyticsResult.AnalyticsDisabled;
         }
 
-        public static AnalyticsResult CustomEvent(string customEventName)
-        {
-            return CustomEvent(customEventName, new Dictionary<string, object>());
-        }
-
         // Like the service, more than 10 parameters are refused.
         public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {

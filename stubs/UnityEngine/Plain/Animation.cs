@@ -1,5 +1,5 @@
-// Stand-in for Unity's Animator and ParticleSystem (UnityEngine): parameters, state name and play flags are kept, nothing animates.
-// There is no controller: parameters are those set so far, and the current state only changes through Play(stateName).
+// Stand-in for Unity's Animator and ParticleSystem (UnityEngine): parameters are kept, nothing animates or plays.
+// There is no controller: parameters are those set so far, and no state is ever current.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -39,7 +39,6 @@ namespace UnityEngine
         private List<AnimatorControllerParameter> m_Parameters = new List<AnimatorControllerParameter>();
         private string m_State;
 
-        public float speed = 1f;
         public bool keepAnimatorControllerStateOnDisable;
 
         public AnimatorControllerParameter[] parameters
@@ -52,11 +51,6 @@ namespace UnityEngine
             Set(name, true, AnimatorControllerParameterType.Trigger);
         }
 
-        public void ResetTrigger(string name)
-        {
-            Set(name, false, AnimatorControllerParameterType.Trigger);
-        }
-
         public void SetBool(string name, bool value)
         {
             Set(name, value, AnimatorControllerParameterType.Bool);
@@ -67,30 +61,9 @@ namespace UnityEngine
             Set(name, value, AnimatorControllerParameterType.Float);
         }
 
-        public void SetInteger(string name, int value)
-        {
-            Set(name, value, AnimatorControllerParameterType.Int);
-        }
-
         public bool GetBool(string name)
         {
             return Get<bool>(name);
-        }
-
-        public float GetFloat(string name)
-        {
-            return Get<float>(name);
-        }
-
-        public int GetInteger(string name)
-        {
-            return Get<int>(name);
-        }
-
-        public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
-        {
-            int dot = stateName.LastIndexOf('.');
-            m_State = dot >= 0 ? stateName.Substring(dot + 1) : stateName;
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
@@ -116,36 +89,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        private bool m_Playing;
-
-        public bool isPlaying
-        {
-            get { return m_Playing; }
-        }
-
         public void Play(bool withChildren = true)
-        {
-            SetPlaying(true, withChildren);
-        }
-
-        public void Stop(bool withChildren = true)
-        {
-            SetPlaying(false, withChildren);
-        }
-
-        private void SetPlaying(bool playing, bool withChildren)
-        {
-            m_Playing = playing;
-            if (withChildren)
-            {
-                foreach (ParticleSystem child in GetComponentsInChildren<ParticleSystem>())
-                {
-                    child.m_Playing = playing;
-                }
-            }
-        }
-
-        public void Clear(bool withChildren = true)
         {
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's audio (UnityEngine, UnityEngine.Audio): sources, clips, listener and mixers keep their settings and
+// Stand-in for Unity's audio (UnityEngine, UnityEngine.Audio): sources, clips and mixers keep their settings and
 // play silently; a source reports playing until Stop or, unless looping, until its clip's length has passed.
 using System.Collections.Generic;
 using UnityEngine.Audio;
@@ -20,14 +20,6 @@ namespace UnityEngine
 
     public class AudioListener : Behaviour
     {
-        public static float volume = 1f;
-        public static bool pause;
-
-        internal static void Reset()
-        {
-            volume = 1f;
-            pause = false;
-        }
     }
 
     public class AudioSource : Behaviour
@@ -43,8 +35,6 @@ namespace UnityEngine
 
         public AudioClip clip;
         public bool loop;
-        public bool mute;
-        public bool playOnAwake = true;
         public AudioMixerGroup outputAudioMixerGroup;
 
         private static float Now
@@ -71,21 +61,6 @@ namespace UnityEngine
             {
                 Rebase();
                 m_Pitch = Mathf.Clamp(value, -3f, 3f);
-            }
-        }
-
-        public float time
-        {
-            get
-            {
-                Settle();
-                float position = Position();
-                return loop && clip != null && clip.length > 0f ? position % clip.length : position;
-            }
-            set
-            {
-                m_Position = value;
-                m_Since = Now;
             }
         }
 
@@ -123,15 +98,6 @@ namespace UnityEngine
             }
             float end = Now + clip.length / System.Math.Max(System.Math.Abs(m_Pitch), 0.01f);
             m_OneShotEnd = System.Math.Max(m_OneShotEnd, end);
-        }
-
-        public void Pause()
-        {
-            if (m_Playing && !m_Paused)
-            {
-                Rebase();
-                m_Paused = true;
-            }
         }
 
         public void Stop()
@@ -180,11 +146,6 @@ namespace UnityEngine.Audio
         public bool GetFloat(string name, out float value)
         {
             return m_Floats.TryGetValue(name, out value);
-        }
-
-        public bool ClearFloat(string name)
-        {
-            return m_Floats.Remove(name);
         }
     }
 

@@ -2,7 +2,6 @@
 // keeps what is set; SystemInfo answers from this machine.
 using System;
 using System.IO;
-using System.Runtime.InteropServices;
 
 namespace UnityEngine
 {
@@ -112,22 +111,13 @@ namespace UnityEngine
         }
     }
 
-    public enum CursorLockMode
-    {
-        None = 0,
-        Locked = 1,
-        Confined = 2
-    }
-
     public static class Cursor
     {
         public static bool visible = true;
-        public static CursorLockMode lockState = CursorLockMode.None;
 
         internal static void Reset()
         {
             visible = true;
-            lockState = CursorLockMode.None;
         }
     }
 
@@ -146,11 +136,6 @@ namespace UnityEngine
                 string vendor = Dmi("sys_vendor");
                 return product == null ? "PC" : vendor == null ? product : product + " (" + vendor + ")";
             }
-        }
-
-        public static string operatingSystem
-        {
-            get { return RuntimeInformation.OSDescription + (Environment.Is64BitOperatingSystem ? " 64bit" : ""); }
         }
 
         private static string Dmi(string entry)

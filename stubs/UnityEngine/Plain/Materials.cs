@@ -49,24 +49,6 @@ namespace UnityEngine
             m_Matrices = new Dictionary<string, Matrix4x4>(source.m_Matrices);
         }
 
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
-
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
-
-        public bool HasProperty(string name)
-        {
-            return m_Colors.ContainsKey(name) || m_Floats.ContainsKey(name) || m_Ints.ContainsKey(name)
-                || m_Textures.ContainsKey(name) || m_Vectors.ContainsKey(name) || m_Matrices.ContainsKey(name);
-        }
-
         public void SetColor(string name, Color value)
         {
             m_Colors[name] = value;
@@ -75,11 +57,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value)
         {
             m_Floats[name] = value;
-        }
-
-        public void SetInt(string name, int value)
-        {
-            m_Ints[name] = value;
         }
 
         public void SetTexture(string name, Texture value)
@@ -102,31 +79,6 @@ namespace UnityEngine
             return Get(m_Colors, name);
         }
 
-        public float GetFloat(string name)
-        {
-            return Get(m_Floats, name);
-        }
-
-        public int GetInt(string name)
-        {
-            return Get(m_Ints, name);
-        }
-
-        public Texture GetTexture(string name)
-        {
-            return Get(m_Textures, name);
-        }
-
-        public Vector4 GetVector(string name)
-        {
-            return Get(m_Vectors, name);
-        }
-
-        public Matrix4x4 GetMatrix(string name)
-        {
-            return Get(m_Matrices, name);
-        }
-
         private static T Get<T>(Dictionary<string, T> values, string name)
         {
             T value;
@@ -141,15 +93,5 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            Sprite sprite = new Sprite();
-            sprite.texture = texture;
-            sprite.rect = rect;
-            return sprite;
-        }
     }
 }

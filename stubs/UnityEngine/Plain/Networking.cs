@@ -13,11 +13,6 @@ namespace UnityEngine
             get { return "Cannot resolve destination host"; }
         }
 
-        public bool isDone
-        {
-            get { return true; }
-        }
-
         public Texture2D texture
         {
             get { return null; }

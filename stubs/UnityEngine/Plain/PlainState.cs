@@ -1,5 +1,5 @@
-// Stand-in support (UnityEngine): puts the plain engine settings (screen, quality, cursor, GUI, lighting, audio listener,
-// analytics, active render texture) back to their start values, for EngineLoop.Reset between tests.
+// Stand-in support (UnityEngine): puts the plain engine settings (screen, quality, cursor, GUI, lighting, analytics,
+// active render texture) back to their start values, for EngineLoop.Reset between tests.
 namespace UnityEngine
 {
     internal static class PlainState
@@ -13,7 +13,6 @@ namespace UnityEngine
             GUIUtility.Reset();
             Gizmos.Reset();
             RenderSettings.Reset();
-            AudioListener.Reset();
             Analytics.Analytics.Reset();
             RenderTexture.active = null;
         }

@@ -8,13 +8,7 @@ namespace UnityEngine.Rendering.PostProcessing
     [Serializable]
     public class ParameterOverride<T>
     {
-        public bool overrideState;
         public T value;
-
-        public static implicit operator T(ParameterOverride<T> parameter)
-        {
-            return parameter.value;
-        }
     }
 
     [Serializable]
@@ -22,15 +16,8 @@ namespace UnityEngine.Rendering.PostProcessing
     {
     }
 
-    [Serializable]
-    public sealed class BoolParameter : ParameterOverride<bool>
-    {
-    }
-
     public class PostProcessEffectSettings : ScriptableObject
     {
-        public bool active = true;
-        public BoolParameter enabled = new BoolParameter { overrideState = true };
     }
 
     public sealed class DepthOfField : PostProcessEffectSettings
@@ -48,7 +35,6 @@ namespace UnityEngine.Rendering.PostProcessing
         private PostProcessProfile m_InternalProfile;
 
         public PostProcessProfile sharedProfile;
-        public bool isGlobal;
         public float weight = 1f;
         public float priority;
 
@@ -100,7 +86,6 @@ namespace UnityEngine.Rendering.PostProcessing
             Object.DontDestroyOnLoad(gameObject);
             PostProcessVolume volume = gameObject.AddComponent<PostProcessVolume>();
             volume.priority = priority;
-            volume.isGlobal = true;
             volume.profile.settings.AddRange(settings);
             return volume;
         }

@@ -101,20 +101,6 @@ namespace UnityEngine
     {
         private Vector3[] m_Positions = { Vector3.zero, new Vector3(0f, 0f, 1f) };
 
-        public Color startColor = Color.white;
-        public Color endColor = Color.white;
-
-        public int positionCount
-        {
-            get { return m_Positions.Length; }
-            set
-            {
-                Vector3[] copy = new Vector3[System.Math.Max(0, value)];
-                System.Array.Copy(m_Positions, copy, System.Math.Min(copy.Length, m_Positions.Length));
-                m_Positions = copy;
-            }
-        }
-
         public void SetPosition(int index, Vector3 position)
         {
             if (index < 0 || index >= m_Positions.Length)
@@ -124,56 +110,27 @@ namespace UnityEngine
             }
             m_Positions[index] = position;
         }
-
-        public Vector3 GetPosition(int index)
-        {
-            return m_Positions[index];
-        }
     }
 
     public class TextMesh : Component
     {
         public string text = "";
-        public Color color = Color.white;
     }
 
     public class Projector : Behaviour
     {
         public Material material;
-        public float fieldOfView = 60f;
-    }
-
-    public enum LightType
-    {
-        Spot = 0,
-        Directional = 1,
-        Point = 2,
-        Area = 3,
-        Disc = 4
-    }
-
-    public enum LightShadows
-    {
-        None = 0,
-        Hard = 1,
-        Soft = 2
     }
 
     public class Light : Behaviour
     {
-        public LightType type = LightType.Point;
         public Color color = Color.white;
         public float intensity = 1f;
-        public LightShadows shadows = LightShadows.None;
     }
 
     public static class RenderSettings
     {
         public static Color ambientLight;
-        public static float ambientIntensity;
-        public static Color ambientSkyColor;
-        public static Color ambientEquatorColor;
-        public static Color ambientGroundColor;
 
         static RenderSettings()
         {
@@ -182,10 +139,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            ambientLight = ambientSkyColor = new Color(0.212f, 0.227f, 0.259f, 1f);
-            ambientIntensity = 1f;
-            ambientEquatorColor = new Color(0.114f, 0.125f, 0.133f, 1f);
-            ambientGroundColor = new Color(0.047f, 0.043f, 0.035f, 1f);
+            ambientLight = new Color(0.212f, 0.227f, 0.259f, 1f);
         }
     }
 

@@ -26,10 +26,6 @@ namespace UnityEngine
     {
         private Color[] m_Pixels;
 
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
-        {
-        }
-
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             base.width = width;
@@ -48,13 +44,6 @@ namespace UnityEngine
         private bool hasAlpha
         {
             get { return format != TextureFormat.RGB24; }
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            x = System.Math.Clamp(x, 0, width - 1);
-            y = System.Math.Clamp(y, 0, height - 1);
-            return m_Pixels[y * width + x];
         }
 
         public void SetPixel(int x, int y, Color color)
@@ -134,15 +123,6 @@ namespace UnityEngine
         {
             base.width = width;
             base.height = height;
-        }
-
-        public bool Create()
-        {
-            return true;
-        }
-
-        public void Release()
-        {
         }
 
         public void DiscardContents()

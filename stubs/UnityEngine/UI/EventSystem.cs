@@ -64,11 +64,8 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        readonly EventSystem m_EventSystem;
-
         public BaseEventData(EventSystem eventSystem)
         {
-            m_EventSystem = eventSystem;
         }
     }
 
@@ -100,7 +97,6 @@ namespace UnityEngine.EventSystems
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public float distance;
     }
 
     public class EventSystem : UIBehaviour
@@ -118,11 +114,6 @@ namespace UnityEngine.EventSystems
                     if (es.isActiveAndEnabled) return es;
                 return null;
             }
-        }
-
-        public GameObject currentSelectedGameObject
-        {
-            get { return m_CurrentSelected; }
         }
 
         public void SetSelectedGameObject(GameObject selected)
@@ -160,7 +151,7 @@ namespace UnityEngine.EventSystems
                 hits.Add(new KeyValuePair<List<int>, GameObject>(HierarchyKey(rt), g.gameObject));
             }
             hits.Sort((a, b) => CompareKeys(b.Key, a.Key));
-            foreach (KeyValuePair<List<int>, GameObject> h in hits) raycastResults.Add(new RaycastResult { gameObject = h.Value, distance = 0f });
+            foreach (KeyValuePair<List<int>, GameObject> h in hits) raycastResults.Add(new RaycastResult { gameObject = h.Value });
         }
 
         static bool Blocked(Transform t)

@@ -29,11 +29,6 @@ namespace UnityEngine.Events
             if (action != null) m_Calls.RemoveAll(c => ReferenceEquals(c.target, action.Target) && c.method == action.Method);
         }
 
-        public void RemoveAllListeners()
-        {
-            m_Calls.Clear();
-        }
-
         internal Delegate[] Snapshot()
         {
             Delegate[] result = new Delegate[m_Calls.Count];
@@ -52,11 +47,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call)
         {
             AddCall(call);
-        }
-
-        public void RemoveListener(UnityAction call)
-        {
-            RemoveCall(call);
         }
 
         public void Invoke()

@@ -25,18 +25,6 @@ namespace UnityEngine.UI
         {
             get { return transform as RectTransform; }
         }
-
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
-        {
-            color = useAlpha ? targetColor : new Color(targetColor.r, targetColor.g, targetColor.b, m_Color.a);
-        }
-
-        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale)
-        {
-            Color c = m_Color;
-            c.a = alpha;
-            color = c;
-        }
     }
 
     public abstract class MaskableGraphic : Graphic
@@ -46,37 +34,16 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         string m_Text = "";
-        int m_FontSize = 14;
 
         public virtual string text
         {
             get { return m_Text; }
             set { m_Text = value ?? ""; }
         }
-
-        public int fontSize
-        {
-            get { return m_FontSize; }
-            set { m_FontSize = value; }
-        }
     }
 
     public class Image : MaskableGraphic
     {
-        Sprite m_Sprite;
-        float m_FillAmount = 1f;
-
-        public Sprite sprite
-        {
-            get { return m_Sprite; }
-            set { m_Sprite = value; }
-        }
-
-        public float fillAmount
-        {
-            get { return m_FillAmount; }
-            set { m_FillAmount = Mathf.Clamp01(value); }
-        }
     }
 
     public class RawImage : MaskableGraphic

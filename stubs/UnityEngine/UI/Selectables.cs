@@ -94,12 +94,6 @@ namespace UnityEngine.UI
         float m_Value;
         SliderEvent m_OnValueChanged = new SliderEvent();
 
-        public float minValue
-        {
-            get { return m_MinValue; }
-            set { m_MinValue = value; Set(m_Value); }
-        }
-
         public float maxValue
         {
             get { return m_MaxValue; }
@@ -140,14 +134,7 @@ namespace UnityEngine.UI
                 this.text = text;
             }
 
-            public OptionData(string text, Sprite image)
-            {
-                this.text = text;
-                this.image = image;
-            }
-
             public string text { get; set; }
-            public Sprite image { get; set; }
         }
 
         public class DropdownEvent : UnityEvent<int>
@@ -163,12 +150,6 @@ namespace UnityEngine.UI
         {
             get { return m_Options; }
             set { m_Options = value; RefreshShownValue(); }
-        }
-
-        public Text captionText
-        {
-            get { return m_CaptionText; }
-            set { m_CaptionText = value; RefreshShownValue(); }
         }
 
         public DropdownEvent onValueChanged
@@ -195,12 +176,6 @@ namespace UnityEngine.UI
         {
             if (m_CaptionText == null) return;
             m_CaptionText.text = m_Options.Count > 0 ? m_Options[Mathf.Clamp(m_Value, 0, m_Options.Count - 1)].text : "";
-        }
-
-        public void AddOptions(List<OptionData> options)
-        {
-            m_Options.AddRange(options);
-            RefreshShownValue();
         }
 
         public void AddOptions(List<string> options)
