@@ -1,6 +1,6 @@
 /*
  * A pattern of piece types on hex cells, as an asset. The meta garden's tables ask for one, and
- * MetaPatternManager looks for it on the board. Written by issue "Tend the meta garden".
+ * MetaPatternManager looks for it on the board.
  */
 using UnityEngine;
 

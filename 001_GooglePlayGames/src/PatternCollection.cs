@@ -1,6 +1,5 @@
 /*
- * The set of HexPatterns the game uses, as an asset that GardenGame holds. Written by issue "Tend
- * the meta garden".
+ * The set of HexPatterns the game uses, as an asset that GardenGame holds.
  */
 using System.Collections.Generic;
 using UnityEngine;

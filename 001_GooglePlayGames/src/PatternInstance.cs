@@ -1,5 +1,5 @@
 /*
- * One place on a grid where a HexPattern was found. Written by issue "Tend the meta garden".
+ * One place on a grid where a HexPattern was found.
  */
 using System.Collections.Generic;
 

@@ -1,5 +1,5 @@
 /*
- * Finds HexPatterns on a HexGrid. Written by issue "Tend the meta garden".
+ * Finds HexPatterns on a HexGrid.
  */
 using System.Collections.Generic;
 

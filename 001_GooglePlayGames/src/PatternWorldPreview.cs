@@ -1,6 +1,5 @@
 /*
- * Builds a small 3D model of a HexPattern under a given root, for the pattern screen. Written by
- * issue "Tend the meta garden".
+ * Builds a small 3D model of a HexPattern under a given root, for the pattern screen.
  */
 using UnityEngine;
 
