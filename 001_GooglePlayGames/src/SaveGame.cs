@@ -33,8 +33,8 @@ public class SaveGame : MonoBehaviour
         intValues[key] = val;
         if(doSave)
         {
-            TrySave();
             dirty = true;
+            TrySave();
         }
     }
 

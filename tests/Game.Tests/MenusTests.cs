@@ -77,9 +77,10 @@ namespace Game.Tests
 
             EngineLoop.RunFrames(3600);
             Click("BTN_Exit", 0);
-            Assert.Equal(1, SaveGame.GetInt("playtime", 0));
             Assert.True(EngineLoop.QuitRequested);
             Assert.Empty(Fresh.Exceptions);
+            Boot();
+            Assert.Equal(1, SaveGame.GetInt("playtime", 0));
         }
 
         [Theory]
