@@ -51,22 +51,9 @@ namespace Game.Tests
             EngineLoop.RunFrames(3);
         }
 
-        // Where the piece shows on screen, if the pointer there reaches it (the top of what the ray hits, as WorldInteraction takes it).
-        static Vector3? ScreenOf(GamePiece piece)
-        {
-            Vector3 p = Camera.main.WorldToScreenPoint(piece.transform.position);
-            RaycastHit hit;
-            GamePiece top = Physics.Raycast(Camera.main.ScreenPointToRay(p), out hit, 50f) ? hit.transform.GetComponent<GamePiece>() : null;
-            while (top && top.StackedGamePiece())
-            {
-                top = top.StackedGamePiece();
-            }
-            return top == piece ? new Vector3(p.x, p.y, 0) : (Vector3?)null;
-        }
-
         static GamePiece ReachableEmpty(BoardHandler board, System.Func<GamePiece, bool> also = null)
         {
-            return board.GetAllEmptyPieces().First(p => ScreenOf(p) != null && (also == null || also(p)));
+            return board.GetAllEmptyPieces().First(p => Fresh.ScreenOf(p) != null && (also == null || also(p)));
         }
 
         static List<T> Pieces<T>(BoardHandler board) where T : GamePiece
@@ -114,7 +101,7 @@ namespace Game.Tests
             EngineLoop.RunFrames(2);
             GamePiece target = ReachableEmpty(board);
 
-            Drag(RoundBar, ScreenOf(target).Value);
+            Drag(RoundBar, Fresh.ScreenOf(target).Value);
             EngineLoop.RunFrames(5);
             Assert.Equal(4, board.GetItemCount(seed));
             Assert.Equal(9, board.GetTurnsLeft());
@@ -122,10 +109,10 @@ namespace Game.Tests
             Assert.Equal("40", UIManager.Instance().screen_playing.scoreCounter.text);
 
             // a ripe plant sows onto a free neighbour; growing ripens both
-            GamePiece_Plant plant = Pieces<GamePiece_Plant>(board).First(p => ScreenOf(p) != null && Neighbour(board, p) != null);
+            GamePiece_Plant plant = Pieces<GamePiece_Plant>(board).First(p => Fresh.ScreenOf(p) != null && Neighbour(board, p) != null);
             GamePiece free = Neighbour(board, plant);
-            Fresh.ClickAt(ScreenOf(plant).Value, 2);
-            Fresh.ClickAt(ScreenOf(free).Value, 2);
+            Fresh.ClickAt(Fresh.ScreenOf(plant).Value, 2);
+            Fresh.ClickAt(Fresh.ScreenOf(free).Value, 2);
             EngineLoop.RunFrames(5);
             Assert.Equal(8, board.GetTurnsLeft());
             Assert.Equal(5, board.GetItemCount(seed));
@@ -148,9 +135,9 @@ namespace Game.Tests
             def.pointsPerGem = 25;
             GameObject leftover = new GameObject("RoundLeftover");
             board.AddRoundCleanupobject(leftover);
-            GamePiece_Plant plant = Pieces<GamePiece_Plant>(board).First(p => ScreenOf(p) != null && Neighbour(board, p) != null);
-            Fresh.ClickAt(ScreenOf(plant).Value, 2);
-            Fresh.ClickAt(ScreenOf(Neighbour(board, plant)).Value, 2);
+            GamePiece_Plant plant = Pieces<GamePiece_Plant>(board).First(p => Fresh.ScreenOf(p) != null && Neighbour(board, p) != null);
+            Fresh.ClickAt(Fresh.ScreenOf(plant).Value, 2);
+            Fresh.ClickAt(Fresh.ScreenOf(Neighbour(board, plant)).Value, 2);
             Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance().mGameState == GameState.GameOver, 60));
 
             UIScreen_GameOver over = UIManager.Instance().screen_GameOver;
@@ -208,7 +195,7 @@ namespace Game.Tests
             board.SpawnRandomReward(board.GetCenterLocation(), board.gameDef);
             EngineLoop.RunFrames(90);
             GamePiece_Pickup pickup = Pieces<GamePiece_Pickup>(board).Single();
-            Fresh.ClickAt(ScreenOf(pickup).Value, 2);
+            Fresh.ClickAt(Fresh.ScreenOf(pickup).Value, 2);
             Assert.Empty(Pieces<GamePiece_Pickup>(board));
             Assert.True(board.inventory.HasAtLeastOne(board.gameDef.mPlantPrefabs[1].pieceDefinition));
             Fresh.NoExceptions();
@@ -387,7 +374,7 @@ namespace Game.Tests
         {
             GamePiece[] around = new GamePiece[6];
             board.grid.GetAdjacentPieces(piece.gridLocation, around);
-            return around.FirstOrDefault(p => p && p.mType == PieceType.Empty && ScreenOf(p) != null);
+            return around.FirstOrDefault(p => p && p.mType == PieceType.Empty && Fresh.ScreenOf(p) != null);
         }
     }
 }

@@ -208,19 +208,6 @@ namespace Game.Tests
             Assert.Empty(Fresh.Exceptions);
         }
 
-        // Where the piece shows on screen, if the pointer there reaches it (the top of what the ray hits).
-        static Vector3? ScreenOf(GamePiece piece)
-        {
-            Vector3 p = Camera.main.WorldToScreenPoint(piece.transform.position);
-            RaycastHit hit;
-            GamePiece top = Physics.Raycast(Camera.main.ScreenPointToRay(p), out hit, 50f) ? hit.transform.GetComponent<GamePiece>() : null;
-            while (top && top.StackedGamePiece())
-            {
-                top = top.StackedGamePiece();
-            }
-            return top == piece ? new Vector3(p.x, p.y, 0) : (Vector3?)null;
-        }
-
         [Fact]
         public void GridDebugShowsTheHoveredPieceAndDeleteRemovesAStackedOne()
         {
@@ -243,7 +230,7 @@ namespace Game.Tests
             Assert.Equal(PieceType.Monolith, mono.mType);
 
             // the D of LeftAlt+D also turned the grid debug on
-            EngineLoop.SetMousePosition(ScreenOf(mono).Value);
+            EngineLoop.SetMousePosition(Fresh.ScreenOf(mono).Value);
             EngineLoop.RunFrames(2);
             Assert.StartsWith("Type: Monolith. axial: " + under.gridLocation + ", cube:", Gui("Type: "));
             Host.Program.Execute("Delete");

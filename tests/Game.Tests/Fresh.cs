@@ -70,6 +70,19 @@ namespace Game.Tests
             EngineLoop.RunFrames(framesAfter);
         }
 
+        // Where the piece shows on screen, if the pointer there reaches it (the top of what the ray hits, as WorldInteraction takes it).
+        public static Vector3? ScreenOf(GamePiece piece)
+        {
+            Vector3 p = Camera.main.WorldToScreenPoint(piece.transform.position);
+            RaycastHit hit;
+            GamePiece top = Physics.Raycast(Camera.main.ScreenPointToRay(p), out hit, 50f) ? hit.transform.GetComponent<GamePiece>() : null;
+            while (top && top.StackedGamePiece())
+            {
+                top = top.StackedGamePiece();
+            }
+            return top == piece ? new Vector3(p.x, p.y, 0) : (Vector3?)null;
+        }
+
         // Clicks the IMGUI control (laid out last frame) whose text starts so.
         public static void ClickGui(string start)
         {
