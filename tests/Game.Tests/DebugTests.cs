@@ -5,8 +5,6 @@ using System.Linq;
 using System.Reflection;
 using Steamworks;
 using UnityEngine;
-using UnityEngine.Recorder;
-using UnityEngine.Recorder.Input;
 using Xunit;
 
 namespace Game.Tests
@@ -167,28 +165,21 @@ namespace Game.Tests
             Assert.Empty(Fresh.Exceptions);
         }
 
+        // The image recorder example, as its README command runs it: one file per frame, in the format's own signature.
         [Theory]
-        [InlineData(PNGRecordeOutputFormat.PNG, "png")]
-        [InlineData(PNGRecordeOutputFormat.JPEG, "jpg")]
-        [InlineData(PNGRecordeOutputFormat.EXR, "exr")]
-        public void RecordingSessionWritesOneImagePerFrame(PNGRecordeOutputFormat format, string ext)
+        [InlineData("PNG", "png", new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A })]
+        [InlineData("JPEG", "jpg", new byte[] { 0xFF, 0xD8, 0xFF })]
+        [InlineData("EXR", "exr", new byte[] { 0x76, 0x2F, 0x31, 0x01 })]
+        public void ImageRecorderExampleWritesOneImagePerFrame(string format, string ext, byte[] signature)
         {
-            string dir = Path.Combine(Fresh.NewDataFolder(), "shots");
-            ImageRecorderSettings settings = new ImageRecorderSettings { m_OutputFormat = format };
-            settings.m_DestinationPath.root = OutputPath.ERoot.Absolute;
-            settings.m_DestinationPath.leaf = dir;
-            settings.inputsSettings.Add(new ScreenCaptureInputSettings());
-            using (RecordingSession session = new RecordingSession(new ImageRecorder { settings = settings }))
-            {
-                session.SessionCreated();
-                Assert.True(session.BeginRecording());
-                for (int i = 0; i < 3; i++)
-                {
-                    session.PrepareNewFrame();
-                    session.RecordFrame();
-                }
-            }
+            string dir = Path.Combine(Fresh.NewDataFolder(), "out");
+            EngineLoop.Reset();
+            Assert.Equal(0, Examples.ImageRecording.Main(new[] { dir, format, "3" }));
             Assert.Equal(new[] { "image_0000." + ext, "image_0001." + ext, "image_0002." + ext }, Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(n => n));
+            foreach (string file in Directory.GetFiles(dir))
+            {
+                Assert.Equal(signature, File.ReadAllBytes(file).Take(signature.Length));
+            }
         }
 
         [Fact]
