@@ -1,5 +1,6 @@
 // The start: boots the game's "Entry" scene on the engine stand-in, runs the frame loop until Application.Quit,
-// and reads lines from standard input as the devices (see README.md: key names, "click NAME", "mouse X Y", "press", "release", "wait N").
+// and reads lines from standard input as the devices (see README.md: key names, "click NAME", "type NAME TEXT", "set NAME VALUE",
+// "mouse X Y", "press", "release", "wait N").
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -63,7 +64,21 @@ namespace Host
         }
 
         // Carries out one input line before the next frame; returns how many frames to let pass after it.
+        // What a handler reached by the line throws is logged and the loop goes on, as the engine does.
         public static int Execute(string line)
+        {
+            try
+            {
+                return Dispatch(line);
+            }
+            catch (Exception e)
+            {
+                UnityEngine.Debug.LogException(e);
+                return 0;
+            }
+        }
+
+        static int Dispatch(string line)
         {
             string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0)
@@ -76,6 +91,13 @@ namespace Host
                     return words.Length > 1 ? int.Parse(words[1]) : 1;
                 case "click":
                     Click(line.Trim().Substring(5).Trim());
+                    return 0;
+                case "type":
+                    string[] typed = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+                    TypeInto(typed[1], typed.Length > 2 ? typed[2].Trim() : "");
+                    return 0;
+                case "set":
+                    Set(words[1], words[2]);
                     return 0;
                 case "mouse":
                     EngineLoop.SetMousePosition(new Vector3(float.Parse(words[1]), float.Parse(words[2]), 0));
@@ -102,19 +124,66 @@ namespace Host
             return 0;
         }
 
-        // Clicks the active Button whose GameObject is named so, as the EventSystem would.
+        // Clicks the active control (Button, Toggle) whose GameObject is named so, as the EventSystem would.
         public static bool Click(string name)
         {
-            foreach (Button button in UnityEngine.Object.FindObjectsOfType<Button>())
+            foreach (Selectable control in UnityEngine.Object.FindObjectsOfType<Selectable>())
             {
-                if (button.name == name)
+                IPointerClickHandler handler = control as IPointerClickHandler;
+                if (control.name == name && handler != null)
                 {
-                    button.OnPointerClick(new PointerEventData(EventSystem.current));
+                    handler.OnPointerClick(new PointerEventData(EventSystem.current));
                     return true;
                 }
             }
-            Console.WriteLine("No active button named " + name);
+            Console.WriteLine("No active control named " + name);
             return false;
+        }
+
+        // Types TEXT into the active InputField named so: its text changes, then the edit ends.
+        static void TypeInto(string name, string text)
+        {
+            InputField field = Find<InputField>(name);
+            if (field != null)
+            {
+                field.text = text;
+                field.onEndEdit.Invoke(field.text);
+            }
+            else
+            {
+                Console.WriteLine("No active input field named " + name);
+            }
+        }
+
+        // Drags the active Slider named so to VALUE, or picks the option of that index in the active Dropdown named so.
+        static void Set(string name, string value)
+        {
+            Slider slider = Find<Slider>(name);
+            Dropdown dropdown = slider == null ? Find<Dropdown>(name) : null;
+            if (slider != null)
+            {
+                slider.value = float.Parse(value);
+            }
+            else if (dropdown != null)
+            {
+                dropdown.value = int.Parse(value);
+            }
+            else
+            {
+                Console.WriteLine("No active slider or dropdown named " + name);
+            }
+        }
+
+        static T Find<T>(string name) where T : Selectable
+        {
+            foreach (T control in UnityEngine.Object.FindObjectsOfType<T>())
+            {
+                if (control.name == name && control.IsInteractable())
+                {
+                    return control;
+                }
+            }
+            return null;
         }
     }
 }

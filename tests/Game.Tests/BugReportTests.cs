@@ -9,7 +9,7 @@ namespace Game.Tests
     {
         string lists;
 
-        // Boots to the launch screen with a board holding the given lists, and opens the bug-report screen as the pause screen does.
+        // Starts with a board holding the given lists, plays into the world, pauses and opens the bug-report screen.
         UIScreen_BugReport Open(params string[] listNames)
         {
             string data = Fresh.NewDataFolder();
@@ -20,21 +20,25 @@ namespace Game.Tests
             }
             Fresh.Boot(data, true);
             Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance().mGameState == GameState.LaunchScreen, 60));
-            // Pause is reached in the world, whose main camera the screenshot renders.
-            new GameObject("Main Camera") { tag = "MainCamera" }.AddComponent<Camera>();
-            UIManager.Instance().screen_Paused.onBTN_BugReport();
-            EngineLoop.RunFrames(1);
+            Lines("click BTN_Play");
+            Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance().mGameState == GameState.Meta, 400));
+            Lines("wait 40", "Escape", "click BTN_BugReport");
             return UIManager.Instance().screen_BugReport;
         }
 
-        static void Submit(UIScreen_BugReport screen, string title, string description, int category)
+        static void Lines(params string[] lines)
         {
-            screen.title.text = title;
-            screen.description.text = description;
-            screen.email.text = "player@example.com";
-            screen.category.value = category;
+            foreach (string line in lines)
+            {
+                EngineLoop.RunFrames(Host.Program.Execute(line) + 1);
+            }
+        }
+
+        static void Submit(string title, string description, int category)
+        {
+            Lines("type Title " + title, "type Description " + description, "type Email player@example.com", "set Category " + category);
             Debug.Log("before the report");
-            Host.Program.Execute("click BTN_Submit");
+            Lines("click BTN_Submit");
         }
 
         [Theory]
@@ -43,8 +47,11 @@ namespace Game.Tests
         public void SubmitFilesACardWithAttachmentsAndShowsItsLink(bool withScreenshot)
         {
             UIScreen_BugReport screen = Open("Bugs", "Feedback");
-            screen.screenshot.isOn = withScreenshot;
-            Submit(screen, "Stuck", "The gate stays shut", 1);
+            if (!withScreenshot)
+            {
+                Lines("click Screenshot");
+            }
+            Submit("Stuck", "The gate stays shut", 1);
             Assert.True(EngineLoop.RunUntil(() => screen.Message.text == "Submitted!", 600));
             EngineLoop.RunFrames(1);
 
@@ -75,7 +82,7 @@ namespace Game.Tests
         public void AMissingTitleOrDescriptionSendsNothing(string title, string description, string message)
         {
             UIScreen_BugReport screen = Open("Bugs");
-            Submit(screen, title, description, 0);
+            Submit(title, description, 0);
             EngineLoop.RunFrames(400);
             Assert.Equal(message, screen.Message.text);
             Assert.Empty(Directory.GetDirectories(Path.Combine(lists, "Bugs")));
@@ -87,7 +94,7 @@ namespace Game.Tests
         public void ACategoryWithNoListFailsAndClaimsNoSuccess()
         {
             UIScreen_BugReport screen = Open("Feedback");
-            Submit(screen, "Stuck", "The gate stays shut", 0);
+            Submit("Stuck", "The gate stays shut", 0);
             EngineLoop.RunFrames(400);
             Assert.Equal("Submitting....", screen.Message.text);
             Assert.Empty(Directory.GetDirectories(Path.Combine(lists, "Feedback")));

@@ -194,12 +194,27 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
+        public class OnChangeEvent : UnityEvent<string>
+        {
+        }
+
+        public class SubmitEvent : UnityEvent<string>
+        {
+        }
+
         string m_Text = "";
+        public OnChangeEvent onValueChanged = new OnChangeEvent();
+        public SubmitEvent onEndEdit = new SubmitEvent();
 
         public string text
         {
             get { return m_Text; }
-            set { m_Text = value ?? ""; }
+            set
+            {
+                if (m_Text == (value ?? "")) return;
+                m_Text = value ?? "";
+                onValueChanged.Invoke(m_Text);
+            }
         }
     }
 
