@@ -1,5 +1,6 @@
 // The menus' widgets: the pause and options screens, the dialog, the text and unlock overlays, the letterboxes, the player
 // message line, and the launch screen's options and gem-cheat buttons.
+using System.Collections.Generic;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.Events;
@@ -9,6 +10,16 @@ namespace Host
 {
     public static partial class Content
     {
+        // The languages the game ships: its language source ("I2Languages", names only, no terms) and the options' dropdown list them.
+        static readonly string[] Languages = { "English", "French" };
+
+        static Object BuildLanguageSource()
+        {
+            LanguageSourceAsset source = ScriptableObject.CreateInstance<LanguageSourceAsset>();
+            source.mSource.languages.AddRange(Languages);
+            return source;
+        }
+
         static partial void MenuScene_Menus(UIManager manager, GameObject ui)
         {
             UIScreen_Launch launch = manager.screen_launch;
@@ -51,7 +62,7 @@ namespace Host
             resolution.AddComponent<UI_SetResolutionDropdown>();
             options.standaloneOptions = new[] { fullscreen, resolution };
             GameObject language = Child("Language", og);
-            language.AddComponent<Dropdown>().AddOptions(LocalizationManager.GetAllLanguages(true));
+            language.AddComponent<Dropdown>().AddOptions(new List<string>(Languages));
             language.AddComponent<UI_SetLanguage>();
             options.resetLabel = Label("Label", Btn("BTN_Reset", og, options.OnBTN_Reset));
             options.openLogDirBtn = Btn("BTN_OpenLogDir", og, options.OnBTN_OpenLogDir);

@@ -35,6 +35,7 @@ namespace Host
             EngineLoop.RegisterResource("Prefabs/LoadingTransitionCamera", BuildLoadingTransitionCamera);
             EngineLoop.RegisterResource("Prefabs/IconRenderRig", BuildIconRenderRig);
             EngineLoop.RegisterResource("DebugGUISkin", () => ScriptableObject.CreateInstance<GUISkin>());
+            EngineLoop.RegisterResource("I2Languages", BuildLanguageSource);
         }
 
         static GameObject Child(string name, GameObject parent)

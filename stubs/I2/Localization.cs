@@ -1,4 +1,5 @@
-// Stand-in for I2 Localization (I2.Loc): no language data is shipped, so every term translates to itself.
+// Stand-in for I2 Localization (I2.Loc): the language source resource "I2Languages" names the languages; it holds no terms,
+// so every term translates to itself.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -34,6 +35,12 @@ namespace I2.Loc
         public List<string> languages = new List<string>();
     }
 
+    // The language source asset, loaded from the resources by UpdateSources.
+    public class LanguageSourceAsset : ScriptableObject
+    {
+        public LanguageSourceData mSource = new LanguageSourceData();
+    }
+
     public static class LocalizationManager
     {
         static readonly List<LanguageSourceData> sources = new List<LanguageSourceData>();
@@ -63,6 +70,12 @@ namespace I2.Loc
 
         public static void UpdateSources()
         {
+            sources.Clear();
+            LanguageSourceAsset asset = Resources.Load<LanguageSourceAsset>("I2Languages");
+            if (asset != null)
+            {
+                sources.Add(asset.mSource);
+            }
         }
 
         public static List<string> GetAllLanguages(bool SkipDisabled = true)

@@ -24,6 +24,12 @@ namespace Game.Tests
             EngineLoop.RunFrames(frames);
         }
 
+        static void Line(string line)
+        {
+            Host.Program.Execute(line);
+            EngineLoop.RunFrames(2);
+        }
+
         static void Keys(params KeyCode[] keys)
         {
             EngineLoop.PressKeys(keys);
@@ -97,6 +103,7 @@ namespace Game.Tests
             if (debug)
             {
                 Click("BTN_OpenLogDir");
+                Assert.Equal(data, OpenInFileBrowser.LastOpened);
             }
             Assert.Empty(Fresh.Exceptions);
         }
@@ -152,22 +159,22 @@ namespace Game.Tests
         [Fact]
         public void OptionsSetVolumesScreenAndLanguageAndARestartShowsTheSavedVolumes()
         {
-            LocalizationManager.Sources.Add(new LanguageSourceData { languages = { "English", "French" } });
             try
             {
                 Boot();
-                Click("BTN_Options");
-                UI.screen_Options.sfxVol.value = 40;
-                UI.screen_Options.MusicVol.value = 70;
+                Line("click BTN_Options");
+                Line("set SFXVolume 40");
+                Line("set MusicVolume 70");
                 float db;
                 Assert.True(GardenGame.Instance().audioMixer.GetFloat("SoundFX", out db));
                 Assert.Equal(-80f + 80f * Mathf.Sqrt(1f - 0.36f), db, 3);
-                Widget<Toggle>("Fullscreen").isOn = false;
+                Line("click Fullscreen");
                 Assert.False(Screen.fullScreen);
-                Widget<Dropdown>("Resolution").value = 0;
+                Assert.False(GameOptions.GetFullscreen());
+                Line("set Resolution 0");
                 Assert.Equal(1280, Screen.width);
                 Assert.Equal(1280, GameOptions.GetCurrentResolution().width);
-                Widget<Dropdown>("Language").value = 1;
+                Line("set Language 1");
                 Assert.Equal("French", LocalizationManager.CurrentLanguage);
                 Click("BTN_CloseOptions", 60);
                 Assert.False(UI.screen_Options.gameObject.activeSelf);
@@ -182,7 +189,6 @@ namespace Game.Tests
             }
             finally
             {
-                LocalizationManager.Sources.Clear();
                 LocalizationManager.CurrentLanguage = "English";
             }
         }
@@ -196,12 +202,23 @@ namespace Game.Tests
         {
             Boot();
             Click("BTN_Options");
-            (exposed == "Music" ? UI.screen_Options.MusicVol : UI.screen_Options.sfxVol).value = percent;
+            Line("set " + (exposed == "Music" ? "MusicVolume " : "SFXVolume ") + percent);
             float db;
             Assert.True(GardenGame.Instance().audioMixer.GetFloat(exposed, out db));
             Assert.Equal(expectedDb, db, 3);
             Assert.Equal((int)percent, SaveGame.GetInt(exposed, -1));
             Assert.Empty(Fresh.Exceptions);
+        }
+
+        [Fact]
+        public void AnInputLineThatThrowsIsLoggedAndTheNextLineStillActs()
+        {
+            Boot();
+            Line("click BTN_Options");
+            Line("set SFXVolume loud");
+            Assert.Contains("FormatException", Assert.Single(Fresh.Exceptions));
+            Line("set SFXVolume 40");
+            Assert.Equal(40, SaveGame.GetInt("SoundFX", -1));
         }
 
         [Fact]
