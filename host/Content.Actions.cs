@@ -60,12 +60,17 @@ namespace Host
 
         static partial void World1_Actions()
         {
-            // Job 1: a clickable gate, opened by its click script once its condition holds.
+            // Job 1: a clickable gate in view of the lookout node, opened by its click script while its conditions hold;
+            // opening it starts the meta-world actions.
             GameObject door = new GameObject("Act_Door");
-            ActionObjectExecutor gate = Executor("AOE_Gate", Pair(Aol("OpenGate", Act<AO_ActivateDeactivate>(a => a.targetParameterName = "door")), "door", door));
-            gate.transform.position = new Vector3(0, 40, 20);
+            ActionObjectExecutor gate = Executor("AOE_Gate", Pair(Aol("OpenGate", Act<AO_ActivateDeactivate>(a => a.targetParameterName = "door"), Act<AO_TriggerAOLExecutor>(a => a.executorObjectName = "AOE_Meta")), "door", door));
+            gate.transform.position = new Vector3(30, 2, 15);
             gate.gameObject.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
-            gate.conditions = new[] { new ActionObjectCondition { type = ActionObjectCondition.VariableType.SaveKey, value1 = "gateKey", value2 = "1" } };
+            gate.conditions = new[]
+            {
+                new ActionObjectCondition { type = ActionObjectCondition.VariableType.SaveKey, value1 = "gateKey", value2 = "1" },
+                new ActionObjectCondition { type = ActionObjectCondition.VariableType.ObjectVar, value1 = "hover", value2 = "1" },
+            };
             gate.eventTriggers = new[]
             {
                 Trigger(GameplayEventType.OnMouseClick, Aol("ClickGate", SaveKey("gateKey", 1), Act<AO_TriggerAOLExecutor>(a => a.executorObjectName = "AOE_Gate"))),
@@ -73,9 +78,11 @@ namespace Host
                 Trigger(GameplayEventType.OnMouseExit, Aol("LeaveGate", SaveKey("hover", 0, ActionObjectCondition.VariableType.ObjectVar))),
             };
 
-            // A point of interest runs its arrival executor; an unlock forces its executor's restore.
+            // The lookout's point of interest runs its arrival executor; an unlock forces its executor's restore.
             ActionObjectExecutor arrive = Executor("AOE_Arrive", Pair(Aol("Arrive", SaveKey("arrived", 1))));
-            new GameObject("Act_POI").AddComponent<PointOfInterest>().cameraArrivalAOL = arrive;
+            PointOfInterest poi = new GameObject("Act_POI").AddComponent<PointOfInterest>();
+            poi.cameraArrivalAOL = arrive;
+            GameObject.Find("NavNode_Lookout").GetComponent<NavNode>().pointOfInterest = poi;
             GameObject reward = Inactive("Act_Reward", null);
             ActionObjectExecutor unlocked = Executor("AOE_Unlocked", Pair(Aol("Reward", Act<AO_ActivateDeactivate>(a => { a.targetParameterName = "reward"; a.activeState = true; })), "reward", reward));
             PlanterCollectionUnlock unlock = new GameObject("Act_Unlock").AddComponent<PlanterCollectionUnlock>();
@@ -168,9 +175,8 @@ namespace Host
                 Act<AO_ThoughtBubbleEnd>()),
                 "creature", creature, "lookAt", lookAt, "camera", hintCamera));
 
-            // Job 2, the actions on the meta-world camera, its nodes and the post-processing.
-            NavNode node = new GameObject("Act_Node").AddComponent<NavNode>();
-            node.transform.position = new Vector3(0, 2, -10);
+            // Job 2, the actions on the meta-world camera, its nodes and the post-processing: the way to a locked node
+            // opens, and the camera goes home, where that way's arrow shows its highlight.
             PostProcessProfile profile = ScriptableObject.CreateInstance<PostProcessProfile>();
             profile.settings.Add(ScriptableObject.CreateInstance<DepthOfField>());
             Executor("AOE_Meta", Pair(Aol("Meta",
@@ -185,10 +191,10 @@ namespace Host
                 Act<AO_PostProcessEnd>(a => a.mTag = "act_pp"),
                 Act<AO_ScreenFade>(a => a.parms = new ScreenFadeParms { color = Color.black, duration = 0.3f }),
                 Act<AO_Screenshake>(a => a.shakeDuration = 0.3f),
-                Act<AO_CameraSetNode>(a => a.targetParameterName = "node"),
+                Act<AO_CameraSetNode>(a => a.targetParameterName = "home"),
                 Act<AO_CinematicMode>(a => a.setEnabled = false),
                 SaveKey("meta_done", 1)),
-                "node", node.gameObject, "lookAt", lookAt));
+                "node", GameObject.Find("NavNode_PathA(1)"), "home", GameObject.Find("NavNode_Home"), "lookAt", lookAt));
 
             // Job 2, the actions on the board round, and the overlay screens.
             Executor("AOE_Board", Pair(Aol("Board",

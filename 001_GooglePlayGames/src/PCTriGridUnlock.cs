@@ -72,6 +72,10 @@ public class PCTriGridUnlock : PlanterCollectionUnlock
 
 	public void InitalizeChallenge()
 	{
+		if (initalized)
+		{
+			return;
+		}
 		int today = DateTime.Now.DayOfYear + DateTime.Now.Year * 365;
 		seed = SaveGame.GetInt("DailyMosaicLastUnlock", 0);
 		GridInitialize();

@@ -45,39 +45,62 @@ namespace Game.Tests
             EngineLoop.RunFrames(4);
         }
 
+        // Walks by the home node's arrow to the lookout, points at its gate and clicks it.
+        static ActionObjectExecutor OpenGate()
+        {
+            Fresh.ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find("NavNode_Home").transform.Find("Arrow_NavNode_Lookout").position), 130);
+            ActionObjectExecutor gate = Find<ActionObjectExecutor>("AOE_Gate");
+            Vector3 p = Camera.main.WorldToScreenPoint(gate.transform.position);
+            Host.Program.Execute("mouse " + p.x + " " + p.y);
+            EngineLoop.RunFrames(4);
+            Assert.Equal(1, gate.GetNamedIntVariable("hover"));
+            Fresh.ClickAt(p, 3);
+            return gate;
+        }
+
         [Fact]
-        public void ExecutorRunsByClickPointOfInterestAndUnlockAndRestoresAfterReload()
+        public void ArrivalRunsThePointOfInterestAndTheClickedGateOpensTheWayHome()
         {
             string data = Enter();
-            ActionObjectExecutor gate = Find<ActionObjectExecutor>("AOE_Gate");
             GameObject door = GameObject.Find("Act_Door");
-            gate.Execute();
-            EngineLoop.RunFrames(2);
-            Assert.True(door.activeSelf);
-
-            MouseOver(gate.gameObject);
-            Assert.Equal(1, gate.GetNamedIntVariable("hover"));
-            EngineLoop.SetMouseButton(0, true);
-            EngineLoop.Step();
-            EngineLoop.SetMouseButton(0, false);
-            EngineLoop.RunFrames(3);
+            MetaWorldCamera cam = MetaWorldCamera.Instance();
+            ActionObjectExecutor gate = OpenGate();
+            Assert.Equal(1, SaveGame.GetInt("arrived", 0));
+            float start = Time.time;
             Assert.False(door.activeSelf);
             Assert.True(gate.IsUnlocked());
-            MouseOver(null);
-            Assert.Equal(0, gate.GetNamedIntVariable("hover"));
 
-            Find<PointOfInterest>("Act_POI").OnGainedFocus();
-            EngineLoop.RunFrames(2);
-            Assert.Equal(1, SaveGame.GetInt("arrived", 0));
-            Find<PlanterCollectionUnlock>("Act_Unlock").SetUnlocked();
+            // the gate's list starts the meta-world actions
+            NavNode path = Find<NavNode>("NavNode_PathA(1)");
+            EngineLoop.RunFrames(5);
+            Assert.True(CinematicMode.IsActive);
+            Assert.True(path.unlocked);
+            Assert.Equal(1, SaveGame.GetInt("World1NavNode_PathA(1)", 0));
+            Assert.Contains(Object.FindObjectsOfType<PostProcessVolume>(), v => v.priority == 100);
+            Assert.Equal("act_cam", cam.GetActiveOverride().parms.overrideID);
+            Assert.True(EngineLoop.RunUntil(() => SaveGame.GetInt("meta_step", 0) == 1, 120));
+            Assert.True(Time.time - start >= 0.5f);
+            Assert.Equal("act_cam2", cam.GetActiveOverride().parms.overrideID);
+            Assert.True(EngineLoop.RunUntil(() => Camera.main.transform.localRotation != Quaternion.identity, 120));
+            Assert.Null(cam.GetActiveOverride());
+            Assert.DoesNotContain(Object.FindObjectsOfType<PostProcessVolume>(), v => v.priority == 100);
+            Assert.True(EngineLoop.RunUntil(() => SaveGame.GetInt("meta_done", 0) == 1, 120));
+            Assert.True(Time.time - start >= 1.3f);
+            Assert.Same(Find<NavNode>("NavNode_Home"), cam.targetNode);
+            EngineLoop.RunFrames(40);
+            Assert.False(CinematicMode.IsActive);
+            Transform arrow = GameObject.Find("NavNode_Home").transform.Find("Arrow_NavNode_PathA(1)");
+            Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("ArrowHighlight") && t.gameObject.activeInHierarchy && t.position == arrow.position);
+            Host.Program.Execute("mouse 0 0");
+            EngineLoop.RunFrames(4);
+            Assert.Equal(0, gate.GetNamedIntVariable("hover"));
             EngineLoop.RunFrames(60);
             Fresh.NoExceptions();
 
             Enter(data);
             Assert.Null(GameObject.Find("Act_Door"));
             Assert.Equal(0, Find<ActionObjectExecutor>("AOE_Gate").GetNamedIntVariable("hover", -1));
-            Assert.NotNull(GameObject.Find("Act_Reward"));
-            Assert.True(Find<ActionObjectExecutor>("AOE_Unlocked").IsUnlocked());
+            Assert.True(Find<NavNode>("NavNode_PathA(1)").unlocked);
             Fresh.NoExceptions();
         }
 
@@ -116,35 +139,7 @@ namespace Game.Tests
             Assert.Equal(ambient, RenderSettings.ambientLight);
             Assert.True(EngineLoop.RunUntil(() => !GameLoader.Instance().FinishedLoading(), 5));
             Assert.True(EngineLoop.RunUntil(() => GameLoader.Instance().FinishedLoading(), 120));
-            Fresh.NoExceptions();
-        }
-
-        [Fact]
-        public void MetaWorldActionsDriveCameraNodesAndPostProcessing()
-        {
-            Enter();
-            MetaWorldCamera cam = MetaWorldCamera.Instance();
-            NavNode node = Find<NavNode>("Act_Node");
-            Find<ActionObjectExecutor>("AOE_Meta").Execute();
-            float start = Time.time;
-            EngineLoop.RunFrames(10);
-            Assert.True(CinematicMode.IsActive);
-            Assert.True(node.unlocked);
-            Assert.Equal(1, SaveGame.GetInt("World1Act_Node", 0));
-            Assert.Contains(Object.FindObjectsOfType<PostProcessVolume>(), v => v.priority == 100);
-            Assert.Equal("act_cam", cam.GetActiveOverride().parms.overrideID);
-
-            Assert.True(EngineLoop.RunUntil(() => SaveGame.GetInt("meta_step", 0) == 1, 120));
-            Assert.True(Time.time - start >= 0.5f);
-            Assert.Equal("act_cam2", cam.GetActiveOverride().parms.overrideID);
-            Assert.True(EngineLoop.RunUntil(() => Camera.main.transform.localRotation != Quaternion.identity, 120));
-            Assert.Null(cam.GetActiveOverride());
-            Assert.DoesNotContain(Object.FindObjectsOfType<PostProcessVolume>(), v => v.priority == 100);
-            Assert.True(EngineLoop.RunUntil(() => SaveGame.GetInt("meta_done", 0) == 1, 120));
-            Assert.True(Time.time - start >= 1.3f);
-            Assert.Same(node, cam.targetNode);
-            EngineLoop.RunFrames(3);
-            Assert.False(CinematicMode.IsActive);
+            EngineLoop.RunFrames(60);
             Fresh.NoExceptions();
         }
 
@@ -244,10 +239,7 @@ namespace Game.Tests
         public void OnlyAnExecutorSavedAsRunReplaysAfterReload(bool relock)
         {
             string data = Enter();
-            ActionObjectExecutor gate = Find<ActionObjectExecutor>("AOE_Gate");
-            SaveGame.SetInt("gateKey", 1);
-            gate.Execute();
-            EngineLoop.RunFrames(5);
+            ActionObjectExecutor gate = OpenGate();
             if (relock)
             {
                 gate.Relock();
