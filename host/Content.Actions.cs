@@ -90,7 +90,7 @@ namespace Host
             unlock.aolSequencePerPlanter = new ActionListParameterPair[0];
             unlock.targetAOLExecutor = unlocked;
 
-            // Job 2: the actions that stand alone, in one list.
+            // Job 2: the actions that stand alone, in one list, run on arrival at the node that the gate opens.
             GameObject lamp = new GameObject("Act_Lamp");
             GameObject anim = new GameObject("Act_Anim");
             anim.AddComponent<Animator>();
@@ -128,6 +128,9 @@ namespace Host
                 Act<AO_LoadScene>(a => a.sceneName = "World1")),
                 "lamp", lamp, "anim", anim, "cube", cube, "marker", marker, "junk", junk));
             all.gameObject.AddComponent<AudioSource>();
+            NavNode path = GameObject.Find("NavNode_PathA(1)").GetComponent<NavNode>();
+            path.pointOfInterest = path.gameObject.AddComponent<PointOfInterest>();
+            path.pointOfInterest.cameraArrivalAOL = all;
 
             // Job 3: a piece whose definition links gameplay events to lists.
             GamePieceDefinition def = ScriptableObject.CreateInstance<GamePieceDefinition>();
@@ -144,7 +147,7 @@ namespace Host
             };
             new GameObject("Act_Piece").AddComponent<GamePiece>().pieceDefinition = def;
 
-            // Job 4: the guide creature, its head on a neck, and a thought bubble to show.
+            // Job 4: the guide creature, its head on a neck, and a thought bubble to show as the camera approaches the lookout.
             GameObject creature = new GameObject("Act_Creature");
             creature.transform.position = new Vector3(-5, 0, 10);
             GameObject neck = Child("Neck", creature);
@@ -168,7 +171,7 @@ namespace Host
             lookAt.transform.position = new Vector3(5, 1, 10);
             GameObject hintCamera = Inactive("Act_HintCamera", null);
             hintCamera.AddComponent<Camera>();
-            Executor("AOE_Guide", Pair(Aol("Guide",
+            poi.cameraApproachAOL = Executor("AOE_Guide", Pair(Aol("Guide",
                 Act<AO_SendMessage>(a => { a.targetParameterName = "creature"; a.functionName = "AOMSG_Unlock"; }),
                 Act<AO_ThoughtBubble>(),
                 Act<AO_HeadLook>(a => { a.targetParameterName = "lookAt"; a.overrideTime = 1; }),

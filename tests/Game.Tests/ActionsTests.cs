@@ -19,14 +19,21 @@ namespace Game.Tests
             return data;
         }
 
-        // Walks into World1 with the launch screen's Play.
-        static string Enter(string data = null, bool debugBuild = false)
+        // Walks into World1 with the launch screen's Play (after setting up the save, if asked).
+        static string Enter(string data = null, bool debugBuild = false, System.Action saved = null)
         {
             data = Launch(data, debugBuild);
+            saved?.Invoke();
             Host.Program.Execute("click BTN_Play");
             Assert.True(EngineLoop.RunUntil(() => GameLoader.Instance().FinishedLoading(), 300));
             EngineLoop.RunFrames(30);
             return data;
+        }
+
+        // Clicks the arrow from one node to another and lets the camera travel.
+        static void Walk(string from, string to, int frames = 130)
+        {
+            Fresh.ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find(from).transform.Find("Arrow_" + to).position), frames);
         }
 
         static T Find<T>(string name)
@@ -48,7 +55,7 @@ namespace Game.Tests
         // Walks by the home node's arrow to the lookout, points at its gate and clicks it.
         static ActionObjectExecutor OpenGate()
         {
-            Fresh.ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find("NavNode_Home").transform.Find("Arrow_NavNode_Lookout").position), 130);
+            Walk("NavNode_Home", "NavNode_Lookout");
             ActionObjectExecutor gate = Find<ActionObjectExecutor>("AOE_Gate");
             Vector3 p = Camera.main.WorldToScreenPoint(gate.transform.position);
             Host.Program.Execute("mouse " + p.x + " " + p.y);
@@ -107,13 +114,14 @@ namespace Game.Tests
         [Fact]
         public void StandaloneActionsDoWhatTheirCodeSays()
         {
-            Enter();
+            Enter(null, false, () => SaveGame.SetInt("World1NavNode_PathA(1)", 1));   // a save where the gate has opened the way
             ActionObjectExecutor all = Find<ActionObjectExecutor>("AOE_Actions");
             GameObject lamp = GameObject.Find("Act_Lamp"), junk = GameObject.Find("Act_Junk");
             Renderer cube = Find<Renderer>("Act_Cube");
             Material before = cube.sharedMaterials[0];
             Color ambient = RenderSettings.ambientLight;
-            all.Execute();
+            Walk("NavNode_Home", "NavNode_PathA(1)", 1);
+            Assert.True(EngineLoop.RunUntil(() => !lamp.activeSelf, 200));
             float start = Time.time;
             Assert.True(EngineLoop.RunUntil(() => junk == null, 120));
             Assert.True(Time.time - start >= 0.5f);
@@ -199,8 +207,7 @@ namespace Game.Tests
             HeadLookController look = guide.GetComponent<HeadLookController>();
             Transform head = guide.transform.Find("Neck/Head");
             Vector3 target = GameObject.Find("Act_LookAt").transform.position;
-            Find<ActionObjectExecutor>("AOE_Guide").Execute();
-            EngineLoop.RunFrames(20);
+            Walk("NavNode_Home", "NavNode_Lookout", 20);
             Assert.True(guide.IsUnlocked());
             Assert.True(look.enabled);
             Assert.Equal(target, look.target);
