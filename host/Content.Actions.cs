@@ -208,8 +208,12 @@ namespace Host
                 Act<AO_SpawnObject>(a => { a.spawnPrefab = bud; a.targetParameter = "board"; a.spawnedObjectParameterName = "roundBud"; a.cleanupOnRoundEnd = true; a.lifeTime = 0; }),
                 SaveKey("board_done", 1)),
                 "board", GameObject.Find("GameBoard")));
-            Executor("AOE_TextOverlay", Pair(Aol("TextOverlay", Act<AO_TextScreenOverlay>(a => a.localized = "act_text"), SaveKey("overlay_done", 1))));
-            Executor("AOE_UnlockOverlay", Pair(Aol("UnlockOverlay", Act<AO_UnlockScreenOverlay>(a => { a.localizedHeader = "act_header"; a.previewprefab = bud; }), SaveKey("overlay_done", 1))));
+            // leaving a round on the board shows the unlock overlay, then the text overlay
+            Executor("AOE_TextOverlay", Pair(Aol("TextOverlay", Act<AO_TextScreenOverlay>(a => a.localized = "act_text"), SaveKey("overlay_done", 2))));
+            GameObject.Find("GameBoard").GetComponent<PointOfInterest_GameBoard>().tempEndGameExecutor = Executor("AOE_UnlockOverlay", Pair(Aol("UnlockOverlay",
+                Act<AO_UnlockScreenOverlay>(a => { a.localizedHeader = "act_header"; a.previewprefab = bud; }),
+                SaveKey("overlay_done", 1),
+                Act<AO_TriggerAOLExecutor>(a => a.executorObjectName = "AOE_TextOverlay"))));
         }
     }
 }

@@ -164,18 +164,24 @@ namespace Game.Tests
             Fresh.NoExceptions();
         }
 
-        [Theory]
-        [InlineData("AOE_TextOverlay", "BTN_CloseText")]
-        [InlineData("AOE_UnlockOverlay", "BTN_CloseUnlock")]
-        public void OverlayActionsWaitUntilTheScreenIsClosed(string executor, string close)
+        [Fact]
+        public void LeavingARoundShowsTheOverlaysOneAfterTheOtherUntilEachIsClosed()
         {
             Enter();
-            Find<ActionObjectExecutor>(executor).Execute();
+            Walk("NavNode_Home", "NavNode_Board");
+            Assert.True(Host.Program.Click("BTN_PlayBoard"));
+            EngineLoop.RunFrames(150);
+            Assert.True(Host.Program.Click("BTN_PowerupPlay"));
+            EngineLoop.RunFrames(5);
+            Assert.True(Host.Program.Click("BTN_Back"));
             EngineLoop.RunFrames(10);
             Assert.Equal(0, SaveGame.GetInt("overlay_done", 0));
-            Assert.True(Host.Program.Click(close));
+            Assert.True(Host.Program.Click("BTN_CloseUnlock"));
             EngineLoop.RunFrames(5);
             Assert.Equal(1, SaveGame.GetInt("overlay_done", 0));
+            Assert.True(Host.Program.Click("BTN_CloseText"));
+            EngineLoop.RunFrames(5);
+            Assert.Equal(2, SaveGame.GetInt("overlay_done", 0));
             Fresh.NoExceptions();
         }
 
