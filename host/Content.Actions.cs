@@ -199,18 +199,22 @@ namespace Host
                 SaveKey("meta_done", 1)),
                 "node", GameObject.Find("NavNode_PathA(1)"), "home", GameObject.Find("NavNode_Home"), "lookAt", lookAt));
 
-            // Job 2, the actions on the board round, and the overlay screens.
-            Executor("AOE_Board", Pair(Aol("Board",
+            // Job 2, the actions on the board round, run by a click on a sign beside the board, and the overlay screens.
+            GameObject gameBoard = GameObject.Find("GameBoard");
+            ActionObjectExecutor bonus = Executor("AOE_Board", Pair(Aol("Board",
                 Act<AO_StartGame>(a => a.targetParameterName = "board"),
                 Act<AO_Delay>(a => a.delayTime = 2.5f),
                 Act<AO_AddTurns>(a => a.numTurns = 3),
                 Act<AO_SpawnInventoryItem>(a => { a.itemDefinition = seed; a.inventoryType = AO_SpawnInventoryItem.InventoryType.InGame; a.targetParameter = "board"; }),
                 Act<AO_SpawnObject>(a => { a.spawnPrefab = bud; a.targetParameter = "board"; a.spawnedObjectParameterName = "roundBud"; a.cleanupOnRoundEnd = true; a.lifeTime = 0; }),
                 SaveKey("board_done", 1)),
-                "board", GameObject.Find("GameBoard")));
+                "board", gameBoard));
+            bonus.transform.position = gameBoard.transform.position + new Vector3(6, 1, 0);
+            bonus.gameObject.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
+            bonus.eventTriggers = new[] { Trigger(GameplayEventType.OnMouseClick, Aol("ClickBoard", Act<AO_TriggerAOLExecutor>(a => a.executorObjectName = "AOE_Board"))) };
             // leaving a round on the board shows the unlock overlay, then the text overlay
             Executor("AOE_TextOverlay", Pair(Aol("TextOverlay", Act<AO_TextScreenOverlay>(a => a.localized = "act_text"), SaveKey("overlay_done", 2))));
-            GameObject.Find("GameBoard").GetComponent<PointOfInterest_GameBoard>().tempEndGameExecutor = Executor("AOE_UnlockOverlay", Pair(Aol("UnlockOverlay",
+            gameBoard.GetComponent<PointOfInterest_GameBoard>().tempEndGameExecutor = Executor("AOE_UnlockOverlay", Pair(Aol("UnlockOverlay",
                 Act<AO_UnlockScreenOverlay>(a => { a.localizedHeader = "act_header"; a.previewprefab = bud; }),
                 SaveKey("overlay_done", 1),
                 Act<AO_TriggerAOLExecutor>(a => a.executorObjectName = "AOE_TextOverlay"))));

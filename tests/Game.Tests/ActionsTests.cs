@@ -155,7 +155,8 @@ namespace Game.Tests
         public void BoardActionsStartTheRoundAndAddTurnsAndItems()
         {
             Enter();
-            Find<ActionObjectExecutor>("AOE_Board").Execute();
+            Walk("NavNode_Home", "NavNode_Board");
+            Fresh.ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find("AOE_Board").transform.position));
             Assert.True(EngineLoop.RunUntil(() => SaveGame.GetInt("board_done", 0) == 1, 300));
             BoardHandler board = BoardHandler.Instance();
             Assert.Equal(GardenGame.Instance().defaultGameDef.turnsPerGame + 3, board.GetTurnsLeft());
