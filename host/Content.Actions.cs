@@ -60,12 +60,17 @@ namespace Host
 
         static partial void World1_Actions()
         {
-            // Job 1: a clickable gate, opened by its click script once its condition holds.
+            // Job 1: a clickable gate in view of the lookout node, opened by its click script while its conditions hold;
+            // opening it starts the meta-world actions.
             GameObject door = new GameObject("Act_Door");
-            ActionObjectExecutor gate = Executor("AOE_Gate", Pair(Aol("OpenGate", Act<AO_ActivateDeactivate>(a => a.targetParameterName = "door")), "door", door));
-            gate.transform.position = new Vector3(0, 40, 20);
+            ActionObjectExecutor gate = Executor("AOE_Gate", Pair(Aol("OpenGate", Act<AO_ActivateDeactivate>(a => a.targetParameterName = "door"), Act<AO_TriggerAOLExecutor>(a => a.executorObjectName = "AOE_Meta")), "door", door));
+            gate.transform.position = new Vector3(30, 2, 15);
             gate.gameObject.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
-            gate.conditions = new[] { new ActionObjectCondition { type = ActionObjectCondition.VariableType.SaveKey, value1 = "gateKey", value2 = "1" } };
+            gate.conditions = new[]
+            {
+                new ActionObjectCondition { type = ActionObjectCondition.VariableType.SaveKey, value1 = "gateKey", value2 = "1" },
+                new ActionObjectCondition { type = ActionObjectCondition.VariableType.ObjectVar, value1 = "hover", value2 = "1" },
+            };
             gate.eventTriggers = new[]
             {
                 Trigger(GameplayEventType.OnMouseClick, Aol("ClickGate", SaveKey("gateKey", 1), Act<AO_TriggerAOLExecutor>(a => a.executorObjectName = "AOE_Gate"))),
@@ -73,9 +78,11 @@ namespace Host
                 Trigger(GameplayEventType.OnMouseExit, Aol("LeaveGate", SaveKey("hover", 0, ActionObjectCondition.VariableType.ObjectVar))),
             };
 
-            // A point of interest runs its arrival executor; an unlock forces its executor's restore.
+            // The lookout's point of interest runs its arrival executor; an unlock forces its executor's restore.
             ActionObjectExecutor arrive = Executor("AOE_Arrive", Pair(Aol("Arrive", SaveKey("arrived", 1))));
-            new GameObject("Act_POI").AddComponent<PointOfInterest>().cameraArrivalAOL = arrive;
+            PointOfInterest poi = new GameObject("Act_POI").AddComponent<PointOfInterest>();
+            poi.cameraArrivalAOL = arrive;
+            GameObject.Find("NavNode_Lookout").GetComponent<NavNode>().pointOfInterest = poi;
             GameObject reward = Inactive("Act_Reward", null);
             ActionObjectExecutor unlocked = Executor("AOE_Unlocked", Pair(Aol("Reward", Act<AO_ActivateDeactivate>(a => { a.targetParameterName = "reward"; a.activeState = true; })), "reward", reward));
             PlanterCollectionUnlock unlock = new GameObject("Act_Unlock").AddComponent<PlanterCollectionUnlock>();
@@ -83,7 +90,7 @@ namespace Host
             unlock.aolSequencePerPlanter = new ActionListParameterPair[0];
             unlock.targetAOLExecutor = unlocked;
 
-            // Job 2: the actions that stand alone, in one list.
+            // Job 2: the actions that stand alone, in one list, run on arrival at the node that the gate opens.
             GameObject lamp = new GameObject("Act_Lamp");
             GameObject anim = new GameObject("Act_Anim");
             anim.AddComponent<Animator>();
@@ -121,6 +128,9 @@ namespace Host
                 Act<AO_LoadScene>(a => a.sceneName = "World1")),
                 "lamp", lamp, "anim", anim, "cube", cube, "marker", marker, "junk", junk));
             all.gameObject.AddComponent<AudioSource>();
+            NavNode path = GameObject.Find("NavNode_PathA(1)").GetComponent<NavNode>();
+            path.pointOfInterest = path.gameObject.AddComponent<PointOfInterest>();
+            path.pointOfInterest.cameraArrivalAOL = all;
 
             // Job 3: a piece whose definition links gameplay events to lists.
             GamePieceDefinition def = ScriptableObject.CreateInstance<GamePieceDefinition>();
@@ -137,7 +147,7 @@ namespace Host
             };
             new GameObject("Act_Piece").AddComponent<GamePiece>().pieceDefinition = def;
 
-            // Job 4: the guide creature, its head on a neck, and a thought bubble to show.
+            // Job 4: the guide creature, its head on a neck, and a thought bubble to show as the camera approaches the lookout.
             GameObject creature = new GameObject("Act_Creature");
             creature.transform.position = new Vector3(-5, 0, 10);
             GameObject neck = Child("Neck", creature);
@@ -161,16 +171,15 @@ namespace Host
             lookAt.transform.position = new Vector3(5, 1, 10);
             GameObject hintCamera = Inactive("Act_HintCamera", null);
             hintCamera.AddComponent<Camera>();
-            Executor("AOE_Guide", Pair(Aol("Guide",
+            poi.cameraApproachAOL = Executor("AOE_Guide", Pair(Aol("Guide",
                 Act<AO_SendMessage>(a => { a.targetParameterName = "creature"; a.functionName = "AOMSG_Unlock"; }),
                 Act<AO_ThoughtBubble>(),
                 Act<AO_HeadLook>(a => { a.targetParameterName = "lookAt"; a.overrideTime = 1; }),
                 Act<AO_ThoughtBubbleEnd>()),
                 "creature", creature, "lookAt", lookAt, "camera", hintCamera));
 
-            // Job 2, the actions on the meta-world camera, its nodes and the post-processing.
-            NavNode node = new GameObject("Act_Node").AddComponent<NavNode>();
-            node.transform.position = new Vector3(0, 2, -10);
+            // Job 2, the actions on the meta-world camera, its nodes and the post-processing: the way to a locked node
+            // opens, and the camera goes home, where that way's arrow shows its highlight.
             PostProcessProfile profile = ScriptableObject.CreateInstance<PostProcessProfile>();
             profile.settings.Add(ScriptableObject.CreateInstance<DepthOfField>());
             Executor("AOE_Meta", Pair(Aol("Meta",
@@ -185,22 +194,30 @@ namespace Host
                 Act<AO_PostProcessEnd>(a => a.mTag = "act_pp"),
                 Act<AO_ScreenFade>(a => a.parms = new ScreenFadeParms { color = Color.black, duration = 0.3f }),
                 Act<AO_Screenshake>(a => a.shakeDuration = 0.3f),
-                Act<AO_CameraSetNode>(a => a.targetParameterName = "node"),
+                Act<AO_CameraSetNode>(a => a.targetParameterName = "home"),
                 Act<AO_CinematicMode>(a => a.setEnabled = false),
                 SaveKey("meta_done", 1)),
-                "node", node.gameObject, "lookAt", lookAt));
+                "node", GameObject.Find("NavNode_PathA(1)"), "home", GameObject.Find("NavNode_Home"), "lookAt", lookAt));
 
-            // Job 2, the actions on the board round, and the overlay screens.
-            Executor("AOE_Board", Pair(Aol("Board",
+            // Job 2, the actions on the board round, run by a click on a sign beside the board, and the overlay screens.
+            GameObject gameBoard = GameObject.Find("GameBoard");
+            ActionObjectExecutor bonus = Executor("AOE_Board", Pair(Aol("Board",
                 Act<AO_StartGame>(a => a.targetParameterName = "board"),
                 Act<AO_Delay>(a => a.delayTime = 2.5f),
                 Act<AO_AddTurns>(a => a.numTurns = 3),
                 Act<AO_SpawnInventoryItem>(a => { a.itemDefinition = seed; a.inventoryType = AO_SpawnInventoryItem.InventoryType.InGame; a.targetParameter = "board"; }),
                 Act<AO_SpawnObject>(a => { a.spawnPrefab = bud; a.targetParameter = "board"; a.spawnedObjectParameterName = "roundBud"; a.cleanupOnRoundEnd = true; a.lifeTime = 0; }),
                 SaveKey("board_done", 1)),
-                "board", GameObject.Find("GameBoard")));
-            Executor("AOE_TextOverlay", Pair(Aol("TextOverlay", Act<AO_TextScreenOverlay>(a => a.localized = "act_text"), SaveKey("overlay_done", 1))));
-            Executor("AOE_UnlockOverlay", Pair(Aol("UnlockOverlay", Act<AO_UnlockScreenOverlay>(a => { a.localizedHeader = "act_header"; a.previewprefab = bud; }), SaveKey("overlay_done", 1))));
+                "board", gameBoard));
+            bonus.transform.position = gameBoard.transform.position + new Vector3(6, 1, 0);
+            bonus.gameObject.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
+            bonus.eventTriggers = new[] { Trigger(GameplayEventType.OnMouseClick, Aol("ClickBoard", Act<AO_TriggerAOLExecutor>(a => a.executorObjectName = "AOE_Board"))) };
+            // leaving a round on the board shows the unlock overlay, then the text overlay
+            Executor("AOE_TextOverlay", Pair(Aol("TextOverlay", Act<AO_TextScreenOverlay>(a => a.localized = "act_text"), SaveKey("overlay_done", 2))));
+            gameBoard.GetComponent<PointOfInterest_GameBoard>().tempEndGameExecutor = Executor("AOE_UnlockOverlay", Pair(Aol("UnlockOverlay",
+                Act<AO_UnlockScreenOverlay>(a => { a.localizedHeader = "act_header"; a.previewprefab = bud; }),
+                SaveKey("overlay_done", 1),
+                Act<AO_TriggerAOLExecutor>(a => a.executorObjectName = "AOE_TextOverlay"))));
         }
     }
 }
