@@ -63,7 +63,6 @@ namespace Host
                 new RewardPossibility { type = RewardType.ExtraTurns_5, frequencyWeight = 1 },
                 new RewardPossibility { type = RewardType.InventoryItem, itemDefinition = seed, frequencyWeight = 2 },
             };
-            def.rewardItem = ItemDef(Piece<GamePiece>("EnergyGem", PieceType.Meta_GemRed, 0));
             def.pointsPerGem = 100;
             def.turnsPerGame = 10;
             def.rabbitStartRound = 4;
@@ -84,7 +83,10 @@ namespace Host
             game.pickupPrefab.mType = PieceType.Unspecified;
             game.pickupPrefab.bCanBeSelected = true;
             game.pickupPrefab.previewRoot = Child("Preview", pickup).transform;
-            game.mDebugCheatItems = new[] { seed, def.mPlantPrefabs[1].pieceDefinition, def.mMonolithPrefab.pieceDefinition, null, null };
+            // a rolling stone, selected and then touched onto a neighbouring plant, rolls over it
+            GamePiece stone = Piece<GamePiece>("RollingStone", PieceType.RollingStone, 0);
+            stone.bCanBeSelected = true;
+            game.mDebugCheatItems = new[] { seed, def.mPlantPrefabs[1].pieceDefinition, def.mMonolithPrefab.pieceDefinition, ItemDef(stone), def.mMonolithPrefab2.pieceDefinition };
         }
 
         static T Piece<T>(string name, PieceType type, int points) where T : GamePiece
@@ -125,6 +127,18 @@ namespace Host
             beam.AddComponent<LineRenderer>();
             mono.beamPrefab = beam;
             ItemDef(mono);
+            // its spawn action list marks the spawn complete, which lets a pending activation run
+            AO_SetSaveKeyValue complete = ScriptableObject.CreateInstance<AO_SetSaveKeyValue>();
+            complete.keyName = "spawnComplete";
+            complete.intValue = 1;
+            complete.type = ActionObjectCondition.VariableType.ObjectVar;
+            AO_SendMessage finished = ScriptableObject.CreateInstance<AO_SendMessage>();
+            finished.functionName = "OnSpawnFinished";
+            finished.targetParameterName = "";
+            ActionObjectList spawned = ScriptableObject.CreateInstance<ActionObjectList>();
+            spawned.actions.Add(complete);
+            spawned.actions.Add(finished);
+            mono.pieceDefinition.eventActions = new[] { new GameplayEventActionLink { type = GameplayEventType.Spawned, AOL = spawned } };
             mono.combinedPrefab = combined ?? mono.pieceDefinition;
             return mono;
         }
@@ -212,6 +226,7 @@ namespace Host
             playing.addCounterTemplate.SetActive(false);
             playing.highscoreRoot = Child("HighScore", pg);
             playing.highscoreCounter = Label("HighScoreCounter", playing.highscoreRoot);
+            playing.highscoreCounter.text = "High Score: {[HIGHSCORE]}";
             playing.highscoreCounter.gameObject.AddComponent<LocalizationParamsManager>();
             playing.newHighScore = Label("NewHighScore", playing.highscoreRoot);
             playing.gameplayHUD = Child("HUD", pg);
@@ -259,6 +274,7 @@ namespace Host
             modes.scoreCounter = modes.scoreCounter ?? Label("ModesScore", mg);
             modes.highscoreRoot = modes.highscoreRoot ?? Child("ModesHighScore", mg);
             modes.highScoreText = modes.highScoreText ?? Label("ModesHighScoreText", modes.highscoreRoot);
+            modes.highScoreText.text = "High Score: {[HIGHSCORE]}";
             if (!modes.highScoreText.GetComponent<LocalizationParamsManager>())
             {
                 modes.highScoreText.gameObject.AddComponent<LocalizationParamsManager>();

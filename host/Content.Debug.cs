@@ -24,6 +24,8 @@ namespace Host
                 camera.AddComponent<PostProcessLayer>();
             }
             new GameObject("WaterPlane");
+            new GameObject("Meta1_WaterPiece1");
+            new GameObject("Meta1_WaterPiece1");
             new GameObject("PollenParticles").AddComponent<ParticleSystem>();
             new GameObject("SunLight (1)").AddComponent<Light>();
             new GameObject("BounceLight (1)").AddComponent<Light>();

@@ -10,15 +10,13 @@ namespace Host
         // GameState prefab fields (called from BuildGameState).
         static void GameState_Garden(GardenGame game)
         {
-            List<GamePieceDefinition> items = new List<GamePieceDefinition> { Gem("Gem_Red", PieceType.Meta_GemRed), Gem("Gem_Blue", PieceType.Meta_GemBlue), Gem("Gem_Yellow", PieceType.Meta_GemYellow) };
-            // what a round pays out lands in the meta inventory too
-            if (game.defaultGameDef && game.defaultGameDef.rewardItem)
-            {
-                items.Add(game.defaultGameDef.rewardItem);
-            }
-            game.allMetaInventoryItemPossibilities = items.ToArray();
+            // gems go into planter slots; the meta plant that grows from the bulb goes back onto dirt
+            GamePieceDefinition redGem = Gem("RedTriGem1", PieceType.Meta_GemRed, PieceType.TriGem);
+            game.allMetaInventoryItemPossibilities = new[] { redGem, Gem("BlueTriGem1", PieceType.Meta_GemBlue, PieceType.TriGem), Gem("YellowTriGem1", PieceType.Meta_GemYellow, PieceType.TriGem), Gem("RedTriGemPickup", PieceType.Meta_GemRed, PieceType.TriGem), Gem("MetaPlant", PieceType.Plant_Meta3, PieceType.Meta_Dirt) };
+            // a round pays out the red gem
+            game.defaultGameDef.rewardItem = redGem;
             GameObject target = new GameObject("GemDragTarget");
-            target.AddComponent<BoxCollider>();
+            target.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
             game.dragTargetPrefab = target.AddComponent<GemTableDragTarget>();
             game.fx_GemTargetHightlight = new GameObject("GemTargetHighlight");
             game.fx_GemTargetHoverHighlight = new GameObject("GemTargetHover");
@@ -36,10 +34,11 @@ namespace Host
             return new HexPattern.Cell { offset = new GridCoordAxial(q, r), type = PieceType.Plant2 };
         }
 
-        static GamePieceDefinition Gem(string name, PieceType type)
+        static GamePieceDefinition Gem(string name, PieceType type, PieceType placedOn)
         {
             GamePieceDefinition def = ScriptableObject.CreateInstance<GamePieceDefinition>();
             def.name = name;
+            def.inventoryPlacementPieceTypes = new List<PieceType> { placedOn };
             def.spawnPrefab = MetaPiece<GamePiece_Plant_Meta>(name, type, def);
             return def;
         }
@@ -66,6 +65,12 @@ namespace Host
             inventory.inputBlocker = Child("InputBlocker", ig).transform;
             inventory.inventoryUI = InventoryBar<UI_InventoryDisplay>("MetaInventory", ig, new Vector3(300, 80, 0));
             UI_MetaTransplant transplant = ig.AddComponent<UI_MetaTransplant>();
+            // the launch screen's gems cheat: its four buttons pressed in order
+            for (int i = 0; i < 4; i++)
+            {
+                int index = i;
+                Btn("BTN_Gems" + i, manager.screen_launch.gameObject, () => manager.screen_launch.OnDoGemsCheatButton(index));
+            }
             Btn("BTN_Transplant", ig, transplant.AddToInventory);
 
             UIScreen_MetaPatterns patterns = Child("MetaPatternsScreen", ui).AddComponent<UIScreen_MetaPatterns>();
@@ -116,7 +121,16 @@ namespace Host
             GamePiece_MetaBulb bulb = Child("Bulb", dirt.gameObject).AddComponent<GamePiece_MetaBulb>();
             bulb.tag = GamePiece.TAG_STACKED;
             bulb.gridLocation = dirt.gridLocation;
-            bulb.growthReplacementPrefab = EngineLoop.BuildAsset(() => MetaPiece<GamePiece_Plant_Meta>("MetaPlant", PieceType.Plant_Meta3, null));
+            bulb.growthReplacementPrefab = game.allMetaInventoryItemPossibilities[4].spawnPrefab;
+
+            // two blue gems lying on the world grid, picked up by a touch
+            for (int i = 0; i < 2; i++)
+            {
+                GamePiece gem = Object.Instantiate(game.allMetaInventoryItemPossibilities[1].spawnPrefab, grid.transform);
+                gem.name = "BlueGem";
+                gem.gridLocation = GridUtilities.PositionToAxial(new Vector3(-4 - 3 * i, 0, 16), GridUtilities.GRID_RADIUS);
+                gem.transform.position = grid.CalculateObjectWorldPosForGridPosition(gem.gridLocation);
+            }
 
             // the daily mosaic: seven slots of a hex on a tri-grid, two red and a blue gem and one blank each day
             List<Vector3> slots = new List<Vector3> { Vector3.zero };

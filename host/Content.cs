@@ -83,6 +83,9 @@ namespace Host
         static void BuildEntry()
         {
             new GameObject("GameLoader").AddComponent<GameLoader>();
+            GameObject camera = new GameObject("Main Camera");
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>();
         }
 
         static Object BuildGameState()

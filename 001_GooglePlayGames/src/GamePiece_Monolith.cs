@@ -192,7 +192,7 @@ public class GamePiece_Monolith : GamePiece
 			{
 				GridCoordCube b = GridUtilities.ScaleCubeCoord(GridUtilities.cubeDirection(i), 1 + j);
 				GridCoordCube a2 = GridUtilities.AddCubeCoord(b, gridCoordCube);
-				GamePiece gamePieceAt = myGrid.GetGamePieceAt(GridUtilities.ConvertCubeToAxial(a2));
+				GamePiece gamePieceAt = myGrid.GetGamePieceAt(GridUtilities.ConvertCubeToAxial(a2), true);
 				if (!gamePieceAt || gamePieceAt.mType == PieceType.Rock || gamePieceAt.mType == PieceType.Water)
 				{
 					j = 10;

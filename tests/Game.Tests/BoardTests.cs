@@ -66,7 +66,7 @@ namespace Game.Tests
         [Fact]
         public void StartLaysOutTheBoardAndThePowerupChosenJoinsTheRound()
         {
-            BoardHandler board = StartRound();
+            BoardHandler board = StartRound(10, true);
             GameDefinition def = board.gameDef;
             GamePieceDefinition seed = def.mPlantPrefabs[0].pieceDefinition;
             Assert.Equal(GameState.PregamePowerupSelect, GardenGame.Instance().mGameState);
@@ -74,9 +74,8 @@ namespace Game.Tests
             Assert.Equal(3, board.GetItemCount(seed));
             Assert.Equal(10, board.GetTurnsLeft());
             Inventory powerups = GardenGame.Instance().powerupInventory;
-            powerups.TryAddItem(seed, Vector3.zero, true);
-            powerups.TryAddItem(seed, Vector3.zero, true);
-            EngineLoop.RunFrames(2);
+            Cheat(0);
+            Cheat(0);
 
             Drag(PowerupBar, RoundBar);
             Assert.Equal(1, board.inventory.GetItemCount(0));
@@ -95,10 +94,9 @@ namespace Game.Tests
         [Fact]
         public void PlacingAndGrowingKeepTurnsScoreAndCounts()
         {
-            BoardHandler board = Playing();
+            BoardHandler board = Playing(10, true);
             GamePieceDefinition seed = board.gameDef.mPlantPrefabs[0].pieceDefinition;
-            board.inventory.TryAddItem(seed, Vector3.zero, true);
-            EngineLoop.RunFrames(2);
+            Cheat(0);
             GamePiece target = ReachableEmpty(board);
 
             Drag(RoundBar, Fresh.ScreenOf(target).Value);
@@ -159,6 +157,20 @@ namespace Game.Tests
             Assert.False(BoardHandler.Instance());
             Assert.False(leftover);
             Assert.True(GameObject.Find("GameBoard").GetComponent<PointOfInterest_GameBoard>().gamePieces.All(p => p.gameObject.activeSelf));
+
+            // a second round that only equals it shows the high score
+            Assert.True(Host.Program.Click("BTN_PlayBoard"));
+            EngineLoop.RunFrames(150);
+            Assert.True(Host.Program.Click("BTN_PowerupPlay"));
+            EngineLoop.RunFrames(5);
+            board = BoardHandler.Instance();
+            plant = Pieces<GamePiece_Plant>(board).First(p => Fresh.ScreenOf(p) != null && Neighbour(board, p) != null);
+            Fresh.ClickAt(Fresh.ScreenOf(plant).Value, 2);
+            Fresh.ClickAt(Fresh.ScreenOf(Neighbour(board, plant)).Value, 2);
+            Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance().mGameState == GameState.GameOver, 60));
+            UnityEngine.UI.Text high = UIManager.Instance().screen_playing.highscoreCounter;
+            Assert.True(high.enabled);
+            Assert.Equal("High Score: 40", high.text);
             Fresh.NoExceptions();
         }
 
@@ -324,29 +336,71 @@ namespace Game.Tests
             Fresh.NoExceptions();
         }
 
-        [Fact]
-        public void ThreeActiveMonolithsInALoopCombineAtTheEndOfTheTurn()
+        // LeftAlt+digit in a debug build: the cheat item of that index into the round's inventory.
+        static void Cheat(int index)
         {
-            BoardHandler board = Playing(10, false, NoCreatures);
+            Host.Program.Execute("LeftAlt+Alpha" + index);
+            EngineLoop.Step();
+            Host.Program.Execute("LeftAlt");
+            EngineLoop.RunFrames(60);
+        }
+
+        [Fact]
+        public void ThreeMonolithsPlacedAndActivatedInALoopCombineAtTheEndOfTheTurn()
+        {
+            BoardHandler board = Playing(10, true, NoCreatures);
             GameDefinition def = board.gameDef;
-            foreach (GridCoordAxial at in new[] { new GridCoordAxial(0, 0), new GridCoordAxial(2, 0), new GridCoordAxial(0, 2) })
+            GamePiece[] cells = board.GetAllEmptyPieces().Select(p => new[] { p, At(board, p, 1, 0), At(board, p, 0, 1) })
+                .First(t => t.All(p => p && p.mType == PieceType.Empty && Fresh.ScreenOf(p) != null));
+            foreach (GamePiece cell in cells)
             {
-                GamePiece_Monolith mono = (GamePiece_Monolith)board.grid.SpawnGamePiece(at, def.mMonolithPrefab);
-                mono.SetNamedIntVariable("spawnComplete", 1);
-                mono.DoActivate();
+                Cheat(2);
+                Assert.Equal(1, board.inventory.GetItemCount(0));
+                Drag(RoundBar, Fresh.ScreenOf(cell).Value);
                 EngineLoop.RunFrames(60);
+                GamePiece mono = cell.StackedGamePiece();
+                Assert.Equal(PieceType.Monolith, mono.mType);
+                Host.Program.Execute("mouse " + Fresh.ScreenOf(mono).Value.x + " " + Fresh.ScreenOf(mono).Value.y);
+                EngineLoop.RunFrames(2);
+                Host.Program.Execute("A");
+                EngineLoop.RunFrames(90);
             }
             Assert.Equal(3, board.grid.mBeams.Count);
 
-            board.EndTurn();
-            Assert.True(board.ProcessingPatterns());
-            EngineLoop.RunFrames(120);
+            GamePiece_Plant plant = Pieces<GamePiece_Plant>(board).First(p => Fresh.ScreenOf(p) != null && Neighbour(board, p) != null);
+            Fresh.ClickAt(Fresh.ScreenOf(plant).Value, 2);      // a plant sown, to grow
+            Fresh.ClickAt(Fresh.ScreenOf(Neighbour(board, plant)).Value, 2);
+            Host.Program.Execute("click BTN_Grow");
+            EngineLoop.RunFrames(150);
             GamePiece_Monolith combined = Pieces<GamePiece_Monolith>(board).Single(m => m.mLevel == 2);
             Assert.Equal(450, combined.pointValue);
             Assert.Equal(1, board.GetItemCount(def.mMonolithPrefab2.pieceDefinition));
             Assert.Equal(0, board.monolithsCombining);
+            Assert.Equal(0, board.numMonolithActions);
             Assert.False(board.ProcessingPatterns());
             Fresh.NoExceptions();
+        }
+
+        [Fact]
+        public void ARollingStonePlacedBesideAPlantRollsOverIt()
+        {
+            BoardHandler board = Playing(10, true, NoCreatures);
+            GamePiece_Plant plant = Pieces<GamePiece_Plant>(board).First(p => Fresh.ScreenOf(p) != null && Neighbour(board, p) != null);
+            GridCoordAxial at = plant.gridLocation;
+            Cheat(3);
+            Drag(RoundBar, Fresh.ScreenOf(Neighbour(board, plant)).Value);
+            GamePiece stone = Pieces<GamePiece>(board).Single(p => p.mType == PieceType.RollingStone);
+            Fresh.ClickAt(Fresh.ScreenOf(stone).Value, 2);
+            Fresh.ClickAt(Fresh.ScreenOf(plant).Value, 60);
+            Assert.False(plant);
+            Assert.Equal(at, stone.gridLocation);
+            Assert.Equal(8, board.GetTurnsLeft());
+            Fresh.NoExceptions();
+        }
+
+        static GamePiece At(BoardHandler board, GamePiece from, int dq, int dr)
+        {
+            return board.grid.GetGamePieceAt(new GridCoordAxial(from.gridLocation.q + dq, from.gridLocation.r + dr));
         }
 
         // The game-over screen turns the round's points into energy: a gem for each whole pointsPerGem, the rest kept.

@@ -79,22 +79,43 @@ namespace Game.Tests
         // Drags the meta inventory's item at index onto a world object and lets go there.
         static void DragTo(int index, GameObject target)
         {
-            EngineLoop.SetMousePosition(Camera.main.WorldToScreenPoint(target.transform.position));
-            EngineLoop.SetMouseButton(0, true);
-            EngineLoop.Step();
-            GameObject.Find("MetaInventory").transform.GetChild(index).GetComponentInChildren<UI_InventoryItemDisplay>().StartDrag();
+            Vector3 from = GameObject.Find("MetaInventory").transform.GetChild(index).position;
+            Vector3 to = Camera.main.WorldToScreenPoint(target.transform.position);
+            Host.Program.Execute("mouse " + from.x + " " + from.y);
+            Host.Program.Execute("press");
+            EngineLoop.RunFrames(2);
+            Host.Program.Execute("mouse " + to.x + " " + to.y);
             EngineLoop.RunFrames(3);
-            EngineLoop.SetMouseButton(0, false);
+            Host.Program.Execute("release");
             EngineLoop.RunFrames(3);
+        }
+
+        // The launch screen's gems cheat: its four buttons in order.
+        static void GemsCheat()
+        {
+            for (int i = 0; i < 4; i++)
+            {
+                Host.Program.Execute("click BTN_Gems" + i);
+            }
+        }
+
+        // A touch on each blue gem lying in the world.
+        static void PickUpBlueGems()
+        {
+            foreach (GameObject gem in Object.FindObjectsOfType<GamePiece_Plant_Meta>().Where(g => g.name == "BlueGem").Select(g => g.gameObject).ToList())
+            {
+                Fresh.ClickAt(Camera.main.WorldToScreenPoint(gem.transform.position), 150);    // the inventory shows it, then fades
+            }
         }
 
         [Fact]
         public void GemsDroppedIntoPlantersUnlockAndStayAfterReload()
         {
-            string data = Enter();
+            string data = Enter(null, false, GemsCheat);
+            PickUpBlueGems();
             Inventory inventory = GardenGame.Instance().metaInventory;
-            inventory.TryAddItem(Item("Gem_Red"), Vector3.zero, true);
-            inventory.TryAddItem(Item("Gem_Blue"), Vector3.zero, true);
+            Assert.Equal(20, inventory.GetItemCount(0));
+            Assert.Equal(2, inventory.GetItemCount(1));
             GamePiece_Planter planter = Find<GamePiece_Planter>("GemPlanter");
             Fresh.ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find("GemPlanterView").transform.position), 3);
             EngineLoop.RunFrames(90);
@@ -103,10 +124,12 @@ namespace Game.Tests
             DragTo(0, planter.childSlots[0].gameObject);
             Assert.Equal(PieceType.Meta_GemRed, planter.childPieces[0].mType);
             Assert.Equal("1,0", SaveGame.GetString("World1PlanterCollectionUnlockGemPlanterUnlock0gems"));
-            Assert.Equal(0, inventory.GetItemCount(0));
-            Fresh.ClickAt(Camera.main.WorldToScreenPoint(planter.childPieces[0].gameObject.transform.position), 3);   // taken back out
+            Assert.Equal(19, inventory.GetItemCount(0));
+            DragTo(0, planter.childPieces[0].gameObject);     // no gem goes onto a gem
+            Assert.Equal(19, inventory.GetItemCount(0));
+            Fresh.ClickAt(Camera.main.WorldToScreenPoint(planter.childPieces[0].gameObject.transform.position), 60);   // taken back out
             Assert.Null(planter.childPieces[0]);
-            Assert.Equal(1, inventory.GetItemCount(0));
+            Assert.Equal(20, inventory.GetItemCount(0));
 
             DragTo(0, planter.childSlots[0].gameObject);
             DragTo(1, planter.childSlots[1].gameObject);
@@ -114,6 +137,7 @@ namespace Game.Tests
             Assert.True(GameObject.Find("GemPlanterReward").activeSelf);
             Assert.True(planter.CompletedChallenge());
             Assert.True(Host.Program.Click("BTN_Transplant"));    // only reads the hovered piece
+            EngineLoop.RunFrames(60);   // the save is written at most twice a second
 
             Enter(data);
             planter = Find<GamePiece_Planter>("GemPlanter");
