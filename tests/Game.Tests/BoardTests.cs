@@ -265,6 +265,10 @@ namespace Game.Tests
             int pickups = Pieces<GamePiece_Pickup>(board).Count;
             Fresh.ClickGui("Random Reward");
             Assert.True(board.GetTurnsLeft() > turns || Pieces<GamePiece_Pickup>(board).Count > pickups);
+            Fresh.ClickGui("Debug Item 3");
+            Fresh.ClickGui("Debug Item 4");
+            Assert.True(board.inventory.HasAtLeastOne(GardenGame.Instance().mDebugCheatItems[3]));
+            Assert.True(board.inventory.HasAtLeastOne(def.mMonolithPrefab2.pieceDefinition));
             Fresh.NoExceptions();
         }
 

@@ -44,6 +44,8 @@ namespace Game.Tests
             Camera cam = Camera.main;
             Assert.NotNull(cam.GetComponent<DebugScreen>());
 
+            Fresh.ClickGui("Toggle Water");
+            Assert.Null(GameObject.Find("Meta1_WaterPiece1"));
             Fresh.ClickGui("Toggle Sun Light: True");
             Assert.Null(GameObject.Find("SunLight (1)"));
             Assert.NotNull(Gui("Toggle Sun Light: False"));
@@ -61,12 +63,16 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void DebugScreenButtonOpensItOnlyInADebugBuild(bool debugBuild)
+        [InlineData(true, true)]
+        [InlineData(false, true)]
+        [InlineData(true, false)]
+        public void DebugScreenButtonOpensItOnlyInADebugBuild(bool debugBuild, bool inWorld)
         {
             Boot(debugBuild);
-            ToWorld();
+            if (inWorld)
+            {
+                ToWorld();
+            }
             Host.Program.Execute("click BTN_DebugScreen");
             EngineLoop.RunFrames(2);
             Assert.Equal(debugBuild, Camera.main.GetComponent<DebugScreen>() != null);
