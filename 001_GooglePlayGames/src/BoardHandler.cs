@@ -89,6 +89,7 @@ public class BoardHandler : MonoBehaviour
         AudioManager.Instance().Event_GameRoundStarted();
         AudioManager.Instance().Event_EnteredGameRound(0, gameDef.turnsPerGame);
         GardenGame.Instance().SetGameState(GameState.PregamePowerupSelect);
+        UIManager.Instance().screen_playing.UpdateScore(data.score);
         grid.DispatchGameplayEvent(GameplayEventType.GameStarted);
     }
 

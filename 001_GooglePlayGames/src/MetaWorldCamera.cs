@@ -50,12 +50,12 @@ public class MetaWorldCamera : MonoBehaviour
         get { return travelLeft > 0f || overrides.Exists(o => o.isBlendingInOrOut); }
     }
 
-    // The trigger whose override runs and is not blending out.
+    // The trigger of the override in effect (GetActiveOverride).
     public CameraOverrideTrigger ActiveCameraTrigger
     {
         get
         {
-            CameraOverrideInstance o = overrides.Find(i => i.triggerOwner && i.overrideTimeLeft > 0f);
+            CameraOverrideInstance o = GetActiveOverride();
             return o != null ? o.triggerOwner : null;
         }
     }

@@ -39,7 +39,7 @@ public class MoodManager : MonoBehaviour
     {
         public GlobalMoodSettings settings;
         public List<Light> lights;
-        // Hold plus blend-out time still to run (infinite while held until ended); gone at <= 0.
+        // Blend-in, hold and blend-out time still to run (infinite while held until ended); gone at <= 0.
         public float overrideTimeLeft;
         public float weight;
         public PostProcessVolume volume;
@@ -84,7 +84,7 @@ public class MoodManager : MonoBehaviour
         GlobalMoodOverrideInstance inst = new GlobalMoodOverrideInstance();
         inst.settings = settings;
         inst.lights = lights;
-        inst.overrideTimeLeft = settings.duration > 0.0f ? settings.duration + settings.blendOutTime : float.PositiveInfinity;
+        inst.overrideTimeLeft = settings.duration > 0.0f ? settings.blendInTime + settings.duration + settings.blendOutTime : float.PositiveInfinity;
 
         if (lights != null)
         {

@@ -55,6 +55,13 @@ public class UI_InventoryDisplay_PowerupSelect : UI_InventoryDisplay
         RefreshCounts();
     }
 
+    // A round left before Play keeps the player's powerups.
+    void OnDisable()
+    {
+        chosen.Clear();
+        RefreshCounts();
+    }
+
     protected override int ShownCount(int index)
     {
         GamePieceDefinition def = inventory.TryGetItemDefAtIndex(index);

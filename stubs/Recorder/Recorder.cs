@@ -69,7 +69,6 @@ namespace UnityEngine.Recorder
 
     public abstract class RecorderSettings
     {
-        public float m_FrameRate = 30f;
         public List<RecorderInputSettings> inputsSettings = new List<RecorderInputSettings>();
     }
 
@@ -174,8 +173,6 @@ namespace UnityEngine.Recorder
     public class RecordingSession : IDisposable
     {
         public Recorder m_Recorder;
-        public int frameIndex;
-        public double recorderTime;
 
         public RecordingSession(Recorder recorder)
         {
@@ -195,8 +192,6 @@ namespace UnityEngine.Recorder
 
         public bool BeginRecording()
         {
-            frameIndex = 0;
-            recorderTime = 0;
             return m_Recorder.BeginRecording(this);
         }
 
@@ -211,8 +206,6 @@ namespace UnityEngine.Recorder
             m_Recorder.RecordFrame(this);
             m_Recorder.recordedFramesCount++;
             m_Recorder.FrameDone(this);
-            frameIndex++;
-            recorderTime += settings.m_FrameRate > 0f ? 1.0 / settings.m_FrameRate : 0.0;
         }
 
         public void EndRecording()

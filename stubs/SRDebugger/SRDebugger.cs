@@ -71,7 +71,6 @@ namespace SRDebugger.Services
 
     internal sealed class ConsoleService : IConsoleService, SRDebugger.IReadOnlyList<ConsoleEntry>
     {
-        const int MaxEntries = 1500;
         readonly List<ConsoleEntry> entries = new List<ConsoleEntry>();
 
         public SRDebugger.IReadOnlyList<ConsoleEntry> Entries
@@ -98,10 +97,6 @@ namespace SRDebugger.Services
 
         void OnLog(string condition, string stackTrace, LogType type)
         {
-            if (entries.Count >= MaxEntries)
-            {
-                entries.RemoveAt(0);
-            }
             entries.Add(new ConsoleEntry { Message = condition, StackTrace = stackTrace });
         }
 
@@ -128,10 +123,6 @@ namespace SRDebugger.Services
                 { "Runtime", RuntimeInformation.FrameworkDescription },
                 { "Device Model", SystemInfo.deviceModel }
             };
-            if (includePrivate)
-            {
-                system["Device Name"] = SystemInfo.deviceName;
-            }
             Dictionary<string, object> app = new Dictionary<string, object>
             {
                 { "Is Editor", Application.isEditor },

@@ -73,16 +73,6 @@ namespace Trello
             return card;
         }
 
-        string CardFolder(TrelloCard card)
-        {
-            string dir = Path.Combine(currentBoard, card.idList, card.id);
-            if (!Directory.Exists(dir))
-            {
-                throw new TrelloException("No such card found: " + card.id);
-            }
-            return dir;
-        }
-
         public IEnumerator uploadCard(TrelloCard card)
         {
             card.id = Guid.NewGuid().ToString("N").Substring(0, 24);
@@ -95,7 +85,7 @@ namespace Trello
 
         public IEnumerator postAttachment(TrelloCard card, byte[] data, string fileName, string mimeType)
         {
-            string dir = Path.Combine(CardFolder(card), "attachments");
+            string dir = Path.Combine(currentBoard, card.idList, card.id, "attachments");
             Directory.CreateDirectory(dir);
             File.WriteAllBytes(Path.Combine(dir, fileName), data);
             yield break;

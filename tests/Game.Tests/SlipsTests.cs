@@ -1,0 +1,110 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class SlipsTests
+    {
+        static void Enter(bool debugBuild = false)
+        {
+            string data = Fresh.NewDataFolder();
+            Fresh.Boot(data, true);
+            EngineLoop.Configure(data, debugBuild);
+            Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance().mGameState == GameState.LaunchScreen, 60));
+            Host.Program.Execute("click BTN_Play");
+            Assert.True(EngineLoop.RunUntil(() => GameLoader.Instance().FinishedLoading(), 300));
+            EngineLoop.RunFrames(40);
+        }
+
+        // At the board's node, presses its play button: the round waits in the powerup screen.
+        static BoardHandler StartRound()
+        {
+            MetaWorldCamera.Instance().ForceSetTargetNode(GameObject.Find("NavNode_Board").GetComponent<NavNode>(), 0f);
+            EngineLoop.RunFrames(2);
+            Host.Program.Execute("click BTN_PlayBoard");
+            EngineLoop.RunFrames(150);
+            return BoardHandler.Instance();
+        }
+
+        static void ClickOn(string name)
+        {
+            Fresh.ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find(name).transform.position), 3);
+        }
+
+        [Fact]
+        public void AZoomOnTopOfAZoomIsTheActiveTriggerAndBackUnwindsThemInTurn()
+        {
+            Enter();
+            MetaWorldCamera camera = MetaWorldCamera.Instance();
+            ClickOn("ZoomTrigger");
+            EngineLoop.RunFrames(62);
+            ClickOn("GemPlanterView");
+            EngineLoop.RunFrames(90);
+            Assert.Equal("GemPlanterView", camera.ActiveCameraTrigger.name);
+            Assert.True(UIManager.Instance().screen_metaInventory.gameObject.activeSelf);
+            Host.Program.Execute("click BTN_CameraBack");
+            EngineLoop.RunFrames(70);
+            Assert.Equal("ZoomTrigger", camera.ActiveCameraTrigger.name);
+            Fresh.NoExceptions();
+        }
+
+        [Fact]
+        public void AMoodHoldsItsDurationAfterBlendingIn()
+        {
+            Enter();
+            RenderSettings.ambientLight = Color.black;
+            MoodManager.GlobalMoodSettings mood = new MoodManager.GlobalMoodSettings { ambientColor = Color.white, duration = 1f, blendInTime = 1f, blendOutTime = 1f };
+            MoodManager.Instance().AddMoodOverride(mood, null);
+            EngineLoop.RunFrames(115);
+            Assert.Equal(Color.white, RenderSettings.ambientLight);
+            EngineLoop.RunFrames(70);
+            Assert.Equal(Color.black, RenderSettings.ambientLight);
+        }
+
+        [Fact]
+        public void ThePlayingScreenShowsTheStartPiecesScoreDuringThePowerupChoice()
+        {
+            Enter();
+            StartRound();
+            string shown = UIManager.Instance().screen_playing.scoreCounter.text;
+            Assert.NotEqual("0", shown);
+            Assert.Equal(UIManager.Instance().screen_gamePlayModes.scoreCounter.text, shown);
+        }
+
+        [Fact]
+        public void APowerupPickedInARoundLeftBeforePlayStaysWithThePlayer()
+        {
+            Enter(true);
+            StartRound();
+            EngineLoop.PressKeys(KeyCode.LeftAlt, KeyCode.Alpha1);
+            EngineLoop.Step();
+            EngineLoop.PressKeys(KeyCode.LeftAlt);
+            EngineLoop.RunFrames(60);
+            Inventory powerups = GardenGame.Instance().powerupInventory;
+            Assert.Equal(1, powerups.GetItemCount(0));
+            EngineLoop.SetMousePosition(new Vector3(300, 400, 0));
+            EngineLoop.SetMouseButton(0, true);
+            EngineLoop.RunFrames(2);
+            EngineLoop.SetMousePosition(new Vector3(300, 80, 0));
+            EngineLoop.RunFrames(3);
+            EngineLoop.SetMouseButton(0, false);
+            EngineLoop.RunFrames(3);
+            Assert.Equal(1, BoardHandler.Instance().inventory.GetItemCount(0));
+            Host.Program.Execute("click BTN_Back");
+            EngineLoop.RunFrames(120);
+            Host.Program.Execute("click BTN_CloseUnlock");
+            EngineLoop.RunFrames(5);
+            Host.Program.Execute("click BTN_CloseText");
+            EngineLoop.RunFrames(60);
+
+            StartRound();
+            UI_InventoryItemSlot slot = UIManager.Instance().screen_Powerups.inventoryUI.GetComponentInChildren<UI_InventoryItemSlot>();
+            Assert.Equal("1", slot.countLabel.text);
+            Host.Program.Execute("click BTN_PowerupPlay");
+            EngineLoop.RunFrames(5);
+            Assert.Equal(1, powerups.GetItemCount(0));
+            Fresh.NoExceptions();
+        }
+    }
+}
