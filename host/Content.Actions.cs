@@ -132,20 +132,26 @@ namespace Host
             path.pointOfInterest = path.gameObject.AddComponent<PointOfInterest>();
             path.pointOfInterest.cameraArrivalAOL = all;
 
-            // Job 3: a piece whose definition links gameplay events to lists.
+            // Job 3: a piece on the world grid whose definition links the end of a board round to lists.
             GamePieceDefinition def = ScriptableObject.CreateInstance<GamePieceDefinition>();
             def.eventActions = new[]
             {
-                new GameplayEventActionLink { type = GameplayEventType.CustomEventName, customEventName = "bloom", AOL = Aol("Bloom",
+                new GameplayEventActionLink { type = GameplayEventType.GameRoundFinished, runAsyncronously = true, AOL = Aol("Bloom",
                     Act<AO_SpawnObject>(a => { a.spawnPrefab = bud; a.targetParameter = ""; a.spawnedObjectParameterName = "bud"; a.lifeTime = 0; }),
                     SaveKey("bloomed", 1, ActionObjectCondition.VariableType.ObjectVar),
                     Act<AO_PlaySound>(a => { a.clip = Clip("ActBloom"); a.runAsyncronously = true; }),
                     Act<AO_GamePieceActionCount>()) },
-                new GameplayEventActionLink { type = GameplayEventType.CustomEventName, customEventName = "wilt", AOL = Aol("Wilt",
+                new GameplayEventActionLink { type = GameplayEventType.GameRoundFinished, AOL = Aol("Wilt",
+                    Act<AO_Delay>(a => a.delayTime = 1),
                     Act<AO_ActivateDeactivate>(a => a.targetParameterName = "bud"),
                     Act<AO_GamePieceActionCount>(a => a.incrementOrDecrement = AO_GamePieceActionCount.ActionType.Decrement)) },
             };
-            new GameObject("Act_Piece").AddComponent<GamePiece>().pieceDefinition = def;
+            HexGrid world = Object.FindObjectOfType<HexGrid>();
+            GamePiece piece = Inactive("Act_Piece", world.gameObject).AddComponent<GamePiece>();
+            piece.pieceDefinition = def;
+            piece.gridLocation = GridUtilities.PositionToAxial(new Vector3(20, 0, 30), GridUtilities.GRID_RADIUS);
+            piece.transform.position = world.CalculateObjectWorldPosForGridPosition(piece.gridLocation);
+            piece.gameObject.SetActive(true);
 
             // Job 4: the guide creature, its head on a neck, and a thought bubble to show as the camera approaches the lookout.
             GameObject creature = new GameObject("Act_Creature");

@@ -165,16 +165,22 @@ namespace Game.Tests
             Fresh.NoExceptions();
         }
 
-        [Fact]
-        public void LeavingARoundShowsTheOverlaysOneAfterTheOtherUntilEachIsClosed()
+        // Walks to the board, starts a round by its play button, takes no powerup and leaves it.
+        static void PlayAndLeaveRound()
         {
-            Enter();
             Walk("NavNode_Home", "NavNode_Board");
             Assert.True(Host.Program.Click("BTN_PlayBoard"));
             EngineLoop.RunFrames(150);
             Assert.True(Host.Program.Click("BTN_PowerupPlay"));
             EngineLoop.RunFrames(5);
             Assert.True(Host.Program.Click("BTN_Back"));
+        }
+
+        [Fact]
+        public void LeavingARoundShowsTheOverlaysOneAfterTheOtherUntilEachIsClosed()
+        {
+            Enter();
+            PlayAndLeaveRound();
             EngineLoop.RunFrames(10);
             Assert.Equal(0, SaveGame.GetInt("overlay_done", 0));
             Assert.True(Host.Program.Click("BTN_CloseUnlock"));
@@ -191,7 +197,7 @@ namespace Game.Tests
         {
             Enter();
             GamePiece piece = Find<GamePiece>("Act_Piece");
-            piece.OnGameplayEvent(GameplayEventType.CustomEventName, null, "bloom");
+            PlayAndLeaveRound();
             EngineLoop.RunFrames(3);
             GameObject bud = (GameObject)piece.GetNamedParameter("bud");
             Assert.True(bud.activeSelf);
@@ -199,10 +205,14 @@ namespace Game.Tests
             Assert.True(piece.IsRunningActionObject());
             Assert.Contains(Object.FindObjectsOfType<AudioSource>(), a => a.isPlaying && a.clip.name == "ActBloom");
 
-            piece.OnGameplayEvent(GameplayEventType.CustomEventName, null, "wilt");
-            EngineLoop.RunFrames(3);
+            Seconds(1);
             Assert.False(bud.activeSelf);
             Assert.False(piece.IsRunningActionObject());
+            Assert.True(Host.Program.Click("BTN_CloseUnlock"));
+            EngineLoop.RunFrames(5);
+            Assert.True(Host.Program.Click("BTN_CloseText"));
+            EngineLoop.RunFrames(60);
+            Assert.True(GameObject.Find("GameBoard").GetComponent<PointOfInterest_GameBoard>().playButton.activeSelf);
             Fresh.NoExceptions();
         }
 
