@@ -78,17 +78,21 @@ namespace Host
                 Trigger(GameplayEventType.OnMouseExit, Aol("LeaveGate", SaveKey("hover", 0, ActionObjectCondition.VariableType.ObjectVar))),
             };
 
-            // The lookout's point of interest runs its arrival executor; an unlock forces its executor's restore.
+            // The lookout's point of interest runs its arrival executor; a red gem in a planter by the home node unlocks
+            // the reward, and the unlock forces its executor's restore.
             ActionObjectExecutor arrive = Executor("AOE_Arrive", Pair(Aol("Arrive", SaveKey("arrived", 1))));
             PointOfInterest poi = new GameObject("Act_POI").AddComponent<PointOfInterest>();
             poi.cameraArrivalAOL = arrive;
             GameObject.Find("NavNode_Lookout").GetComponent<NavNode>().pointOfInterest = poi;
             GameObject reward = Inactive("Act_Reward", null);
             ActionObjectExecutor unlocked = Executor("AOE_Unlocked", Pair(Aol("Reward", Act<AO_ActivateDeactivate>(a => { a.targetParameterName = "reward"; a.activeState = true; })), "reward", reward));
+            GameObject planter = Planter("Act_Planter", new Vector3(-3, 1, 22), new[] { Vector3.zero }, new[] { PieceType.Meta_GemRed });
             PlanterCollectionUnlock unlock = new GameObject("Act_Unlock").AddComponent<PlanterCollectionUnlock>();
-            unlock.planters = new GamePiece_Planter[0];
+            unlock.planters = new[] { planter.GetComponent<GamePiece_Planter>() };
             unlock.aolSequencePerPlanter = new ActionListParameterPair[0];
             unlock.targetAOLExecutor = unlocked;
+            View("Act_PlanterView", planter, unlock);
+            planter.SetActive(true);
 
             // Job 2: the actions that stand alone, in one list, run on arrival at the node that the gate opens.
             GameObject lamp = new GameObject("Act_Lamp");

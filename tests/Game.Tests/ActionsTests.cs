@@ -112,6 +112,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AGemDroppedIntoThePlanterUnlocksTheRewardAndItsRestoreAfterReload()
+        {
+            string data = Enter(null, false, Fresh.GemsCheat);
+            Fresh.ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find("Act_PlanterView").transform.position), 90);
+            Assert.True(UIManager.Instance().screen_metaInventory.gameObject.activeSelf);
+            Fresh.DragTo(0, Find<GamePiece_Planter>("Act_Planter").childSlots[0].gameObject);
+            EngineLoop.RunFrames(10);
+            Assert.NotNull(GameObject.Find("Act_Reward"));
+            EngineLoop.RunFrames(60);   // the save is written at most twice a second
+
+            Enter(data);
+            Assert.NotNull(GameObject.Find("Act_Reward"));
+            Fresh.NoExceptions();
+        }
+
+        [Fact]
         public void StandaloneActionsDoWhatTheirCodeSays()
         {
             Enter(null, false, () => SaveGame.SetInt("World1NavNode_PathA(1)", 1));   // a save where the gate has opened the way

@@ -70,6 +70,29 @@ namespace Game.Tests
             EngineLoop.RunFrames(framesAfter);
         }
 
+        // Drags the meta inventory's item at index onto a world object and lets go there.
+        public static void DragTo(int index, GameObject target)
+        {
+            Vector3 from = GameObject.Find("MetaInventory").transform.GetChild(index).position;
+            Vector3 to = Camera.main.WorldToScreenPoint(target.transform.position);
+            Host.Program.Execute("mouse " + from.x + " " + from.y);
+            Host.Program.Execute("press");
+            EngineLoop.RunFrames(2);
+            Host.Program.Execute("mouse " + to.x + " " + to.y);
+            EngineLoop.RunFrames(3);
+            Host.Program.Execute("release");
+            EngineLoop.RunFrames(3);
+        }
+
+        // The launch screen's gems cheat: its four buttons in order.
+        public static void GemsCheat()
+        {
+            for (int i = 0; i < 4; i++)
+            {
+                Host.Program.Execute("click BTN_Gems" + i);
+            }
+        }
+
         // Where the piece shows on screen, if the pointer there reaches it (the top of what the ray hits, as WorldInteraction takes it).
         public static Vector3? ScreenOf(GamePiece piece)
         {
