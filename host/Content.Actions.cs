@@ -136,7 +136,8 @@ namespace Host
             path.pointOfInterest = path.gameObject.AddComponent<PointOfInterest>();
             path.pointOfInterest.cameraArrivalAOL = all;
 
-            // Job 3: a piece on the world grid whose definition links the end of a board round to lists.
+            // Job 3: a piece on the world grid whose definition links the end of a board round to lists: the bloom runs
+            // unawaited and holds the piece busy, the wilt a second later lets it go.
             GamePieceDefinition def = ScriptableObject.CreateInstance<GamePieceDefinition>();
             def.eventActions = new[]
             {
