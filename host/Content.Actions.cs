@@ -128,6 +128,7 @@ namespace Host
                 Act<AO_AmbientAndPostOverride>(a => { a.parameters = mood; a.runAsyncronously = true; }),
                 Act<AO_Delay>(a => a.delayTime = 1),
                 Act<AO_AmbientAndPostOverride_End>(a => a.overrideID = "act_mood"),
+                Act<AO_SetIsTutorial>(),
                 SaveKey("act_done", 1),
                 Act<AO_LoadScene>(a => a.sceneName = "World1")),
                 "lamp", lamp, "anim", anim, "cube", cube, "marker", marker, "junk", junk));

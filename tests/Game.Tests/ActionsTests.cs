@@ -160,6 +160,7 @@ namespace Game.Tests
             Assert.Empty(UIManager.Instance().CurrentPlayerMessage);
             Assert.True(EngineLoop.RunUntil(() => SaveGame.GetInt("act_done", 0) == 1, 120));
             Assert.True(Time.time - start >= 2f);
+            Assert.False(GlobalSceneState.GetInstance().IsTutorial());
             Assert.Equal(ambient, RenderSettings.ambientLight);
             Assert.True(EngineLoop.RunUntil(() => !GameLoader.Instance().FinishedLoading(), 5));
             Assert.True(EngineLoop.RunUntil(() => GameLoader.Instance().FinishedLoading(), 120));
