@@ -152,7 +152,10 @@ namespace Host
             mosaic.pieceTypeCount.Add(new PCTriGridUnlock.PieceCount { count = 2, type = PieceType.Meta_GemRed, hint = hint });
             mosaic.pieceTypeCount.Add(new PCTriGridUnlock.PieceCount { count = 1, type = PieceType.Meta_GemBlue, hint = hint });
             mosaicGo.SetActive(true);
-            View("MosaicView", mosaicPlanter, mosaic);
+            // looked at from straight above, so that no slot hides another
+            CameraOverrideParms mosaicView = View("MosaicView", mosaicPlanter, mosaic).overrideParms;
+            mosaicView.orientToTargetTransform = true;
+            mosaicView.rotationOffset = new Vector3(90, 0, 0);
             mosaicPlanter.SetActive(true);
         }
 
@@ -187,13 +190,14 @@ namespace Host
         }
 
         // the zone the player touches to look at a table, which brings up the meta inventory
-        static void View(string name, GameObject planter, PlanterCollectionUnlock unlock)
+        static CameraOverrideTrigger View(string name, GameObject planter, PlanterCollectionUnlock unlock)
         {
             GameObject go = Child(name, planter);
             go.AddComponent<BoxCollider>();
             CameraOverrideTrigger trigger = go.AddComponent<CameraOverrideTrigger>();
             trigger.mPlanters = unlock;
             trigger.overrideParms.distanceOverride = 4f;
+            return trigger;
         }
     }
 }

@@ -174,6 +174,40 @@ namespace Game.Tests
             Fresh.NoExceptions();
         }
 
+        [Fact]
+        public void DailyMosaicIsCompletedByGemsPlacedByHand()
+        {
+            List<string> errors = new List<string>();     // issue 15: a gem taken out once logged a null highlighted handler
+            Application.LogCallback log = (message, stack, type) => { if (type == LogType.Error) errors.Add(message); };
+            Application.logMessageReceived += log;
+            Enter(null, false, GemsCheat);
+            PickUpBlueGems();
+            GamePiece_Planter planter = Find<PCTriGridUnlock>("DailyMosaic").planters[0];
+            Fresh.ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find("MosaicView").transform.position), 3);
+            EngineLoop.RunFrames(90);
+            for (int i = 0; i < planter.childSlots.Count; i++)
+            {
+                PieceType wanted = planter.desiredPieceTypes[i];
+                if (wanted == PieceType.Meta_GemRed || wanted == PieceType.Meta_GemBlue)
+                {
+                    DragTo(wanted == PieceType.Meta_GemRed ? 0 : 1, planter.childSlots[i].gameObject);
+                    Assert.Equal(wanted, planter.childPieces[i].mType);
+                    if (!planter.CompletedChallenge())     // a finished mosaic keeps its gems
+                    {
+                        Fresh.ClickAt(Camera.main.WorldToScreenPoint(planter.childPieces[i].transform.position), 60);   // taken back out
+                        Assert.Null(planter.childPieces[i]);
+                        DragTo(wanted == PieceType.Meta_GemRed ? 0 : 1, planter.childSlots[i].gameObject);
+                    }
+                }
+            }
+            EngineLoop.RunFrames(10);
+            Application.logMessageReceived -= log;
+            Assert.True(GardenGame.Instance().dailyChallengeComplete);
+            Assert.True(GameObject.Find("MosaicReward").activeSelf);
+            Assert.Empty(errors);
+            Fresh.NoExceptions();
+        }
+
         [Theory]
         [InlineData("1,2", PieceType.Meta_GemRed, PieceType.Meta_GemBlue)]
         [InlineData("0,3", PieceType.Empty, PieceType.Meta_GemYellow)]
