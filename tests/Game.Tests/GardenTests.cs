@@ -76,29 +76,6 @@ namespace Game.Tests
             return System.Array.Find(GardenGame.Instance().allMetaInventoryItemPossibilities, d => d.name == name);
         }
 
-        // Drags the meta inventory's item at index onto a world object and lets go there.
-        static void DragTo(int index, GameObject target)
-        {
-            Vector3 from = GameObject.Find("MetaInventory").transform.GetChild(index).position;
-            Vector3 to = Camera.main.WorldToScreenPoint(target.transform.position);
-            Host.Program.Execute("mouse " + from.x + " " + from.y);
-            Host.Program.Execute("press");
-            EngineLoop.RunFrames(2);
-            Host.Program.Execute("mouse " + to.x + " " + to.y);
-            EngineLoop.RunFrames(3);
-            Host.Program.Execute("release");
-            EngineLoop.RunFrames(3);
-        }
-
-        // The launch screen's gems cheat: its four buttons in order.
-        static void GemsCheat()
-        {
-            for (int i = 0; i < 4; i++)
-            {
-                Host.Program.Execute("click BTN_Gems" + i);
-            }
-        }
-
         // A touch on each blue gem lying in the world.
         static void PickUpBlueGems()
         {
@@ -111,7 +88,7 @@ namespace Game.Tests
         [Fact]
         public void GemsDroppedIntoPlantersUnlockAndStayAfterReload()
         {
-            string data = Enter(null, false, GemsCheat);
+            string data = Enter(null, false, Fresh.GemsCheat);
             PickUpBlueGems();
             Inventory inventory = GardenGame.Instance().metaInventory;
             Assert.Equal(20, inventory.GetItemCount(0));
@@ -121,18 +98,18 @@ namespace Game.Tests
             EngineLoop.RunFrames(90);
             Assert.True(UIManager.Instance().screen_metaInventory.gameObject.activeSelf);
 
-            DragTo(0, planter.childSlots[0].gameObject);
+            Fresh.DragTo(0, planter.childSlots[0].gameObject);
             Assert.Equal(PieceType.Meta_GemRed, planter.childPieces[0].mType);
             Assert.Equal("1,0", SaveGame.GetString("World1PlanterCollectionUnlockGemPlanterUnlock0gems"));
             Assert.Equal(19, inventory.GetItemCount(0));
-            DragTo(0, planter.childPieces[0].gameObject);     // no gem goes onto a gem
+            Fresh.DragTo(0, planter.childPieces[0].gameObject);     // no gem goes onto a gem
             Assert.Equal(19, inventory.GetItemCount(0));
             Fresh.ClickAt(Camera.main.WorldToScreenPoint(planter.childPieces[0].gameObject.transform.position), 60);   // taken back out
             Assert.Null(planter.childPieces[0]);
             Assert.Equal(20, inventory.GetItemCount(0));
 
-            DragTo(0, planter.childSlots[0].gameObject);
-            DragTo(1, planter.childSlots[1].gameObject);
+            Fresh.DragTo(0, planter.childSlots[0].gameObject);
+            Fresh.DragTo(1, planter.childSlots[1].gameObject);
             EngineLoop.RunFrames(10);
             Assert.True(GameObject.Find("GemPlanterReward").activeSelf);
             Assert.True(planter.CompletedChallenge());
@@ -180,7 +157,7 @@ namespace Game.Tests
             List<string> errors = new List<string>();     // issue 15: a gem taken out once logged a null highlighted handler
             Application.LogCallback log = (message, stack, type) => { if (type == LogType.Error) errors.Add(message); };
             Application.logMessageReceived += log;
-            Enter(null, false, GemsCheat);
+            Enter(null, false, Fresh.GemsCheat);
             PickUpBlueGems();
             GamePiece_Planter planter = Find<PCTriGridUnlock>("DailyMosaic").planters[0];
             Fresh.ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find("MosaicView").transform.position), 3);
@@ -190,13 +167,13 @@ namespace Game.Tests
                 PieceType wanted = planter.desiredPieceTypes[i];
                 if (wanted == PieceType.Meta_GemRed || wanted == PieceType.Meta_GemBlue)
                 {
-                    DragTo(wanted == PieceType.Meta_GemRed ? 0 : 1, planter.childSlots[i].gameObject);
+                    Fresh.DragTo(wanted == PieceType.Meta_GemRed ? 0 : 1, planter.childSlots[i].gameObject);
                     Assert.Equal(wanted, planter.childPieces[i].mType);
                     if (!planter.CompletedChallenge())     // a finished mosaic keeps its gems
                     {
                         Fresh.ClickAt(Camera.main.WorldToScreenPoint(planter.childPieces[i].transform.position), 60);   // taken back out
                         Assert.Null(planter.childPieces[i]);
-                        DragTo(wanted == PieceType.Meta_GemRed ? 0 : 1, planter.childSlots[i].gameObject);
+                        Fresh.DragTo(wanted == PieceType.Meta_GemRed ? 0 : 1, planter.childSlots[i].gameObject);
                     }
                 }
             }
