@@ -225,10 +225,7 @@ namespace Game.Tests
             Seconds(1);
             Assert.False(bud.activeSelf);
             Assert.False(piece.IsRunningActionObject());
-            Assert.True(Host.Program.Click("BTN_CloseUnlock"));
-            EngineLoop.RunFrames(5);
-            Assert.True(Host.Program.Click("BTN_CloseText"));
-            EngineLoop.RunFrames(60);
+            Fresh.CloseRoundEndOverlays();
             Assert.True(GameObject.Find("GameBoard").GetComponent<PointOfInterest_GameBoard>().playButton.activeSelf);
             Fresh.NoExceptions();
         }

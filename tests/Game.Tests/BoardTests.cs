@@ -159,10 +159,7 @@ namespace Game.Tests
             Assert.True(GameObject.Find("GameBoard").GetComponent<PointOfInterest_GameBoard>().gamePieces.All(p => p.gameObject.activeSelf));
 
             // a second round that only equals it shows the high score, once the board's end-of-round overlays are closed
-            Assert.True(Host.Program.Click("BTN_CloseUnlock"));
-            EngineLoop.RunFrames(5);
-            Assert.True(Host.Program.Click("BTN_CloseText"));
-            EngineLoop.RunFrames(60);
+            Fresh.CloseRoundEndOverlays();
             Assert.True(Host.Program.Click("BTN_PlayBoard"));
             EngineLoop.RunFrames(150);
             Assert.True(Host.Program.Click("BTN_PowerupPlay"));

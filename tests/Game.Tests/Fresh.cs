@@ -106,6 +106,15 @@ namespace Game.Tests
             return top == piece ? new Vector3(p.x, p.y, 0) : (Vector3?)null;
         }
 
+        // Closes the board's end-of-round overlays (the unlock, then the text) and lets the world settle.
+        public static void CloseRoundEndOverlays()
+        {
+            Xunit.Assert.True(Host.Program.Click("BTN_CloseUnlock"));
+            EngineLoop.RunFrames(5);
+            Xunit.Assert.True(Host.Program.Click("BTN_CloseText"));
+            EngineLoop.RunFrames(60);
+        }
+
         // Clicks the IMGUI control (laid out last frame) whose text starts so.
         public static void ClickGui(string start)
         {

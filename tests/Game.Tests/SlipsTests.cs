@@ -93,10 +93,7 @@ namespace Game.Tests
             Assert.Equal(1, BoardHandler.Instance().inventory.GetItemCount(0));
             Host.Program.Execute("click BTN_Back");
             EngineLoop.RunFrames(120);
-            Host.Program.Execute("click BTN_CloseUnlock");
-            EngineLoop.RunFrames(5);
-            Host.Program.Execute("click BTN_CloseText");
-            EngineLoop.RunFrames(60);
+            Fresh.CloseRoundEndOverlays();
 
             StartRound();
             UI_InventoryItemSlot slot = UIManager.Instance().screen_Powerups.inventoryUI.GetComponentInChildren<UI_InventoryItemSlot>();
