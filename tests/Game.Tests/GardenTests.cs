@@ -253,7 +253,13 @@ namespace Game.Tests
             Assert.True(Host.Program.Click("BTN_Back"));
             EngineLoop.RunFrames(30);
             Assert.Null(GameObject.Find("Bulb"));
-            Assert.Equal(PieceType.Plant_Meta3, dirt.StackedGamePiece().mType);
+            GamePiece plant = dirt.StackedGamePiece();
+            Assert.Equal(PieceType.Plant_Meta3, plant.mType);
+            Fresh.CloseRoundEndOverlays();
+            Fresh.ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find("NavNode_Board").transform.Find("Arrow_NavNode_Home").position), 130);    // home by the arrow
+            Fresh.ClickAt(Camera.main.WorldToScreenPoint(plant.transform.position), 3);    // picked up
+            Assert.True(plant == null);
+            Assert.Equal(1, GardenGame.Instance().metaInventory.GetItemCount(4));
             Fresh.NoExceptions();
         }
 
