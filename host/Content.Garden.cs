@@ -21,7 +21,7 @@ namespace Host
             game.fx_GemTargetHightlight = new GameObject("GemTargetHighlight");
             game.fx_GemTargetHoverHighlight = new GameObject("GemTargetHover");
 
-            // a triangle of three Plant2
+            // a triangle of three Plant1
             HexPattern pattern = ScriptableObject.CreateInstance<HexPattern>();
             pattern.name = "Triangle";
             pattern.cells = new[] { PatternCell(0, 0), PatternCell(1, 0), PatternCell(0, 1) };
@@ -31,7 +31,7 @@ namespace Host
 
         static HexPattern.Cell PatternCell(int q, int r)
         {
-            return new HexPattern.Cell { offset = new GridCoordAxial(q, r), type = PieceType.Plant2 };
+            return new HexPattern.Cell { offset = new GridCoordAxial(q, r), type = PieceType.Plant1 };
         }
 
         static GamePieceDefinition Gem(string name, PieceType type, PieceType placedOn)

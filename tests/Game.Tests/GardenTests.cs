@@ -54,16 +54,23 @@ namespace Game.Tests
             Assert.Equal(3, preview.patternPreviewRoot.transform.childCount);
 
             BoardHandler board = PlayRound();
-            GridCoordAxial c = GridUtilities.PositionToAxial(board.grid.transform.InverseTransformPoint(board.GetCenterLocation()), GridUtilities.GRID_RADIUS);
-            GamePiece_Plant plant = null;
-            foreach (GridCoordAxial cell in new[] { c, new GridCoordAxial(c.q + 1, c.r), new GridCoordAxial(c.q, c.r + 1) })
+            EngineLoop.RunFrames(120);
+            GamePiece[] around = new GamePiece[6];
+            System.Func<GamePiece, bool> free = p => p && p.mType == PieceType.Empty && Fresh.ScreenOf(p) != null;
+            int side = -1;
+            GamePiece plant = Object.FindObjectsOfType<GamePiece_Plant>().First(p =>
             {
-                plant = (GamePiece_Plant)board.grid.SpawnGamePiece(cell, board.gameDef.mPlantPrefabs[1]);
+                board.grid.GetAdjacentPieces(p.gridLocation, around);
+                side = Enumerable.Range(0, 6).FirstOrDefault(i => free(around[i]) && free(around[(i + 1) % 6]), -1);
+                return p.myGrid == board.grid && Fresh.ScreenOf(p) != null && side >= 0;
+            });
+            foreach (GamePiece cell in new[] { around[side], around[(side + 1) % 6] })    // the plant sows onto two neighbours, a grow after each
+            {
+                Fresh.ClickAt(Fresh.ScreenOf(plant).Value, 2);
+                Fresh.ClickAt(Fresh.ScreenOf(cell).Value, 2);
+                Assert.True(Host.Program.Click("BTN_Grow"));
+                EngineLoop.RunFrames(60);
             }
-            plant.SetIsMature(false, false);    // something for the grow button to grow
-            Assert.True(Host.Program.Click("BTN_Grow"));
-
-            EngineLoop.RunFrames(60);
             Assert.True(table.CompletedChallenge());
             Assert.Equal(table.transform, MetaWorldCamera.Instance().GetActiveOverride().targetTransform);
             EngineLoop.RunFrames(120);
