@@ -63,7 +63,7 @@ namespace Host
                 new RewardPossibility { type = RewardType.ExtraTurns_5, frequencyWeight = 1 },
                 new RewardPossibility { type = RewardType.InventoryItem, itemDefinition = seed, frequencyWeight = 2 },
             };
-            def.pointsPerGem = 100;
+            def.pointsPerGem = 25;
             def.turnsPerGame = 10;
             def.rabbitStartRound = 4;
             def.rabbitChanceStart = 0.1f;

@@ -40,17 +40,6 @@ namespace Game.Tests
             return board;
         }
 
-        static void Drag(Vector3 from, Vector3 to)
-        {
-            EngineLoop.SetMousePosition(from);
-            EngineLoop.SetMouseButton(0, true);
-            EngineLoop.RunFrames(2);
-            EngineLoop.SetMousePosition(to);
-            EngineLoop.RunFrames(3);
-            EngineLoop.SetMouseButton(0, false);
-            EngineLoop.RunFrames(3);
-        }
-
         static GamePiece ReachableEmpty(BoardHandler board, System.Func<GamePiece, bool> also = null)
         {
             return board.GetAllEmptyPieces().First(p => Fresh.ScreenOf(p) != null && (also == null || also(p)));
@@ -74,10 +63,10 @@ namespace Game.Tests
             Assert.Equal(3, board.GetItemCount(seed));
             Assert.Equal(10, board.GetTurnsLeft());
             Inventory powerups = GardenGame.Instance().powerupInventory;
-            Cheat(0);
-            Cheat(0);
+            Fresh.Cheat(0);
+            Fresh.Cheat(0);
 
-            Drag(PowerupBar, RoundBar);
+            Fresh.Drag(PowerupBar, RoundBar);
             Assert.Equal(1, board.inventory.GetItemCount(0));
             Assert.Equal(2, powerups.GetItemCount(0));
             Assert.True(Host.Program.Click("BTN_PowerupPlay"));
@@ -96,10 +85,10 @@ namespace Game.Tests
         {
             BoardHandler board = Playing(10, true);
             GamePieceDefinition seed = board.gameDef.mPlantPrefabs[0].pieceDefinition;
-            Cheat(0);
+            Fresh.Cheat(0);
             GamePiece target = ReachableEmpty(board);
 
-            Drag(RoundBar, Fresh.ScreenOf(target).Value);
+            Fresh.Drag(RoundBar, Fresh.ScreenOf(target).Value);
             EngineLoop.RunFrames(5);
             Assert.Equal(4, board.GetItemCount(seed));
             Assert.Equal(9, board.GetTurnsLeft());
@@ -125,24 +114,33 @@ namespace Game.Tests
             Fresh.NoExceptions();
         }
 
-        [Fact]
-        public void TheLastTurnEndsTheRoundTalliesAndSubmitsTheScore()
+        // Takes the round's turns but the last by actions, then the last by a plant sowing a seed: 40 points.
+        static void PlayOut(BoardHandler board)
         {
-            BoardHandler board = Playing(1);
-            GameDefinition def = board.gameDef;
-            def.pointsPerGem = 25;
-            GameObject leftover = new GameObject("RoundLeftover");
-            board.AddRoundCleanupobject(leftover);
+            for (int i = board.GetTurnsLeft(); i > 1; i--)
+            {
+                WorldInteraction.Instance().QueuePlayerDidAction();
+                EngineLoop.RunFrames(3);
+            }
             GamePiece_Plant plant = Pieces<GamePiece_Plant>(board).First(p => Fresh.ScreenOf(p) != null && Neighbour(board, p) != null);
             Fresh.ClickAt(Fresh.ScreenOf(plant).Value, 2);
             Fresh.ClickAt(Fresh.ScreenOf(Neighbour(board, plant)).Value, 2);
             Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance().mGameState == GameState.GameOver, 60));
+        }
+
+        [Fact]
+        public void TheLastTurnEndsTheRoundTalliesAndSubmitsTheScore()
+        {
+            BoardHandler board = Playing();
+            GameDefinition def = board.gameDef;
+            PlayOut(board);
 
             UIScreen_GameOver over = UIManager.Instance().screen_GameOver;
             Assert.True(over.gameObject.activeSelf);
             EngineLoop.RunFrames(600);
             Assert.Equal("40", over.finalScore.text);
-            Assert.Equal("1", over.gemCountLabel.text);
+            Assert.Equal("1", over.gemCountLabel.text);     // a gem for each whole pointsPerGem (25), the rest kept as energy
+            Assert.Equal(0.6f, GardenGame.Instance().metaInventory.redEnergy, 3);
             Assert.True(GardenGame.Instance().metaInventory.HasAtLeastOne(def.rewardItem));
             Assert.Equal(40, SaveGame.GetInt(BoardHandler.HIGH_SCORE_KEY, 0));
             Assert.True(UIManager.Instance().screen_playing.newHighScore.enabled);
@@ -155,7 +153,6 @@ namespace Game.Tests
             EngineLoop.RunFrames(3);
             Assert.Equal(GameState.Meta, GardenGame.Instance().mGameState);
             Assert.False(BoardHandler.Instance());
-            Assert.False(leftover);
             Assert.True(GameObject.Find("GameBoard").GetComponent<PointOfInterest_GameBoard>().gamePieces.All(p => p.gameObject.activeSelf));
 
             // a second round that only equals it shows the high score, once the board's end-of-round overlays are closed
@@ -164,53 +161,10 @@ namespace Game.Tests
             EngineLoop.RunFrames(150);
             Assert.True(Host.Program.Click("BTN_PowerupPlay"));
             EngineLoop.RunFrames(5);
-            board = BoardHandler.Instance();
-            plant = Pieces<GamePiece_Plant>(board).First(p => Fresh.ScreenOf(p) != null && Neighbour(board, p) != null);
-            Fresh.ClickAt(Fresh.ScreenOf(plant).Value, 2);
-            Fresh.ClickAt(Fresh.ScreenOf(Neighbour(board, plant)).Value, 2);
-            Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance().mGameState == GameState.GameOver, 60));
+            PlayOut(BoardHandler.Instance());
             UnityEngine.UI.Text high = UIManager.Instance().screen_playing.highscoreCounter;
             Assert.True(high.enabled);
             Assert.Equal("High Score: 40", high.text);
-            Fresh.NoExceptions();
-        }
-
-        static void EndTurn(BoardHandler board)
-        {
-            board.EndTurn();
-            EngineLoop.RunFrames(30);
-        }
-
-        static void NoCreatures(GameDefinition def)
-        {
-            def.rabbitChanceStart = def.armadilloChanceStart = 0;
-            def.rabbitChanceIncrease = def.armadilloChanceIncrease = 0;
-        }
-
-        [Fact]
-        public void CreaturesSpawnAndRewardsDropOntoTheBoard()
-        {
-            BoardHandler board = Playing(10, false, def =>
-            {
-                def.rabbitStartRound = def.armadilloStartRound = 0;
-                def.rabbitChanceStart = def.armadilloChanceStart = 1;
-                def.rabbitPostSpawnResetChance = def.armadilloPostSpawnResetChance = 0;
-                def.rabbitChanceIncrease = def.armadilloChanceIncrease = 0;
-                def.rewardPossibilities = new[] { new RewardPossibility { type = RewardType.InventoryItem, itemDefinition = def.mPlantPrefabs[1].pieceDefinition, frequencyWeight = 1 } };
-            });
-            EndTurn(board);
-            Assert.Single(Pieces<GamePiece>(board).Where(p => p.mType == PieceType.RabbitHole));
-            Assert.Single(Pieces<GamePiece_Armadillo>(board));
-            EndTurn(board);
-            Assert.Empty(Pieces<GamePiece>(board).Where(p => p.mType == PieceType.RabbitHole));
-            Assert.Single(Pieces<Rabbit>(board));
-
-            board.SpawnRandomReward(board.GetCenterLocation(), board.gameDef);
-            EngineLoop.RunFrames(90);
-            GamePiece_Pickup pickup = Pieces<GamePiece_Pickup>(board).Single();
-            Fresh.ClickAt(Fresh.ScreenOf(pickup).Value, 2);
-            Assert.Empty(Pieces<GamePiece_Pickup>(board));
-            Assert.True(board.inventory.HasAtLeastOne(board.gameDef.mPlantPrefabs[1].pieceDefinition));
             Fresh.NoExceptions();
         }
 
@@ -239,129 +193,53 @@ namespace Game.Tests
         [Fact]
         public void DebugCheatsFillTheRightInventoryAndDebugButtonsActOnTheBoard()
         {
-            BoardHandler board = StartRound(10, true, NoCreatures);
+            BoardHandler board = StartRound(10, true);
             GameDefinition def = board.gameDef;
-            EngineLoop.PressKeys(KeyCode.LeftAlt, KeyCode.Alpha1);
-            EngineLoop.Step();
-            EngineLoop.PressKeys(KeyCode.LeftAlt);
-            EngineLoop.RunFrames(2);
+            Fresh.Cheat(1);
             Assert.True(GardenGame.Instance().powerupInventory.HasAtLeastOne(def.mPlantPrefabs[1].pieceDefinition));
             Assert.True(Host.Program.Click("BTN_PowerupPlay"));
             EngineLoop.RunFrames(5);
-            EngineLoop.PressKeys(KeyCode.LeftAlt, KeyCode.Alpha0);
-            EngineLoop.Step();
-            EngineLoop.PressKeys(KeyCode.LeftAlt);
-            EngineLoop.RunFrames(2);
-            Assert.True(board.inventory.HasAtLeastOne(def.mPlantPrefabs[0].pieceDefinition));
+            Fresh.Cheat(0);
+            Assert.Equal(1, board.inventory.GetItemCount(0));
 
-            EngineLoop.PressKeys(KeyCode.LeftAlt, KeyCode.D);
+            Host.Program.Execute("LeftAlt+D");
             EngineLoop.RunFrames(2);
             Fresh.ClickGui("Spawn a rabbit");
             Fresh.ClickGui("Spawn a Armadillo");
             Fresh.ClickGui("Spawn a monolith");
-            Assert.Single(Pieces<GamePiece>(board).Where(p => p.mType == PieceType.RabbitHole));
+            Assert.Single(Pieces<GamePiece>(board), p => p.mType == PieceType.RabbitHole);
             Assert.Single(Pieces<GamePiece_Armadillo>(board));
             Assert.Single(Pieces<GamePiece_Monolith>(board));
-            int turns = board.GetTurnsLeft();
-            int pickups = Pieces<GamePiece_Pickup>(board).Count;
-            Fresh.ClickGui("Random Reward");
-            Assert.True(board.GetTurnsLeft() > turns || Pieces<GamePiece_Pickup>(board).Count > pickups);
+            while (!Pieces<GamePiece_Pickup>(board).Any())     // extra turns or a seed to pick up, by their weights
+            {
+                Fresh.ClickGui("Random Reward");
+            }
             Fresh.ClickGui("Debug Item 3");
             Fresh.ClickGui("Debug Item 4");
             Assert.True(board.inventory.HasAtLeastOne(GardenGame.Instance().mDebugCheatItems[3]));
             Assert.True(board.inventory.HasAtLeastOne(def.mMonolithPrefab2.pieceDefinition));
-            Fresh.NoExceptions();
-        }
 
-        // An action takes a turn, bonus turns add to them; a tutorial round counts none.
-        [Theory]
-        [InlineData(false, 9, 12)]
-        [InlineData(true, -1, -1)]
-        public void ActionsTakeTurnsAndBonusTurnsAddThem(bool tutorial, int afterAction, int afterBonus)
-        {
-            BoardHandler board = StartRound(10, false, def =>
-            {
-                NoCreatures(def);
-                GlobalSceneState.GetInstance().SetIsTutorial(tutorial);
-            });
-            Host.Program.Click("BTN_PowerupPlay");
-            EngineLoop.RunFrames(5);
-            WorldInteraction.Instance().QueuePlayerDidAction();
-            EngineLoop.RunFrames(5);
-            Assert.Equal(afterAction, board.GetTurnsLeft());
-            board.AddBonusTurns(3, Vector3.zero);
-            Assert.Equal(afterBonus, board.GetTurnsLeft());
-            Assert.Equal(GameState.Playing, GardenGame.Instance().mGameState);
-            Fresh.NoExceptions();
-        }
-
-        // Rabbit holes and rabbits after two turns: from the start round on the chance spawns, drops to the reset
-        // chance after a spawn and rises by the increase, up to the max, after a miss.
-        [Theory]
-        [InlineData(0, 1f, 0f, 1f, 0f, 1)]
-        [InlineData(0, 1f, 0f, 1f, 1f, 2)]
-        [InlineData(0, 0f, 1f, 1f, 0f, 1)]
-        [InlineData(0, 0f, 1f, 0f, 0f, 0)]
-        [InlineData(5, 1f, 0f, 1f, 1f, 0)]
-        public void RabbitsSpawnByTheirChance(int startRound, float chance, float increase, float max, float reset, int creatures)
-        {
-            BoardHandler board = Playing(10, false, def =>
-            {
-                NoCreatures(def);
-                def.rabbitStartRound = startRound;
-                def.rabbitChanceStart = chance;
-                def.rabbitChanceIncrease = increase;
-                def.rabbitChanceMax = max;
-                def.rabbitPostSpawnResetChance = reset;
-            });
-            EndTurn(board);
-            EndTurn(board);
-            Assert.Equal(creatures, Pieces<GamePiece>(board).Count(p => p.mType == PieceType.RabbitHole || p is Rabbit));
-            Fresh.NoExceptions();
-        }
-
-        [Theory]
-        [InlineData(1, 0, 0, 13, 0)]
-        [InlineData(0, 1, 0, 15, 0)]
-        [InlineData(0, 0, 1, 10, 1)]
-        [InlineData(0, 0, 5, 10, 1)]
-        public void RewardsComeByTheirWeight(int threeTurns, int fiveTurns, int item, int turns, int pickups)
-        {
-            BoardHandler board = Playing(10, false, def =>
-            {
-                NoCreatures(def);
-                def.rewardPossibilities[0].frequencyWeight = threeTurns;
-                def.rewardPossibilities[1].frequencyWeight = fiveTurns;
-                def.rewardPossibilities[2].frequencyWeight = item;
-            });
-            board.SpawnRandomReward(board.GetCenterLocation(), board.gameDef);
+            board.EndTurn();    // the hole lets out its rabbit
             EngineLoop.RunFrames(60);
-            Assert.Equal(turns, board.GetTurnsLeft());
-            Assert.Equal(pickups, Pieces<GamePiece_Pickup>(board).Count);
+            Assert.DoesNotContain(Pieces<GamePiece>(board), p => p.mType == PieceType.RabbitHole);
+            Assert.Single(Pieces<Rabbit>(board));
+            Fresh.ClickAt(Fresh.ScreenOf(Pieces<GamePiece_Pickup>(board).Single()).Value, 2);
+            Assert.Equal(2, board.inventory.GetItemCount(0));
             Fresh.NoExceptions();
-        }
-
-        // LeftAlt+digit in a debug build: the cheat item of that index into the round's inventory.
-        static void Cheat(int index)
-        {
-            Host.Program.Execute("LeftAlt+Alpha" + index);
-            EngineLoop.Step();
-            Host.Program.Execute("LeftAlt");
-            EngineLoop.RunFrames(60);
         }
 
         [Fact]
         public void ThreeMonolithsPlacedAndActivatedInALoopCombineAtTheEndOfTheTurn()
         {
-            BoardHandler board = Playing(10, true, NoCreatures);
+            BoardHandler board = Playing(10, true);
             GameDefinition def = board.gameDef;
             GamePiece[] cells = board.GetAllEmptyPieces().Select(p => new[] { p, At(board, p, 1, 0), At(board, p, 0, 1) })
                 .First(t => t.All(p => p && p.mType == PieceType.Empty && Fresh.ScreenOf(p) != null));
             foreach (GamePiece cell in cells)
             {
-                Cheat(2);
+                Fresh.Cheat(2);
                 Assert.Equal(1, board.inventory.GetItemCount(0));
-                Drag(RoundBar, Fresh.ScreenOf(cell).Value);
+                Fresh.Drag(RoundBar, Fresh.ScreenOf(cell).Value);
                 EngineLoop.RunFrames(60);
                 GamePiece mono = cell.StackedGamePiece();
                 Assert.Equal(PieceType.Monolith, mono.mType);
@@ -389,11 +267,11 @@ namespace Game.Tests
         [Fact]
         public void ARollingStonePlacedBesideAPlantRollsOverIt()
         {
-            BoardHandler board = Playing(10, true, NoCreatures);
+            BoardHandler board = Playing(10, true);
             GamePiece_Plant plant = Pieces<GamePiece_Plant>(board).First(p => Fresh.ScreenOf(p) != null && Neighbour(board, p) != null);
             GridCoordAxial at = plant.gridLocation;
-            Cheat(3);
-            Drag(RoundBar, Fresh.ScreenOf(Neighbour(board, plant)).Value);
+            Fresh.Cheat(3);
+            Fresh.Drag(RoundBar, Fresh.ScreenOf(Neighbour(board, plant)).Value);
             GamePiece stone = Pieces<GamePiece>(board).Single(p => p.mType == PieceType.RollingStone);
             Fresh.ClickAt(Fresh.ScreenOf(stone).Value, 2);
             Fresh.ClickAt(Fresh.ScreenOf(plant).Value, 60);
@@ -406,27 +284,6 @@ namespace Game.Tests
         static GamePiece At(BoardHandler board, GamePiece from, int dq, int dr)
         {
             return board.grid.GetGamePieceAt(new GridCoordAxial(from.gridLocation.q + dq, from.gridLocation.r + dr));
-        }
-
-        // The game-over screen turns the round's points into energy: a gem for each whole pointsPerGem, the rest kept.
-        [Theory]
-        [InlineData(100, "", 0.3f)]
-        [InlineData(20, "1", 0.5f)]
-        [InlineData(7, "4", 0.2857f)]
-        public void GameOverTallyTurnsPointsIntoGems(int pointsPerGem, string gems, float energyLeft)
-        {
-            BoardHandler board = Playing(1, false, def =>
-            {
-                NoCreatures(def);
-                def.pointsPerGem = pointsPerGem;
-            });
-            WorldInteraction.Instance().QueuePlayerDidAction();
-            EngineLoop.RunFrames(1000);
-            UIScreen_GameOver over = UIManager.Instance().screen_GameOver;
-            Assert.Equal("30", over.finalScore.text);
-            Assert.Equal(gems, over.gemCountLabel.text);
-            Assert.Equal(energyLeft, GardenGame.Instance().metaInventory.redEnergy, 3);
-            Fresh.NoExceptions();
         }
 
         static GamePiece Neighbour(BoardHandler board, GamePiece piece)

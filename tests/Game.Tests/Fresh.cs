@@ -70,11 +70,9 @@ namespace Game.Tests
             EngineLoop.RunFrames(framesAfter);
         }
 
-        // Drags the meta inventory's item at index onto a world object and lets go there.
-        public static void DragTo(int index, GameObject target)
+        // Presses the left button at one screen point, moves to another and lets go there.
+        public static void Drag(Vector3 from, Vector3 to)
         {
-            Vector3 from = GameObject.Find("MetaInventory").transform.GetChild(index).position;
-            Vector3 to = Camera.main.WorldToScreenPoint(target.transform.position);
             Host.Program.Execute("mouse " + from.x + " " + from.y);
             Host.Program.Execute("press");
             EngineLoop.RunFrames(2);
@@ -82,6 +80,21 @@ namespace Game.Tests
             EngineLoop.RunFrames(3);
             Host.Program.Execute("release");
             EngineLoop.RunFrames(3);
+        }
+
+        // Drags the meta inventory's item at index onto a world object and lets go there.
+        public static void DragTo(int index, GameObject target)
+        {
+            Drag(GameObject.Find("MetaInventory").transform.GetChild(index).position, Camera.main.WorldToScreenPoint(target.transform.position));
+        }
+
+        // LeftAlt+digit in a debug build: the cheat item of that index into the inventory in use.
+        public static void Cheat(int index)
+        {
+            Host.Program.Execute("LeftAlt+Alpha" + index);
+            EngineLoop.Step();
+            Host.Program.Execute("LeftAlt");
+            EngineLoop.RunFrames(60);
         }
 
         // The launch screen's gems cheat: its four buttons in order.

@@ -148,11 +148,7 @@ namespace Game.Tests
 
             Host.Program.Execute("LeftAlt+D");
             EngineLoop.RunFrames(2);
-            EngineLoop.SetMousePosition(EngineLoop.GuiControls.First(c => c.Key == "Reset Daily Challenge").Value.center);
-            EngineLoop.SetMouseButton(0, true);
-            EngineLoop.Step();
-            EngineLoop.SetMouseButton(0, false);
-            EngineLoop.RunFrames(2);
+            Fresh.ClickGui("Reset Daily Challenge");
             Assert.False(GardenGame.Instance().dailyChallengeComplete);
             Assert.False(mosaic.targetAOLExecutor.IsUnlocked());
             Fresh.NoExceptions();
@@ -228,13 +224,13 @@ namespace Game.Tests
         [Fact]
         public void GemsWonInARoundAreKeptAndShownOnTheMetaInventory()
         {
-            string data = Enter(null, false, () =>
-            {
-                GardenGame.Instance().defaultGameDef.turnsPerGame = 1;
-                GardenGame.Instance().defaultGameDef.pointsPerGem = 10;
-            });
+            string data = Enter();
             PlayRound();
-            WorldInteraction.Instance().QueuePlayerDidAction();     // the round's one move
+            for (int i = 0; i < 10; i++)    // the round's moves
+            {
+                WorldInteraction.Instance().QueuePlayerDidAction();
+                EngineLoop.RunFrames(3);
+            }
             EngineLoop.RunFrames(600);
             GamePieceDefinition reward = GardenGame.Instance().defaultGameDef.rewardItem;
             int index = System.Array.IndexOf(GardenGame.Instance().allMetaInventoryItemPossibilities, reward);

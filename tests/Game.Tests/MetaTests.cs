@@ -111,8 +111,8 @@ namespace Game.Tests
         {
             MetaWorldCamera camera = Enter();
             Node(away).DoUnlock(true);
-            camera.ForceSetTargetNode(Node(away), 0f);
-            EngineLoop.Step();
+            Fresh.ClickAt(Camera.main.WorldToScreenPoint(Arrow("NavNode_Home", away).transform.position), 130);
+            Assert.Equal(Node(away), camera.targetNode);
             Assert.Equal(shown, Host.Program.Click("BTN_Checkpoint"));
             if (shown)
             {

@@ -77,19 +77,10 @@ namespace Game.Tests
         {
             Enter(true);
             StartRound();
-            EngineLoop.PressKeys(KeyCode.LeftAlt, KeyCode.Alpha1);
-            EngineLoop.Step();
-            EngineLoop.PressKeys(KeyCode.LeftAlt);
-            EngineLoop.RunFrames(60);
+            Fresh.Cheat(1);
             Inventory powerups = GardenGame.Instance().powerupInventory;
             Assert.Equal(1, powerups.GetItemCount(0));
-            EngineLoop.SetMousePosition(new Vector3(300, 400, 0));
-            EngineLoop.SetMouseButton(0, true);
-            EngineLoop.RunFrames(2);
-            EngineLoop.SetMousePosition(new Vector3(300, 80, 0));
-            EngineLoop.RunFrames(3);
-            EngineLoop.SetMouseButton(0, false);
-            EngineLoop.RunFrames(3);
+            Fresh.Drag(new Vector3(300, 400, 0), new Vector3(300, 80, 0));    // from the powerup bar into the round's
             Assert.Equal(1, BoardHandler.Instance().inventory.GetItemCount(0));
             Host.Program.Execute("click BTN_Back");
             EngineLoop.RunFrames(120);
