@@ -40,11 +40,6 @@ namespace Game.Tests
             return board;
         }
 
-        static GamePiece ReachableEmpty(BoardHandler board, System.Func<GamePiece, bool> also = null)
-        {
-            return board.GetAllEmptyPieces().First(p => Fresh.ScreenOf(p) != null && (also == null || also(p)));
-        }
-
         static List<T> Pieces<T>(BoardHandler board) where T : GamePiece
         {
             List<T> found = new List<T>();
@@ -55,7 +50,7 @@ namespace Game.Tests
         [Fact]
         public void StartLaysOutTheBoardAndThePowerupChosenJoinsTheRound()
         {
-            BoardHandler board = StartRound(10, true);
+            BoardHandler board = StartRound(debugBuild: true);
             GameDefinition def = board.gameDef;
             GamePieceDefinition seed = def.mPlantPrefabs[0].pieceDefinition;
             Assert.Equal(GameState.PregamePowerupSelect, GardenGame.Instance().mGameState);
@@ -83,10 +78,10 @@ namespace Game.Tests
         [Fact]
         public void PlacingAndGrowingKeepTurnsScoreAndCounts()
         {
-            BoardHandler board = Playing(10, true);
+            BoardHandler board = Playing(debugBuild: true);
             GamePieceDefinition seed = board.gameDef.mPlantPrefabs[0].pieceDefinition;
             Fresh.Cheat(0);
-            GamePiece target = ReachableEmpty(board);
+            GamePiece target = board.GetAllEmptyPieces().First(p => Fresh.ScreenOf(p) != null);
 
             Fresh.Drag(RoundBar, Fresh.ScreenOf(target).Value);
             EngineLoop.RunFrames(5);
@@ -193,7 +188,7 @@ namespace Game.Tests
         [Fact]
         public void DebugCheatsFillTheRightInventoryAndDebugButtonsActOnTheBoard()
         {
-            BoardHandler board = StartRound(10, true);
+            BoardHandler board = StartRound(debugBuild: true);
             GameDefinition def = board.gameDef;
             Fresh.Cheat(1);
             Assert.True(GardenGame.Instance().powerupInventory.HasAtLeastOne(def.mPlantPrefabs[1].pieceDefinition));
@@ -231,7 +226,7 @@ namespace Game.Tests
         [Fact]
         public void ThreeMonolithsPlacedAndActivatedInALoopCombineAtTheEndOfTheTurn()
         {
-            BoardHandler board = Playing(10, true);
+            BoardHandler board = Playing(debugBuild: true);
             GameDefinition def = board.gameDef;
             GamePiece[] cells = board.GetAllEmptyPieces().Select(p => new[] { p, At(board, p, 1, 0), At(board, p, 0, 1) })
                 .First(t => t.All(p => p && p.mType == PieceType.Empty && Fresh.ScreenOf(p) != null));
@@ -267,7 +262,7 @@ namespace Game.Tests
         [Fact]
         public void ARollingStonePlacedBesideAPlantRollsOverIt()
         {
-            BoardHandler board = Playing(10, true);
+            BoardHandler board = Playing(debugBuild: true);
             GamePiece_Plant plant = Pieces<GamePiece_Plant>(board).First(p => Fresh.ScreenOf(p) != null && Neighbour(board, p) != null);
             GridCoordAxial at = plant.gridLocation;
             Fresh.Cheat(3);
