@@ -230,6 +230,19 @@ namespace Host
                 Act<AO_UnlockScreenOverlay>(a => { a.localizedHeader = "act_header"; a.previewprefab = bud; }),
                 SaveKey("overlay_done", 1),
                 Act<AO_TriggerAOLExecutor>(a => a.executorObjectName = "AOE_TextOverlay"))));
+
+            // Job 5, the tutorial: until it is finished, arriving at the board starts a round in tutorial mode, where a
+            // plant sows only onto the dirt (tagged "tutorial"); a sown seed's growth ends the round, and the takedown
+            // leaves tutorial mode before it marks the tutorial finished, as no save is written in tutorial mode.
+            ActionObjectCondition[] unfinished = { new ActionObjectCondition { type = ActionObjectCondition.VariableType.SaveKey, value1 = "finishedTutorial", value2 = "0" } };
+            ActionObjectExecutor setup = Executor("TutorialSetup_AOE", Pair(Aol("TutorialSetup", Act<AO_SetIsTutorial>(a => a.mIsTutorial = true), Act<AO_StartGame>(a => a.targetParameterName = "board")), "board", gameBoard));
+            setup.conditions = unfinished;
+            gameBoard.GetComponent<PointOfInterest_GameBoard>().cameraArrivalAOL = setup;
+            Executor("TutorialTakedown_AOE", Pair(Aol("TutorialTakedown", Act<AO_SetIsTutorial>(), SaveKey("finishedTutorial", 1))));
+            GardenGame.Instance().defaultGameDef.mDirtPrefab.specialTag = "tutorial";
+            ActionObjectList end = Aol("EndTutorial", Act<AO_SendMessage>(a => { a.targetParameterName = ""; a.functionName = "AOLMSG_EndTutorial"; }), Act<AO_TriggerAOLExecutor>(a => a.executorObjectName = "TutorialTakedown_AOE"));
+            end.conditions = unfinished;
+            seed.eventActions = new[] { new GameplayEventActionLink { type = GameplayEventType.CustomEventName, customEventName = "growSeed", AOL = end } };
         }
     }
 }

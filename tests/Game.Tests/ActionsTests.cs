@@ -171,8 +171,8 @@ namespace Game.Tests
         [Fact]
         public void BoardActionsStartTheRoundAndAddTurnsAndItems()
         {
-            Enter();
-            Walk("NavNode_Home", "NavNode_Board");
+            Enter(Fresh.PastTutorial());
+            Fresh.WalkToBoard();
             Fresh.ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find("AOE_Board").transform.position));
             Assert.True(EngineLoop.RunUntil(() => SaveGame.GetInt("board_done", 0) == 1, 300));
             BoardHandler board = BoardHandler.Instance();
@@ -182,10 +182,52 @@ namespace Game.Tests
             Fresh.NoExceptions();
         }
 
+        [Fact]
+        public void ANewSavesFirstArrivalAtTheBoardPlaysTheTutorialUntilASownSeedGrows()
+        {
+            string data = Enter();
+            Fresh.WalkToBoard();
+            BoardHandler board = BoardHandler.Instance();
+            Assert.True(GlobalSceneState.GetInstance().IsTutorial());
+            Assert.Equal(-1, board.GetTurnsLeft());
+            Assert.True(Host.Program.Click("BTN_PowerupPlay"));
+            EngineLoop.RunFrames(5);
+            GamePiece[] around = new GamePiece[6];
+            GamePiece plant = null, dirt = null;
+            board.grid.IterateGridGamePieces(HexGrid.PieceFilter.EVERYTHING, p =>
+            {
+                board.grid.GetAdjacentPieces(p.gridLocation, around);
+                if (!dirt && p is GamePiece_Plant && Fresh.ScreenOf(p) != null)
+                {
+                    plant = p;
+                    dirt = around.FirstOrDefault(n => n && n.mType == PieceType.Empty && Fresh.ScreenOf(n) != null);
+                }
+            });
+            Fresh.ClickAt(Fresh.ScreenOf(plant).Value, 2);
+            Fresh.ClickAt(Fresh.ScreenOf(dirt).Value, 5);
+            Assert.True(Host.Program.Click("BTN_Grow"));
+            Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance().mGameState == GameState.GameOver, 120));
+            Assert.False(GlobalSceneState.GetInstance().IsTutorial());
+            Assert.Equal(1, SaveGame.GetInt("finishedTutorial", 0));
+            Assert.True(Host.Program.Click("BTN_GameOverOK"));
+            EngineLoop.RunFrames(60);
+            Fresh.NoExceptions();
+
+            // neither that save nor one that Skip Tutorial wrote meets it again
+            foreach (string saved in new[] { data, Fresh.PastTutorial() })
+            {
+                Enter(saved);
+                Fresh.WalkToBoard();
+                Assert.False(BoardHandler.Instance());
+                Assert.True(GameObject.Find("GameBoard").GetComponent<PointOfInterest_GameBoard>().playButton.activeSelf);
+            }
+            Fresh.NoExceptions();
+        }
+
         // Walks to the board, starts a round by its play button, takes no powerup and leaves it.
         static void PlayAndLeaveRound()
         {
-            Walk("NavNode_Home", "NavNode_Board");
+            Fresh.WalkToBoard();
             Assert.True(Host.Program.Click("BTN_PlayBoard"));
             EngineLoop.RunFrames(150);
             Assert.True(Host.Program.Click("BTN_PowerupPlay"));
@@ -196,7 +238,7 @@ namespace Game.Tests
         [Fact]
         public void LeavingARoundShowsTheOverlaysOneAfterTheOtherUntilEachIsClosed()
         {
-            Enter();
+            Enter(Fresh.PastTutorial());
             PlayAndLeaveRound();
             EngineLoop.RunFrames(10);
             Assert.Equal(0, SaveGame.GetInt("overlay_done", 0));
@@ -212,7 +254,7 @@ namespace Game.Tests
         [Fact]
         public void GameplayEventsRunThePieceLinksWithThePieceAsTarget()
         {
-            Enter();
+            Enter(Fresh.PastTutorial());
             GamePiece piece = Find<GamePiece>("Act_Piece");
             PlayAndLeaveRound();
             EngineLoop.RunFrames(3);

@@ -14,7 +14,7 @@ namespace Game.Tests
         // Boots, walks into World1 to the board's node and presses its play button: the round waits in the powerup screen.
         static BoardHandler StartRound(int turns = 10, bool debugBuild = false, System.Action<GameDefinition> tune = null)
         {
-            string data = Fresh.NewDataFolder();
+            string data = Fresh.PastTutorial();
             Fresh.Boot(data, true);
             EngineLoop.Configure(data, debugBuild);
             Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance() != null && GardenGame.Instance().mGameState == GameState.LaunchScreen, 60));
@@ -25,8 +25,7 @@ namespace Game.Tests
             {
                 tune(GardenGame.Instance().defaultGameDef);
             }
-            MetaWorldCamera.Instance().ForceSetTargetNode(GameObject.Find("NavNode_Board").GetComponent<NavNode>(), 0f);
-            EngineLoop.RunFrames(2);
+            Fresh.WalkToBoard();
             Assert.True(Host.Program.Click("BTN_PlayBoard"));
             EngineLoop.RunFrames(150);
             return BoardHandler.Instance();

@@ -208,10 +208,8 @@ namespace Game.Tests
         [Fact]
         public void GridDebugShowsTheHoveredPieceAndDeleteRemovesAStackedOne()
         {
-            Boot();
-            ToWorld();
-            MetaWorldCamera.Instance().ForceSetTargetNode(GameObject.Find("NavNode_Board").GetComponent<NavNode>(), 0f);
-            EngineLoop.RunFrames(2);
+            Fresh.PastTutorial();
+            Fresh.WalkToBoard();
             Assert.True(Host.Program.Click("BTN_PlayBoard"));
             EngineLoop.RunFrames(150);
             Assert.True(Host.Program.Click("BTN_PowerupPlay"));

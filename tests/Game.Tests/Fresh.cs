@@ -59,6 +59,24 @@ namespace Game.Tests
             Xunit.Assert.True(Exceptions.Count == 0, string.Join("\n----\n", Exceptions.GetRange(0, Math.Min(3, Exceptions.Count))));
         }
 
+        // Boots a debug build in a new data folder and plays by its Skip Tutorial: a save past the tutorial, in World1.
+        public static string PastTutorial()
+        {
+            string data = NewDataFolder();
+            Boot(data, true);
+            EngineLoop.Configure(data, true);
+            Xunit.Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance() != null && GardenGame.Instance().mGameState == GameState.LaunchScreen, 60));
+            Host.Program.Execute("click BTN_SkipTutorial");
+            Xunit.Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance().mGameState == GameState.Meta && GameLoader.Instance().FinishedLoading(), 400));
+            return data;
+        }
+
+        // Clicks the home node's arrow to the board and lets the camera travel there.
+        public static void WalkToBoard()
+        {
+            ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find("NavNode_Home").transform.Find("Arrow_NavNode_Board").position), 130);
+        }
+
         // Moves the mouse to a screen point, then presses and releases the left button there, a frame each.
         public static void ClickAt(Vector3 screenPoint, int framesAfter = 1)
         {

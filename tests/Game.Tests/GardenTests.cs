@@ -33,8 +33,7 @@ namespace Game.Tests
         // At the board's node, starts a round and takes no powerup.
         static BoardHandler PlayRound()
         {
-            MetaWorldCamera.Instance().ForceSetTargetNode(Find<NavNode>("NavNode_Board"), 0f);
-            EngineLoop.RunFrames(10);
+            Fresh.WalkToBoard();
             Assert.True(Host.Program.Click("BTN_PlayBoard"));
             EngineLoop.RunFrames(10);
             Assert.True(Host.Program.Click("BTN_PowerupPlay"));
@@ -45,7 +44,7 @@ namespace Game.Tests
         [Fact]
         public void TouchedPatternTableIsCompletedByAMatchInARound()
         {
-            Enter();
+            Enter(Fresh.PastTutorial());
             GamePiece_MetaPatternTable table = Find<GamePiece_MetaPatternTable>("PatternTable");
             Fresh.ClickAt(Camera.main.WorldToScreenPoint(table.gameObject.transform.position), 3);
             Assert.True(table.activatedChild.gameObject.activeSelf);
@@ -221,7 +220,7 @@ namespace Game.Tests
         [Fact]
         public void GemsWonInARoundAreKeptAndShownOnTheMetaInventory()
         {
-            string data = Enter(null, false, () =>
+            string data = Enter(Fresh.PastTutorial(), false, () =>
             {
                 GardenGame.Instance().defaultGameDef.turnsPerGame = 1;
                 GardenGame.Instance().defaultGameDef.pointsPerGem = 10;
@@ -247,7 +246,7 @@ namespace Game.Tests
         [Fact]
         public void BulbGrowsIntoAMetaPlantWhenARoundFinishes()
         {
-            Enter();
+            Enter(Fresh.PastTutorial());
             GamePiece dirt = Find<GamePiece>("BulbDirt");
             PlayRound();
             Assert.True(Host.Program.Click("BTN_Back"));

@@ -8,7 +8,7 @@ namespace Game.Tests
     {
         static void Enter(bool debugBuild = false)
         {
-            string data = Fresh.NewDataFolder();
+            string data = Fresh.PastTutorial();
             Fresh.Boot(data, true);
             EngineLoop.Configure(data, debugBuild);
             Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance().mGameState == GameState.LaunchScreen, 60));
@@ -20,8 +20,7 @@ namespace Game.Tests
         // At the board's node, presses its play button: the round waits in the powerup screen.
         static BoardHandler StartRound()
         {
-            MetaWorldCamera.Instance().ForceSetTargetNode(GameObject.Find("NavNode_Board").GetComponent<NavNode>(), 0f);
-            EngineLoop.RunFrames(2);
+            Fresh.WalkToBoard();
             Host.Program.Execute("click BTN_PlayBoard");
             EngineLoop.RunFrames(150);
             return BoardHandler.Instance();
