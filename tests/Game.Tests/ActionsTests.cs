@@ -313,20 +313,26 @@ namespace Game.Tests
             Fresh.NoExceptions();
         }
     
+        // The daily mosaic, solved by the debug cheat, unlocks its reward's executor; resetting it relocks that.
         [Theory]
         [InlineData(false)]
         [InlineData(true)]
         public void OnlyAnExecutorSavedAsRunReplaysAfterReload(bool relock)
         {
-            string data = Enter();
-            ActionObjectExecutor gate = OpenGate();
+            string data = Enter(null, true);
+            Fresh.ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find("MosaicView").transform.position), 90);
+            Host.Program.Execute("S");
+            EngineLoop.RunFrames(10);
+            Assert.NotNull(GameObject.Find("MosaicReward"));
             if (relock)
             {
-                gate.Relock();
+                Host.Program.Execute("LeftAlt+D");
+                EngineLoop.RunFrames(2);
+                Fresh.ClickGui("Reset Daily Challenge");
             }
             EngineLoop.RunFrames(60);
-            Enter(data);
-            Assert.Equal(relock, GameObject.Find("Act_Door") != null);
+            Enter(data, true);
+            Assert.Equal(!relock, GameObject.Find("MosaicReward") != null);
             Fresh.NoExceptions();
         }
 
@@ -410,7 +416,8 @@ namespace Game.Tests
             Enter();
             GuideCreature guide = Find<GuideCreature>("Act_Creature");
             HeadLookController look = guide.GetComponent<HeadLookController>();
-            guide.SetUnlocked();
+            Walk("NavNode_Home", "NavNode_Lookout", 20);    // the guide's actions unlock it; its own look ends after 1.5 s
+            Seconds(1.5f);
             Transform a = new GameObject("A").transform, b = new GameObject("B").transform, gone = new GameObject("Gone").transform;
             a.position = Vector3.right;
             guide.AddHeadLookOverride(a, 1, 2, Vector3.zero);
