@@ -33,8 +33,7 @@ namespace Game.Tests
         // At the board's node, starts a round and takes no powerup.
         static BoardHandler PlayRound()
         {
-            MetaWorldCamera.Instance().ForceSetTargetNode(Find<NavNode>("NavNode_Board"), 0f);
-            EngineLoop.RunFrames(10);
+            Fresh.WalkToBoard();
             Assert.True(Host.Program.Click("BTN_PlayBoard"));
             EngineLoop.RunFrames(10);
             Assert.True(Host.Program.Click("BTN_PowerupPlay"));
@@ -45,7 +44,7 @@ namespace Game.Tests
         [Fact]
         public void TouchedPatternTableIsCompletedByAMatchInARound()
         {
-            Enter();
+            Enter(Fresh.PastTutorial());
             GamePiece_MetaPatternTable table = Find<GamePiece_MetaPatternTable>("PatternTable");
             Fresh.ClickAt(Camera.main.WorldToScreenPoint(table.gameObject.transform.position), 3);
             Assert.True(table.activatedChild.gameObject.activeSelf);
@@ -224,7 +223,7 @@ namespace Game.Tests
         [Fact]
         public void GemsWonInARoundAreKeptAndShownOnTheMetaInventory()
         {
-            string data = Enter();
+            string data = Enter(Fresh.PastTutorial());
             PlayRound();
             for (int i = 0; i < 10; i++)    // the round's moves
             {
@@ -250,7 +249,7 @@ namespace Game.Tests
         [Fact]
         public void BulbGrowsIntoAMetaPlantWhenARoundFinishes()
         {
-            Enter();
+            Enter(Fresh.PastTutorial());
             GamePiece dirt = Find<GamePiece>("BulbDirt");
             PlayRound();
             Assert.True(Host.Program.Click("BTN_Back"));
