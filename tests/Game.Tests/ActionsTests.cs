@@ -299,15 +299,11 @@ namespace Game.Tests
         public void DebugMenuListsTheExecutorsAndRunsTheOneClicked()
         {
             Enter(null, true);
-            EngineLoop.PressKeys(KeyCode.LeftShift, KeyCode.A);
+            Host.Program.Execute("LeftShift+A");
             EngineLoop.RunFrames(2);
-            KeyValuePair<string, Rect> button = EngineLoop.GuiControls.First(c => c.Key == "AOE_Arrive");
             Assert.Contains(EngineLoop.GuiControls, c => c.Key == "AOE_Gate");
-            EngineLoop.SetMousePosition(button.Value.center);
-            EngineLoop.SetMouseButton(0, true);
-            EngineLoop.Step();
-            EngineLoop.SetMouseButton(0, false);
-            EngineLoop.RunFrames(3);
+            Fresh.ClickGui("AOE_Arrive");
+            EngineLoop.RunFrames(1);
             Assert.Equal(1, SaveGame.GetInt("arrived", 0));
             Assert.Null(Object.FindObjectOfType<AOLDebugManager>());
             Fresh.NoExceptions();

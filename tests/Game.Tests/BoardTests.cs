@@ -12,28 +12,23 @@ namespace Game.Tests
         static readonly Vector3 PowerupBar = new Vector3(300, 400, 0);
 
         // Boots, walks into World1 to the board's node and presses its play button: the round waits in the powerup screen.
-        static BoardHandler StartRound(int turns = 10, bool debugBuild = false, System.Action<GameDefinition> tune = null)
+        static BoardHandler StartRound(bool debugBuild = false)
         {
             string data = Fresh.PastTutorial();
             Fresh.Boot(data, true);
             EngineLoop.Configure(data, debugBuild);
             Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance() != null && GardenGame.Instance().mGameState == GameState.LaunchScreen, 60));
-            GardenGame.Instance().defaultGameDef.turnsPerGame = turns;
             Host.Program.Execute("click BTN_Play");
             Assert.True(EngineLoop.RunUntil(() => GameLoader.Instance().FinishedLoading(), 300));
-            if (tune != null)
-            {
-                tune(GardenGame.Instance().defaultGameDef);
-            }
             Fresh.WalkToBoard();
             Assert.True(Host.Program.Click("BTN_PlayBoard"));
             EngineLoop.RunFrames(150);
             return BoardHandler.Instance();
         }
 
-        static BoardHandler Playing(int turns = 10, bool debugBuild = false, System.Action<GameDefinition> tune = null)
+        static BoardHandler Playing(bool debugBuild = false)
         {
-            BoardHandler board = StartRound(turns, debugBuild, tune);
+            BoardHandler board = StartRound(debugBuild);
             Assert.True(Host.Program.Click("BTN_PowerupPlay"));
             EngineLoop.RunFrames(5);
             return board;

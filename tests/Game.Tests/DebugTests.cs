@@ -192,16 +192,13 @@ namespace Game.Tests
         public void PieceIconIsRenderedOnceAndCachedPerDefinition()
         {
             Boot(false);
-            GamePieceDefinition def = ScriptableObject.CreateInstance<GamePieceDefinition>();
-            def.spawnPrefab = EngineLoop.BuildAsset(() => new GameObject("RockPiece").AddComponent<GamePiece>());
+            GamePieceDefinition def = GardenGame.Instance().defaultGameDef.mPlantPrefabs[1].pieceDefinition;
             Texture icon = GamePieceIconManager.Instance().GetIcon(def);
             Assert.IsType<Texture2D>(icon);
             Assert.Equal(128, icon.width);
             Assert.Same(icon, GamePieceIconManager.Instance().GetIcon(def));
-            GamePieceDefinition other = ScriptableObject.CreateInstance<GamePieceDefinition>();
-            other.spawnPrefab = def.spawnPrefab;
-            Assert.NotSame(icon, GamePieceIconManager.Instance().GetIcon(other));
-            Assert.Null(GameObject.Find("RockPiece(Clone)"));
+            Assert.NotSame(icon, GamePieceIconManager.Instance().GetIcon(GardenGame.Instance().defaultGameDef.mPlantPrefabs[0].pieceDefinition));
+            Assert.Null(GameObject.Find(def.spawnPrefab.name + "(Clone)"));
             Assert.Empty(Fresh.Exceptions);
         }
 
