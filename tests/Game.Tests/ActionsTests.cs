@@ -30,12 +30,6 @@ namespace Game.Tests
             return data;
         }
 
-        // Clicks the arrow from one node to another and lets the camera travel.
-        static void Walk(string from, string to, int frames = 130)
-        {
-            Fresh.ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find(from).transform.Find("Arrow_" + to).position), frames);
-        }
-
         static T Find<T>(string name)
         {
             return GameObject.Find(name).GetComponent<T>();
@@ -55,7 +49,7 @@ namespace Game.Tests
         // Walks by the home node's arrow to the lookout, points at its gate and clicks it.
         static ActionObjectExecutor OpenGate()
         {
-            Walk("NavNode_Home", "NavNode_Lookout");
+            Fresh.Walk("NavNode_Home", "NavNode_Lookout");
             ActionObjectExecutor gate = Find<ActionObjectExecutor>("AOE_Gate");
             Vector3 p = Camera.main.WorldToScreenPoint(gate.transform.position);
             Host.Program.Execute("mouse " + p.x + " " + p.y);
@@ -136,7 +130,7 @@ namespace Game.Tests
             Renderer cube = Find<Renderer>("Act_Cube");
             Material before = cube.sharedMaterials[0];
             Color ambient = RenderSettings.ambientLight;
-            Walk("NavNode_Home", "NavNode_PathA(1)", 1);
+            Fresh.Walk("NavNode_Home", "NavNode_PathA(1)", 1);
             Assert.True(EngineLoop.RunUntil(() => !lamp.activeSelf, 200));
             float start = Time.time;
             Assert.True(EngineLoop.RunUntil(() => junk == null, 120));
@@ -280,7 +274,7 @@ namespace Game.Tests
             HeadLookController look = guide.GetComponent<HeadLookController>();
             Transform head = guide.transform.Find("Neck/Head");
             Vector3 target = GameObject.Find("Act_LookAt").transform.position;
-            Walk("NavNode_Home", "NavNode_Lookout", 20);
+            Fresh.Walk("NavNode_Home", "NavNode_Lookout", 20);
             Assert.True(guide.IsUnlocked());
             Assert.True(look.enabled);
             Assert.Equal(target, look.target);
@@ -412,7 +406,7 @@ namespace Game.Tests
             Enter();
             GuideCreature guide = Find<GuideCreature>("Act_Creature");
             HeadLookController look = guide.GetComponent<HeadLookController>();
-            Walk("NavNode_Home", "NavNode_Lookout", 20);    // the guide's actions unlock it; its own look ends after 1.5 s
+            Fresh.Walk("NavNode_Home", "NavNode_Lookout", 20);    // the guide's actions unlock it; its own look ends after 1.5 s
             Seconds(1.5f);
             Transform a = new GameObject("A").transform, b = new GameObject("B").transform, gone = new GameObject("Gone").transform;
             a.position = Vector3.right;

@@ -71,10 +71,16 @@ namespace Game.Tests
             return data;
         }
 
+        // Clicks the arrow from one node to another and lets the camera travel.
+        public static void Walk(string from, string to, int frames = 130)
+        {
+            ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find(from).transform.Find("Arrow_" + to).position), frames);
+        }
+
         // Clicks the home node's arrow to the board and lets the camera travel there.
         public static void WalkToBoard()
         {
-            ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find("NavNode_Home").transform.Find("Arrow_NavNode_Board").position), 130);
+            Walk("NavNode_Home", "NavNode_Board");
         }
 
         // Moves the mouse to a screen point, then presses and releases the left button there, a frame each.

@@ -258,7 +258,7 @@ namespace Game.Tests
             GamePiece plant = dirt.StackedGamePiece();
             Assert.Equal(PieceType.Plant_Meta3, plant.mType);
             Fresh.CloseRoundEndOverlays();
-            Fresh.ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find("NavNode_Board").transform.Find("Arrow_NavNode_Home").position), 130);    // home by the arrow
+            Fresh.Walk("NavNode_Board", "NavNode_Home");    // home by the arrow
             Fresh.ClickAt(Camera.main.WorldToScreenPoint(plant.transform.position), 3);    // picked up
             Assert.True(plant == null);
             Assert.Equal(1, GardenGame.Instance().metaInventory.GetItemCount(4));

@@ -111,7 +111,7 @@ namespace Game.Tests
         {
             MetaWorldCamera camera = Enter();
             Node(away).DoUnlock(true);
-            Fresh.ClickAt(Camera.main.WorldToScreenPoint(Arrow("NavNode_Home", away).transform.position), 130);
+            Fresh.Walk("NavNode_Home", away);
             Assert.Equal(Node(away), camera.targetNode);
             Assert.Equal(shown, Host.Program.Click("BTN_Checkpoint"));
             if (shown)
