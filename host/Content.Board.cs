@@ -138,7 +138,12 @@ namespace Host
             ActionObjectList spawned = ScriptableObject.CreateInstance<ActionObjectList>();
             spawned.actions.Add(complete);
             spawned.actions.Add(finished);
-            mono.pieceDefinition.eventActions = new[] { new GameplayEventActionLink { type = GameplayEventType.Spawned, AOL = spawned } };
+            mono.pieceDefinition.eventActions = new[]
+            {
+                new GameplayEventActionLink { type = GameplayEventType.Spawned, AOL = spawned },
+                // combined into the next level, each member leaves the board
+                new GameplayEventActionLink { type = GameplayEventType.CombineMonoliths, AOL = Aol("Combined", Act<AO_DestroyObject>(a => a.targetParameterName = "")) },
+            };
             mono.combinedPrefab = combined ?? mono.pieceDefinition;
             return mono;
         }

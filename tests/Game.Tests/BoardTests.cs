@@ -242,11 +242,16 @@ namespace Game.Tests
             GamePiece_Plant plant = Pieces<GamePiece_Plant>(board).First(p => Fresh.ScreenOf(p) != null && Neighbour(board, p) != null);
             Fresh.ClickAt(Fresh.ScreenOf(plant).Value, 2);      // a plant sown, to grow
             Fresh.ClickAt(Fresh.ScreenOf(Neighbour(board, plant)).Value, 2);
+            UnityEngine.UI.Text score = UIManager.Instance().screen_playing.scoreCounter;
+            int before = int.Parse(score.text);
             Host.Program.Execute("click BTN_Grow");
             EngineLoop.RunFrames(150);
-            GamePiece_Monolith combined = Pieces<GamePiece_Monolith>(board).Single(m => m.mLevel == 2);
+            GamePiece_Monolith combined = Pieces<GamePiece_Monolith>(board).Single();    // the members have left the board
+            Assert.Equal(2, combined.mLevel);
             Assert.Equal(450, combined.pointValue);
+            Assert.Equal((before - 300 + 450).ToString(), score.text);
             Assert.Equal(1, board.GetItemCount(def.mMonolithPrefab2.pieceDefinition));
+            Assert.Equal(0, board.GetItemCount(def.mMonolithPrefab.pieceDefinition));
             Assert.Equal(0, board.monolithsCombining);
             Assert.Equal(0, board.numMonolithActions);
             Assert.False(board.ProcessingPatterns());
