@@ -65,12 +65,6 @@ namespace Host
             inventory.inputBlocker = Child("InputBlocker", ig).transform;
             inventory.inventoryUI = InventoryBar<UI_InventoryDisplay>("MetaInventory", ig, new Vector3(300, 80, 0));
             UI_MetaTransplant transplant = ig.AddComponent<UI_MetaTransplant>();
-            // the launch screen's gems cheat: its four buttons pressed in order
-            for (int i = 0; i < 4; i++)
-            {
-                int index = i;
-                Btn("BTN_Gems" + i, manager.screen_launch.gameObject, () => manager.screen_launch.OnDoGemsCheatButton(index));
-            }
             Btn("BTN_Transplant", ig, transplant.AddToInventory);
 
             UIScreen_MetaPatterns patterns = Child("MetaPatternsScreen", ui).AddComponent<UIScreen_MetaPatterns>();
