@@ -159,9 +159,10 @@ namespace Host
             piece.transform.position = world.CalculateObjectWorldPosForGridPosition(piece.gridLocation);
             piece.gameObject.SetActive(true);
 
-            // Job 4: the guide creature, its head on a neck, and a thought bubble to show as the camera approaches the lookout.
+            // Job 4: the guide creature, in view on the way to the lookout and from it, its head on a neck, and a thought
+            // bubble to show as the camera approaches the lookout.
             GameObject creature = new GameObject("Act_Creature");
-            creature.transform.position = new Vector3(-5, 0, 10);
+            creature.transform.position = new Vector3(16, 0, 20);
             GameObject neck = Child("Neck", creature);
             GameObject head = Child("Head", neck);
             head.transform.localPosition = new Vector3(0, 1, 0);
@@ -180,7 +181,7 @@ namespace Host
                 return bubble;
             });
             GameObject lookAt = new GameObject("Act_LookAt");
-            lookAt.transform.position = new Vector3(5, 1, 10);
+            lookAt.transform.position = new Vector3(26, 1, 20);
             GameObject hintCamera = Inactive("Act_HintCamera", null);
             hintCamera.AddComponent<Camera>();
             poi.cameraApproachAOL = Executor("AOE_Guide", Pair(Aol("Guide",

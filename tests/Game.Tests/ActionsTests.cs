@@ -275,6 +275,12 @@ namespace Game.Tests
             Transform head = guide.transform.Find("Neck/Head");
             Vector3 target = GameObject.Find("Act_LookAt").transform.position;
             Fresh.Walk("NavNode_Home", "NavNode_Lookout", 20);
+            System.Action inView = () =>
+            {
+                Vector3 seen = Camera.main.WorldToViewportPoint(guide.transform.position);
+                Assert.True(seen.x > 0 && seen.x < 1 && seen.y > 0 && seen.y < 1 && seen.z > 0, seen + " from " + Camera.main.transform.position);
+            };
+            inView();
             Assert.True(guide.IsUnlocked());
             Assert.True(look.enabled);
             Assert.Equal(target, look.target);
@@ -286,6 +292,7 @@ namespace Game.Tests
             Seconds(0.5f);
             Assert.False(look.enabled);
             Assert.Equal(Vector3.forward, head.forward);
+            inView();
             Fresh.NoExceptions();
         }
 
