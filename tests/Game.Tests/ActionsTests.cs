@@ -221,11 +221,7 @@ namespace Game.Tests
         // Walks to the board, starts a round by its play button, takes no powerup and leaves it.
         static void PlayAndLeaveRound()
         {
-            Fresh.WalkToBoard();
-            Assert.True(Host.Program.Click("BTN_PlayBoard"));
-            EngineLoop.RunFrames(150);
-            Assert.True(Host.Program.Click("BTN_PowerupPlay"));
-            EngineLoop.RunFrames(5);
+            Fresh.PlayRound();
             Assert.True(Host.Program.Click("BTN_Back"));
         }
 

@@ -11,8 +11,8 @@ namespace Game.Tests
         static readonly Vector3 RoundBar = new Vector3(300, 80, 0);
         static readonly Vector3 PowerupBar = new Vector3(300, 400, 0);
 
-        // Boots, walks into World1 to the board's node and presses its play button: the round waits in the powerup screen.
-        static BoardHandler StartRound(bool debugBuild = false)
+        // Boots past the tutorial and walks into World1 at its home node.
+        static void Enter(bool debugBuild)
         {
             string data = Fresh.PastTutorial();
             Fresh.Boot(data, true);
@@ -20,18 +20,19 @@ namespace Game.Tests
             Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance() != null && GardenGame.Instance().mGameState == GameState.LaunchScreen, 60));
             Host.Program.Execute("click BTN_Play");
             Assert.True(EngineLoop.RunUntil(() => GameLoader.Instance().FinishedLoading(), 300));
-            Fresh.WalkToBoard();
-            Assert.True(Host.Program.Click("BTN_PlayBoard"));
-            EngineLoop.RunFrames(150);
-            return BoardHandler.Instance();
+        }
+
+        // Goes to the board's node and presses its play button: the round waits in the powerup screen.
+        static BoardHandler StartRound(bool debugBuild = false)
+        {
+            Enter(debugBuild);
+            return Fresh.StartRound();
         }
 
         static BoardHandler Playing(bool debugBuild = false)
         {
-            BoardHandler board = StartRound(debugBuild);
-            Assert.True(Host.Program.Click("BTN_PowerupPlay"));
-            EngineLoop.RunFrames(5);
-            return board;
+            Enter(debugBuild);
+            return Fresh.PlayRound();
         }
 
         static List<T> Pieces<T>(BoardHandler board) where T : GamePiece

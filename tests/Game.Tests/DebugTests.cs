@@ -206,12 +206,7 @@ namespace Game.Tests
         public void GridDebugShowsTheHoveredPieceAndDeleteRemovesAStackedOne()
         {
             Fresh.PastTutorial();
-            Fresh.WalkToBoard();
-            Assert.True(Host.Program.Click("BTN_PlayBoard"));
-            EngineLoop.RunFrames(150);
-            Assert.True(Host.Program.Click("BTN_PowerupPlay"));
-            EngineLoop.RunFrames(5);
-            BoardHandler board = BoardHandler.Instance();
+            BoardHandler board = Fresh.PlayRound();
             GamePiece under = board.GetAllEmptyPieces()[0];
 
             Host.Program.Execute("LeftAlt+D");

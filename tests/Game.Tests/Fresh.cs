@@ -83,6 +83,24 @@ namespace Game.Tests
             Walk("NavNode_Home", "NavNode_Board");
         }
 
+        // From home, walks to the board and presses its play button: the round waits in the powerup screen.
+        public static BoardHandler StartRound()
+        {
+            WalkToBoard();
+            Xunit.Assert.True(Host.Program.Click("BTN_PlayBoard"));
+            EngineLoop.RunFrames(150);
+            return BoardHandler.Instance();
+        }
+
+        // Starts a round and takes no powerup.
+        public static BoardHandler PlayRound()
+        {
+            BoardHandler board = StartRound();
+            Xunit.Assert.True(Host.Program.Click("BTN_PowerupPlay"));
+            EngineLoop.RunFrames(5);
+            return board;
+        }
+
         // Moves the mouse to a screen point, then presses and releases the left button there, a frame each.
         public static void ClickAt(Vector3 screenPoint, int framesAfter = 1)
         {

@@ -30,17 +30,6 @@ namespace Game.Tests
             return GameObject.Find(name).GetComponent<T>();
         }
 
-        // At the board's node, starts a round and takes no powerup.
-        static BoardHandler PlayRound()
-        {
-            Fresh.WalkToBoard();
-            Assert.True(Host.Program.Click("BTN_PlayBoard"));
-            EngineLoop.RunFrames(10);
-            Assert.True(Host.Program.Click("BTN_PowerupPlay"));
-            EngineLoop.RunFrames(5);
-            return BoardHandler.Instance();
-        }
-
         [Fact]
         public void TouchedPatternTableIsCompletedByAMatchInARound()
         {
@@ -52,7 +41,7 @@ namespace Game.Tests
             Assert.Equal(table.desiredPattern, preview.myPattern);
             Assert.Equal(3, preview.patternPreviewRoot.transform.childCount);
 
-            BoardHandler board = PlayRound();
+            BoardHandler board = Fresh.PlayRound();
             EngineLoop.RunFrames(120);
             GamePiece[] around = new GamePiece[6];
             System.Func<GamePiece, bool> free = p => p && p.mType == PieceType.Empty && Fresh.ScreenOf(p) != null;
@@ -224,7 +213,7 @@ namespace Game.Tests
         public void GemsWonInARoundAreKeptAndShownOnTheMetaInventory()
         {
             string data = Enter(Fresh.PastTutorial());
-            PlayRound();
+            Fresh.PlayRound();
             for (int i = 0; i < 10; i++)    // the round's moves
             {
                 WorldInteraction.Instance().QueuePlayerDidAction();
@@ -251,7 +240,7 @@ namespace Game.Tests
         {
             Enter(Fresh.PastTutorial());
             GamePiece dirt = Find<GamePiece>("BulbDirt");
-            PlayRound();
+            Fresh.PlayRound();
             Assert.True(Host.Program.Click("BTN_Back"));
             EngineLoop.RunFrames(30);
             Assert.Null(GameObject.Find("Bulb"));

@@ -17,15 +17,6 @@ namespace Game.Tests
             EngineLoop.RunFrames(40);
         }
 
-        // At the board's node, presses its play button: the round waits in the powerup screen.
-        static BoardHandler StartRound()
-        {
-            Fresh.WalkToBoard();
-            Host.Program.Execute("click BTN_PlayBoard");
-            EngineLoop.RunFrames(150);
-            return BoardHandler.Instance();
-        }
-
         static void ClickOn(string name)
         {
             Fresh.ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find(name).transform.position), 3);
@@ -65,7 +56,7 @@ namespace Game.Tests
         public void ThePlayingScreenShowsTheStartPiecesScoreDuringThePowerupChoice()
         {
             Enter();
-            StartRound();
+            Fresh.StartRound();
             string shown = UIManager.Instance().screen_playing.scoreCounter.text;
             Assert.NotEqual("0", shown);
             Assert.Equal(UIManager.Instance().screen_gamePlayModes.scoreCounter.text, shown);
@@ -75,7 +66,7 @@ namespace Game.Tests
         public void APowerupPickedInARoundLeftBeforePlayStaysWithThePlayer()
         {
             Enter(true);
-            StartRound();
+            Fresh.StartRound();
             Fresh.Cheat(1);
             Inventory powerups = GardenGame.Instance().powerupInventory;
             Assert.Equal(1, powerups.GetItemCount(0));
@@ -85,7 +76,7 @@ namespace Game.Tests
             EngineLoop.RunFrames(120);
             Fresh.CloseRoundEndOverlays();
 
-            StartRound();
+            Fresh.StartRound();
             UI_InventoryItemSlot slot = UIManager.Instance().screen_Powerups.inventoryUI.GetComponentInChildren<UI_InventoryItemSlot>();
             Assert.Equal("1", slot.countLabel.text);
             Host.Program.Execute("click BTN_PowerupPlay");
