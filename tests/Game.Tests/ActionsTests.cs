@@ -9,27 +9,6 @@ namespace Game.Tests
 {
     public class ActionsTests
     {
-        // Boots (as a debug build if asked) to the launch screen.
-        static string Launch(string data = null, bool debugBuild = false)
-        {
-            data = data ?? Fresh.NewDataFolder();
-            Fresh.Boot(data, true);
-            EngineLoop.Configure(data, debugBuild);
-            Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance() != null && GardenGame.Instance().mGameState == GameState.LaunchScreen, 60));
-            return data;
-        }
-
-        // Walks into World1 with the launch screen's Play (after setting up the save, if asked).
-        static string Enter(string data = null, bool debugBuild = false, System.Action saved = null)
-        {
-            data = Launch(data, debugBuild);
-            saved?.Invoke();
-            Host.Program.Execute("click BTN_Play");
-            Assert.True(EngineLoop.RunUntil(() => GameLoader.Instance().FinishedLoading(), 300));
-            EngineLoop.RunFrames(30);
-            return data;
-        }
-
         static T Find<T>(string name)
         {
             return GameObject.Find(name).GetComponent<T>();
@@ -62,7 +41,7 @@ namespace Game.Tests
         [Fact]
         public void ArrivalRunsThePointOfInterestAndTheClickedGateOpensTheWayHome()
         {
-            string data = Enter();
+            string data = Fresh.Enter();
             GameObject door = GameObject.Find("Act_Door");
             MetaWorldCamera cam = MetaWorldCamera.Instance();
             ActionObjectExecutor gate = OpenGate();
@@ -98,7 +77,7 @@ namespace Game.Tests
             EngineLoop.RunFrames(60);
             Fresh.NoExceptions();
 
-            Enter(data);
+            Fresh.Enter(data);
             Assert.Null(GameObject.Find("Act_Door"));
             Assert.Equal(0, Find<ActionObjectExecutor>("AOE_Gate").GetNamedIntVariable("hover", -1));
             Assert.True(Find<NavNode>("NavNode_PathA(1)").unlocked);
@@ -108,7 +87,7 @@ namespace Game.Tests
         [Fact]
         public void AGemDroppedIntoThePlanterUnlocksTheRewardAndItsRestoreAfterReload()
         {
-            string data = Enter(null, false, Fresh.GemsCheat);
+            string data = Fresh.Enter(null, false, Fresh.GemsCheat);
             Fresh.ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find("Act_PlanterView").transform.position), 90);
             Assert.True(UIManager.Instance().screen_metaInventory.gameObject.activeSelf);
             Fresh.DragTo(0, Find<GamePiece_Planter>("Act_Planter").childSlots[0].gameObject);
@@ -116,7 +95,7 @@ namespace Game.Tests
             Assert.NotNull(GameObject.Find("Act_Reward"));
             EngineLoop.RunFrames(60);   // the save is written at most twice a second
 
-            Enter(data);
+            Fresh.Enter(data);
             Assert.NotNull(GameObject.Find("Act_Reward"));
             Fresh.NoExceptions();
         }
@@ -124,7 +103,7 @@ namespace Game.Tests
         [Fact]
         public void StandaloneActionsDoWhatTheirCodeSays()
         {
-            Enter(null, false, () => SaveGame.SetInt("World1NavNode_PathA(1)", 1));   // a save where the gate has opened the way
+            Fresh.Enter(null, false, () => SaveGame.SetInt("World1NavNode_PathA(1)", 1));   // a save where the gate has opened the way
             ActionObjectExecutor all = Find<ActionObjectExecutor>("AOE_Actions");
             GameObject lamp = GameObject.Find("Act_Lamp"), junk = GameObject.Find("Act_Junk");
             Renderer cube = Find<Renderer>("Act_Cube");
@@ -165,7 +144,7 @@ namespace Game.Tests
         [Fact]
         public void BoardActionsStartTheRoundAndAddTurnsAndItems()
         {
-            Enter(Fresh.PastTutorial());
+            Fresh.Enter(Fresh.PastTutorial());
             Fresh.WalkToBoard();
             Fresh.ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find("AOE_Board").transform.position));
             Assert.True(EngineLoop.RunUntil(() => SaveGame.GetInt("board_done", 0) == 1, 300));
@@ -179,7 +158,7 @@ namespace Game.Tests
         [Fact]
         public void ANewSavesFirstArrivalAtTheBoardPlaysTheTutorialUntilASownSeedGrows()
         {
-            string data = Enter();
+            string data = Fresh.Enter();
             Fresh.WalkToBoard();
             BoardHandler board = BoardHandler.Instance();
             Assert.True(GlobalSceneState.GetInstance().IsTutorial());
@@ -210,7 +189,7 @@ namespace Game.Tests
             // neither that save nor one that Skip Tutorial wrote meets it again
             foreach (string saved in new[] { data, Fresh.PastTutorial() })
             {
-                Enter(saved);
+                Fresh.Enter(saved);
                 Fresh.WalkToBoard();
                 Assert.False(BoardHandler.Instance());
                 Assert.True(GameObject.Find("GameBoard").GetComponent<PointOfInterest_GameBoard>().playButton.activeSelf);
@@ -228,7 +207,7 @@ namespace Game.Tests
         [Fact]
         public void LeavingARoundShowsTheOverlaysOneAfterTheOtherUntilEachIsClosed()
         {
-            Enter(Fresh.PastTutorial());
+            Fresh.Enter(Fresh.PastTutorial());
             PlayAndLeaveRound();
             EngineLoop.RunFrames(10);
             Assert.Equal(0, SaveGame.GetInt("overlay_done", 0));
@@ -244,7 +223,7 @@ namespace Game.Tests
         [Fact]
         public void GameplayEventsRunThePieceLinksWithThePieceAsTarget()
         {
-            Enter(Fresh.PastTutorial());
+            Fresh.Enter(Fresh.PastTutorial());
             GamePiece piece = Find<GamePiece>("Act_Piece");
             PlayAndLeaveRound();
             EngineLoop.RunFrames(3);
@@ -265,7 +244,7 @@ namespace Game.Tests
         [Fact]
         public void GuideCreatureLooksAtTheTargetAndShowsItsThoughtBubble()
         {
-            Enter();
+            Fresh.Enter();
             GuideCreature guide = Find<GuideCreature>("Act_Creature");
             HeadLookController look = guide.GetComponent<HeadLookController>();
             Transform head = guide.transform.Find("Neck/Head");
@@ -295,7 +274,7 @@ namespace Game.Tests
         [Fact]
         public void DebugMenuListsTheExecutorsAndRunsTheOneClicked()
         {
-            Enter(null, true);
+            Fresh.Enter(null, true);
             Host.Program.Execute("LeftShift+A");
             EngineLoop.RunFrames(2);
             Assert.Contains(EngineLoop.GuiControls, c => c.Key == "AOE_Gate");
@@ -312,7 +291,7 @@ namespace Game.Tests
         [InlineData(true)]
         public void OnlyAnExecutorSavedAsRunReplaysAfterReload(bool relock)
         {
-            string data = Enter(null, true);
+            string data = Fresh.Enter(null, true);
             Fresh.ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find("MosaicView").transform.position), 90);
             Host.Program.Execute("S");
             EngineLoop.RunFrames(10);
@@ -324,7 +303,7 @@ namespace Game.Tests
                 Fresh.ClickGui("Reset Daily Challenge");
             }
             EngineLoop.RunFrames(60);
-            Enter(data, true);
+            Fresh.Enter(data, true);
             Assert.Equal(!relock, GameObject.Find("MosaicReward") != null);
             Fresh.NoExceptions();
         }
@@ -338,7 +317,7 @@ namespace Game.Tests
         [InlineData(Cond.VariableType.ObjectVar, "unset", "0", Cond.CompareType.MoreThanOrEqualTo, true)]
         public void ConditionsCompareLiteralsObjectVariablesAndSaveKeys(Cond.VariableType type, string value1, string value2, Cond.CompareType compare, bool expected)
         {
-            Launch();
+            Fresh.Launch();
             SaveGame.SetInt("k", 3);
             ScriptObjectBase obj = new GameObject("Obj").AddComponent<ScriptObjectBase>();
             obj.SetNamedIntVariable("v", 3);
@@ -353,7 +332,7 @@ namespace Game.Tests
         [InlineData(true)]
         public void AsynchronousActionsAndLinksAreNotAwaited(bool async)
         {
-            Launch();
+            Fresh.Launch();
             ScriptObjectBase obj = new GameObject("Obj").AddComponent<ScriptObjectBase>();
             ActionObjectList list = ScriptableObject.CreateInstance<ActionObjectList>();
             AO_Delay delay = ScriptableObject.CreateInstance<AO_Delay>();
@@ -377,7 +356,7 @@ namespace Game.Tests
         [Fact]
         public void MoodOverridesLayerByPriorityAndExpireAfterTheirTime()
         {
-            Launch();
+            Fresh.Launch();
             Color start = RenderSettings.ambientLight;
             Light light = new GameObject("Light").AddComponent<Light>();
             MoodManager.GlobalMoodSettings high = new MoodManager.GlobalMoodSettings { overrideID = "high", priority = 2, ambientColor = Color.blue, blendInTime = 0, blendOutTime = 1, duration = 0.5f };
@@ -406,7 +385,7 @@ namespace Game.Tests
         [Fact]
         public void HeadLookFollowsTheFirstPriorityAndBlendsOutAfterItsTime()
         {
-            Enter();
+            Fresh.Enter();
             GuideCreature guide = Find<GuideCreature>("Act_Creature");
             HeadLookController look = guide.GetComponent<HeadLookController>();
             Fresh.Walk("NavNode_Home", "NavNode_Lookout", 20);    // the guide's actions unlock it; its own look ends after 1.5 s

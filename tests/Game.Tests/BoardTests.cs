@@ -11,27 +11,16 @@ namespace Game.Tests
         static readonly Vector3 RoundBar = new Vector3(300, 80, 0);
         static readonly Vector3 PowerupBar = new Vector3(300, 400, 0);
 
-        // Boots past the tutorial and walks into World1 at its home node.
-        static void Enter(bool debugBuild)
-        {
-            string data = Fresh.PastTutorial();
-            Fresh.Boot(data, true);
-            EngineLoop.Configure(data, debugBuild);
-            Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance() != null && GardenGame.Instance().mGameState == GameState.LaunchScreen, 60));
-            Host.Program.Execute("click BTN_Play");
-            Assert.True(EngineLoop.RunUntil(() => GameLoader.Instance().FinishedLoading(), 300));
-        }
-
         // Goes to the board's node and presses its play button: the round waits in the powerup screen.
         static BoardHandler StartRound(bool debugBuild = false)
         {
-            Enter(debugBuild);
+            Fresh.Enter(Fresh.PastTutorial(), debugBuild);
             return Fresh.StartRound();
         }
 
         static BoardHandler Playing(bool debugBuild = false)
         {
-            Enter(debugBuild);
+            Fresh.Enter(Fresh.PastTutorial(), debugBuild);
             return Fresh.PlayRound();
         }
 
@@ -161,8 +150,7 @@ namespace Game.Tests
         [Fact]
         public void LeaderboardButtonShowsThePlatformsRows()
         {
-            Fresh.Boot(Fresh.NewDataFolder(), true);
-            Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance() != null && GardenGame.Instance().mGameState == GameState.LaunchScreen, 60));
+            Fresh.Launch();
             bool sent = false;
             GardenGame.Instance().StartCoroutine(Platform.Get().SubmitScore(1234, () => sent = true, r => { }, m => { }));
             Assert.True(EngineLoop.RunUntil(() => sent, 60));

@@ -17,8 +17,7 @@ namespace Game.Tests
         public void SavedValuesAreReadBackByAFreshLoad()
         {
             string data = Fresh.NewDataFolder();
-            Fresh.Boot(data, true);
-            Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance().mGameState == GameState.LaunchScreen, 60));
+            Fresh.Launch(data);
             SaveGame.SetInt("testInt", 42);
             SaveGame.SetString("testString", "hello");
             EngineLoop.RunFrames(60);

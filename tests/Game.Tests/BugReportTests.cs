@@ -18,8 +18,7 @@ namespace Game.Tests
             {
                 Directory.CreateDirectory(Path.Combine(lists, name));
             }
-            Fresh.Boot(data, true);
-            Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance().mGameState == GameState.LaunchScreen, 60));
+            Fresh.Launch(data);
             Lines("click BTN_Play");
             Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance().mGameState == GameState.Meta, 400));
             Lines("wait 40", "Escape", "click BTN_BugReport");

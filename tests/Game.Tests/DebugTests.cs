@@ -11,22 +11,6 @@ namespace Game.Tests
 {
     public class DebugTests
     {
-        // Fresh.Boot, as a debug build or not, up to the launch screen.
-        static string Boot(bool debugBuild = true)
-        {
-            string data = Fresh.NewDataFolder();
-            Fresh.Boot(data, true);
-            EngineLoop.Configure(data, debugBuild);
-            Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance() != null && GardenGame.Instance().mGameState == GameState.LaunchScreen, 60));
-            return data;
-        }
-
-        static void ToWorld()
-        {
-            Host.Program.Execute("click BTN_Play");
-            Assert.True(EngineLoop.RunUntil(() => GameLoader.Instance().FinishedLoading(), 300));
-        }
-
         static string Gui(string start)
         {
             return EngineLoop.GuiControls.Select(c => c.Key).FirstOrDefault(t => t.StartsWith(start));
@@ -35,8 +19,7 @@ namespace Game.Tests
         [Fact]
         public void DebugScreenOpensOnAltDAndItsButtonsWork()
         {
-            Boot();
-            ToWorld();
+            Fresh.Enter(null, true);
             Host.Program.Execute("LeftAlt+D");
             EngineLoop.RunFrames(2);
             Camera cam = Camera.main;
@@ -66,10 +49,13 @@ namespace Game.Tests
         [InlineData(true, false)]
         public void DebugScreenButtonOpensItOnlyInADebugBuild(bool debugBuild, bool inWorld)
         {
-            Boot(debugBuild);
             if (inWorld)
             {
-                ToWorld();
+                Fresh.Enter(null, debugBuild);
+            }
+            else
+            {
+                Fresh.Launch(null, debugBuild);
             }
             Host.Program.Execute("click BTN_DebugScreen");
             EngineLoop.RunFrames(2);
@@ -81,7 +67,7 @@ namespace Game.Tests
         [Fact]
         public void UnlockAchievementReachesSteam()
         {
-            Boot(false);
+            Fresh.Launch();
             AO_UnlockAchievement unlock = ScriptableObject.CreateInstance<AO_UnlockAchievement>();
             unlock.achievementName = EvergardenStats.WINGED_RABBIT;
             IEnumerator run = unlock.Execute(new ActionObject.ActionObjectExecuteContext());
@@ -102,7 +88,7 @@ namespace Game.Tests
         [InlineData(EvergardenStats.StatType.ROUND_HIGHEST, 0, 0)]
         public void UpdateStatSavesAndPushesByType(EvergardenStats.StatType type, int saved, int steam)
         {
-            Boot(false);
+            Fresh.Launch();
             EvergardenStats.UpdateStat("Gems", 4, type);
             EvergardenStats.UpdateStat("Gems", 3, type);
             int pushed;
@@ -116,7 +102,7 @@ namespace Game.Tests
         [Fact]
         public void PlaytimeIsKeptInTheSaveAndSentWithEvents()
         {
-            string data = Boot(false);
+            string data = Fresh.Launch();
             EngineLoop.FrameTime = 1f;
             EngineLoop.RunFrames(125);
             Host.Program.Execute("click BTN_Exit");
@@ -140,7 +126,7 @@ namespace Game.Tests
         [InlineData(false)]
         public void AnalyticsEventsAreLoggedOnlyWhileEnabled(bool enabled)
         {
-            string data = Boot(false);
+            string data = Fresh.Launch();
             if (!enabled)
             {
                 CylelinAnalytics.Disable();
@@ -161,7 +147,7 @@ namespace Game.Tests
             SRDebugger.Settings.Instance.IsEnabled = enabled;
             try
             {
-                Boot(false);
+                Fresh.Launch();
             }
             finally
             {
@@ -191,7 +177,7 @@ namespace Game.Tests
         [Fact]
         public void PieceIconIsRenderedOnceAndCachedPerDefinition()
         {
-            Boot(false);
+            Fresh.Launch();
             GamePieceDefinition def = GardenGame.Instance().defaultGameDef.mPlantPrefabs[1].pieceDefinition;
             Texture icon = GamePieceIconManager.Instance().GetIcon(def);
             Assert.IsType<Texture2D>(icon);

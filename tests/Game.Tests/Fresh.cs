@@ -59,13 +59,31 @@ namespace Game.Tests
             Xunit.Assert.True(Exceptions.Count == 0, string.Join("\n----\n", Exceptions.GetRange(0, Math.Min(3, Exceptions.Count))));
         }
 
+        // Boots (as a debug build if asked) to the launch screen, in a new data folder unless one is given.
+        public static string Launch(string data = null, bool debugBuild = false)
+        {
+            data = data ?? NewDataFolder();
+            Boot(data, true);
+            EngineLoop.Configure(data, debugBuild);
+            Xunit.Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance() != null && GardenGame.Instance().mGameState == GameState.LaunchScreen, 60));
+            return data;
+        }
+
+        // Walks into World1 with the launch screen's Play (after setting up the save, if asked).
+        public static string Enter(string data = null, bool debugBuild = false, Action saved = null)
+        {
+            data = Launch(data, debugBuild);
+            saved?.Invoke();
+            Xunit.Assert.True(Host.Program.Click("BTN_Play"));
+            Xunit.Assert.True(EngineLoop.RunUntil(() => GameLoader.Instance().FinishedLoading(), 300));
+            EngineLoop.RunFrames(40);
+            return data;
+        }
+
         // Boots a debug build in a new data folder and plays by its Skip Tutorial: a save past the tutorial, in World1.
         public static string PastTutorial()
         {
-            string data = NewDataFolder();
-            Boot(data, true);
-            EngineLoop.Configure(data, true);
-            Xunit.Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance() != null && GardenGame.Instance().mGameState == GameState.LaunchScreen, 60));
+            string data = Launch(null, true);
             Host.Program.Execute("click BTN_SkipTutorial");
             Xunit.Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance().mGameState == GameState.Meta && GameLoader.Instance().FinishedLoading(), 400));
             return data;

@@ -9,22 +9,6 @@ namespace Game.Tests
     {
         static readonly int Today = System.DateTime.Now.DayOfYear + System.DateTime.Now.Year * 365;
 
-        static string Enter(string data = null, bool debugBuild = false, System.Action saved = null)
-        {
-            data = data ?? Fresh.NewDataFolder();
-            Fresh.Boot(data, true);
-            EngineLoop.Configure(data, debugBuild);
-            Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance().mGameState == GameState.LaunchScreen, 60));
-            if (saved != null)
-            {
-                saved();
-            }
-            Host.Program.Execute("click BTN_Play");
-            Assert.True(EngineLoop.RunUntil(() => GameLoader.Instance().FinishedLoading(), 300));
-            EngineLoop.RunFrames(40);
-            return data;
-        }
-
         static T Find<T>(string name)
         {
             return GameObject.Find(name).GetComponent<T>();
@@ -33,7 +17,7 @@ namespace Game.Tests
         [Fact]
         public void TouchedPatternTableIsCompletedByAMatchInARound()
         {
-            Enter(Fresh.PastTutorial());
+            Fresh.Enter(Fresh.PastTutorial());
             GamePiece_MetaPatternTable table = Find<GamePiece_MetaPatternTable>("PatternTable");
             Fresh.ClickAt(Camera.main.WorldToScreenPoint(table.gameObject.transform.position), 3);
             Assert.True(table.activatedChild.gameObject.activeSelf);
@@ -83,7 +67,7 @@ namespace Game.Tests
         [Fact]
         public void GemsDroppedIntoPlantersUnlockAndStayAfterReload()
         {
-            string data = Enter(null, false, Fresh.GemsCheat);
+            string data = Fresh.Enter(null, false, Fresh.GemsCheat);
             PickUpBlueGems();
             Inventory inventory = GardenGame.Instance().metaInventory;
             Assert.Equal(20, inventory.GetItemCount(0));
@@ -111,7 +95,7 @@ namespace Game.Tests
             Assert.True(Host.Program.Click("BTN_Transplant"));    // only reads the hovered piece
             EngineLoop.RunFrames(60);   // the save is written at most twice a second
 
-            Enter(data);
+            Fresh.Enter(data);
             planter = Find<GamePiece_Planter>("GemPlanter");
             Assert.True(GameObject.Find("GemPlanterReward").activeSelf);
             Assert.Equal(PieceType.Meta_GemBlue, planter.childPieces[1].mType);
@@ -122,7 +106,7 @@ namespace Game.Tests
         [Fact]
         public void DailyMosaicIsMadeForTodaySolvedByCheatAndReset()
         {
-            Enter(null, true);
+            Fresh.Enter(null, true);
             PCTriGridUnlock mosaic = Find<PCTriGridUnlock>("DailyMosaic");
             Assert.Equal(Today, SaveGame.GetInt("DailyMosaicLastGenerated", 0));
             Assert.Equal(3, mosaic.previewRoot.transform.childCount);
@@ -148,7 +132,7 @@ namespace Game.Tests
             List<string> errors = new List<string>();     // issue 15: a gem taken out once logged a null highlighted handler
             Application.LogCallback log = (message, stack, type) => { if (type == LogType.Error) errors.Add(message); };
             Application.logMessageReceived += log;
-            Enter(null, false, Fresh.GemsCheat);
+            Fresh.Enter(null, false, Fresh.GemsCheat);
             PickUpBlueGems();
             GamePiece_Planter planter = Find<PCTriGridUnlock>("DailyMosaic").planters[0];
             Fresh.ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find("MosaicView").transform.position), 3);
@@ -182,7 +166,7 @@ namespace Game.Tests
         [InlineData("2", PieceType.Meta_GemBlue, PieceType.Empty)]
         public void SavedGemsAreReadBackIntoTheirSlots(string saved, PieceType first, PieceType second)
         {
-            Enter(null, false, () => SaveGame.SetString("World1PlanterCollectionUnlockGemPlanterUnlock0gems", saved));
+            Fresh.Enter(null, false, () => SaveGame.SetString("World1PlanterCollectionUnlockGemPlanterUnlock0gems", saved));
             GamePiece[] gems = Find<GamePiece_Planter>("GemPlanter").childPieces;
             Assert.Equal(first, gems[0] ? gems[0].mType : PieceType.Empty);
             Assert.Equal(second, gems[1] ? gems[1].mType : PieceType.Empty);
@@ -196,7 +180,7 @@ namespace Game.Tests
         public void MosaicIsRemadeWhenTheDayChanges(int daysAgo, bool remade)
         {
             int day = Today - daysAgo;
-            Enter(null, false, () =>
+            Fresh.Enter(null, false, () =>
             {
                 SaveGame.SetInt("DailyMosaicLastGenerated", day);
                 SaveGame.SetInt("DailyMosaicLastUnlock", day);
@@ -212,7 +196,7 @@ namespace Game.Tests
         [Fact]
         public void GemsWonInARoundAreKeptAndShownOnTheMetaInventory()
         {
-            string data = Enter(Fresh.PastTutorial());
+            string data = Fresh.Enter(Fresh.PastTutorial());
             Fresh.PlayRound();
             for (int i = 0; i < 10; i++)    // the round's moves
             {
@@ -227,7 +211,7 @@ namespace Game.Tests
             Assert.True(Host.Program.Click("BTN_GameOverOK"));
             EngineLoop.RunFrames(60);
 
-            Enter(data);
+            Fresh.Enter(data);
             Assert.Equal(won, GardenGame.Instance().metaInventory.GetItemCount(index));
             Fresh.ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find("GemPlanterView").transform.position), 3);
             EngineLoop.RunFrames(90);
@@ -238,7 +222,7 @@ namespace Game.Tests
         [Fact]
         public void BulbGrowsIntoAMetaPlantWhenARoundFinishes()
         {
-            Enter(Fresh.PastTutorial());
+            Fresh.Enter(Fresh.PastTutorial());
             GamePiece dirt = Find<GamePiece>("BulbDirt");
             Fresh.PlayRound();
             Assert.True(Host.Program.Click("BTN_Back"));

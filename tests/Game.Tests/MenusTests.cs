@@ -13,9 +13,7 @@ namespace Game.Tests
 
         void Boot(bool debug = false)
         {
-            Fresh.Boot(data, owned: true);
-            EngineLoop.Configure(data, debug);
-            Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance().mGameState == GameState.LaunchScreen, 60));
+            Fresh.Launch(data, debug);
         }
 
         static void Click(string name, int frames = 2)

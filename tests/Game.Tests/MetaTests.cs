@@ -17,12 +17,7 @@ namespace Game.Tests
 
         static MetaWorldCamera Enter(string data = null, System.Action atLaunch = null)
         {
-            Fresh.Boot(data ?? Fresh.NewDataFolder(), true);
-            Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance().mGameState == GameState.LaunchScreen, 120));
-            atLaunch?.Invoke();
-            Assert.True(Host.Program.Click("BTN_Play"));
-            Assert.True(EngineLoop.RunUntil(() => GameLoader.Instance().FinishedLoading(), 300));
-            EngineLoop.RunFrames(40);
+            Fresh.Enter(data, false, atLaunch);
             return MetaWorldCamera.Instance();
         }
 

@@ -6,17 +6,6 @@ namespace Game.Tests
 {
     public class SlipsTests
     {
-        static void Enter(bool debugBuild = false)
-        {
-            string data = Fresh.PastTutorial();
-            Fresh.Boot(data, true);
-            EngineLoop.Configure(data, debugBuild);
-            Assert.True(EngineLoop.RunUntil(() => GardenGame.Instance().mGameState == GameState.LaunchScreen, 60));
-            Host.Program.Execute("click BTN_Play");
-            Assert.True(EngineLoop.RunUntil(() => GameLoader.Instance().FinishedLoading(), 300));
-            EngineLoop.RunFrames(40);
-        }
-
         static void ClickOn(string name)
         {
             Fresh.ClickAt(Camera.main.WorldToScreenPoint(GameObject.Find(name).transform.position), 3);
@@ -25,7 +14,7 @@ namespace Game.Tests
         [Fact]
         public void AZoomOnTopOfAZoomIsTheActiveTriggerAndBackUnwindsThemInTurn()
         {
-            Enter();
+            Fresh.Enter(Fresh.PastTutorial());
             MetaWorldCamera camera = MetaWorldCamera.Instance();
             ClickOn("ZoomTrigger");
             EngineLoop.RunFrames(62);
@@ -42,7 +31,7 @@ namespace Game.Tests
         [Fact]
         public void AMoodHoldsItsDurationAfterBlendingIn()
         {
-            Enter();
+            Fresh.Enter(Fresh.PastTutorial());
             RenderSettings.ambientLight = Color.black;
             MoodManager.GlobalMoodSettings mood = new MoodManager.GlobalMoodSettings { ambientColor = Color.white, duration = 1f, blendInTime = 1f, blendOutTime = 1f };
             MoodManager.Instance().AddMoodOverride(mood, null);
@@ -55,7 +44,7 @@ namespace Game.Tests
         [Fact]
         public void ThePlayingScreenShowsTheStartPiecesScoreDuringThePowerupChoice()
         {
-            Enter();
+            Fresh.Enter(Fresh.PastTutorial());
             Fresh.StartRound();
             string shown = UIManager.Instance().screen_playing.scoreCounter.text;
             Assert.NotEqual("0", shown);
@@ -65,7 +54,7 @@ namespace Game.Tests
         [Fact]
         public void APowerupPickedInARoundLeftBeforePlayStaysWithThePlayer()
         {
-            Enter(true);
+            Fresh.Enter(Fresh.PastTutorial(), true);
             Fresh.StartRound();
             Fresh.Cheat(1);
             Inventory powerups = GardenGame.Instance().powerupInventory;
