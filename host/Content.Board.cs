@@ -127,20 +127,12 @@ namespace Host
             beam.AddComponent<LineRenderer>();
             mono.beamPrefab = beam;
             ItemDef(mono);
-            // its spawn action list marks the spawn complete, which lets a pending activation run
-            AO_SetSaveKeyValue complete = ScriptableObject.CreateInstance<AO_SetSaveKeyValue>();
-            complete.keyName = "spawnComplete";
-            complete.intValue = 1;
-            complete.type = ActionObjectCondition.VariableType.ObjectVar;
-            AO_SendMessage finished = ScriptableObject.CreateInstance<AO_SendMessage>();
-            finished.functionName = "OnSpawnFinished";
-            finished.targetParameterName = "";
-            ActionObjectList spawned = ScriptableObject.CreateInstance<ActionObjectList>();
-            spawned.actions.Add(complete);
-            spawned.actions.Add(finished);
             mono.pieceDefinition.eventActions = new[]
             {
-                new GameplayEventActionLink { type = GameplayEventType.Spawned, AOL = spawned },
+                // its spawn action list marks the spawn complete, which lets a pending activation run
+                new GameplayEventActionLink { type = GameplayEventType.Spawned, AOL = Aol("Spawned",
+                    SaveKey("spawnComplete", 1, ActionObjectCondition.VariableType.ObjectVar),
+                    Act<AO_SendMessage>(a => { a.functionName = "OnSpawnFinished"; a.targetParameterName = ""; })) },
                 // combined into the next level, each member leaves the board
                 new GameplayEventActionLink { type = GameplayEventType.CombineMonoliths, AOL = Aol("Combined", Act<AO_DestroyObject>(a => a.targetParameterName = "")) },
             };

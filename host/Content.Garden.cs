@@ -91,12 +91,8 @@ namespace Host
 
             // the pattern table and a bulb on dirt, on the world grid
             GamePieceDefinition tableDef = ScriptableObject.CreateInstance<GamePieceDefinition>();
-            AO_SendMessage touch = ScriptableObject.CreateInstance<AO_SendMessage>();
-            touch.functionName = "OnTouched";
-            touch.targetParameterName = "";
-            ActionObjectList touched = ScriptableObject.CreateInstance<ActionObjectList>();
-            touched.actions.Add(touch);
-            tableDef.eventActions = new[] { new GameplayEventActionLink { type = GameplayEventType.OnMouseClick, AOL = touched } };
+            tableDef.eventActions = new[] { new GameplayEventActionLink { type = GameplayEventType.OnMouseClick,
+                AOL = Aol("Touched", Act<AO_SendMessage>(a => { a.functionName = "OnTouched"; a.targetParameterName = ""; })) } };
             GameObject tableGo = Inactive("PatternTable", grid.gameObject);
             tableGo.AddComponent<BoxCollider>();
             GamePiece_MetaPatternTable table = tableGo.AddComponent<GamePiece_MetaPatternTable>();
@@ -172,15 +168,8 @@ namespace Host
         // an executor that shows a hidden reward object
         static ActionObjectExecutor Gate(string name, string rewardName)
         {
-            AO_ActivateDeactivate show = ScriptableObject.CreateInstance<AO_ActivateDeactivate>();
-            show.targetParameterName = "reward";
-            show.activeState = true;
-            ActionObjectList list = ScriptableObject.CreateInstance<ActionObjectList>();
-            list.actions.Add(show);
-            ActionObjectExecutor gate = new GameObject(name).AddComponent<ActionObjectExecutor>();
-            gate.eventTriggers = new ActionObjectExecutor.EventTrigger[0];
-            gate.actionListSequence = new[] { new ActionListParameterPair { actionList = list, optionalParameters = new[] { new ActionObjectParameter { name = "reward", parm = Inactive(rewardName, null) } } } };
-            return gate;
+            return Executor(name, Pair(Aol("Show", Act<AO_ActivateDeactivate>(a => { a.targetParameterName = "reward"; a.activeState = true; })),
+                "reward", Inactive(rewardName, null)));
         }
 
         // the zone the player touches to look at a table, which brings up the meta inventory
