@@ -49,9 +49,9 @@ public class SaveGame : MonoBehaviour
 
     public static bool TryGetInt(string key, ref int retValue){
         int retVal = 0;
-        if(intValues.TryGetValue(key, out retVal))
+        if(!intValues.TryGetValue(key, out retVal))
         {
-            retValue = retVal;
+            return false;
         }
         if(retVal != -99999)
         {
@@ -181,7 +181,7 @@ public class SaveGame : MonoBehaviour
             	Reset();
             }
 
-            Debug.Log("Successfully loaded. Save game entries: " + intValues.Count + stringValues.Count);
+            Debug.Log("Successfully loaded. Save game entries: " + (intValues.Count + stringValues.Count));
         }else{        
 			SetInt("gameversion", globalSaveVersion);
 		}

@@ -1,3 +1,7 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Steamworks;
 using UnityEngine;
 using Xunit;
 
@@ -28,6 +32,18 @@ namespace Game.Tests
             Assert.Equal("hello", SaveGame.GetString("testString"));
             Assert.False(EngineLoop.QuitRequested);
             Assert.Empty(Fresh.Exceptions);
+        }
+
+        [Fact]
+        public void TryGetIntAnswersOnlyForAStoredKey()
+        {
+            Fresh.Launch();
+            int value = 7;
+            Assert.False(SaveGame.TryGetInt("missing", ref value));
+            Assert.Equal(7, value);
+            SaveGame.SetInt("stored", 0);
+            Assert.True(SaveGame.TryGetInt("stored", ref value));
+            Assert.Equal(0, value);
         }
     }
 }
