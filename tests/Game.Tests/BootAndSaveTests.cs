@@ -45,5 +45,17 @@ namespace Game.Tests
             Assert.True(SaveGame.TryGetInt("stored", ref value));
             Assert.Equal(0, value);
         }
+
+        [Fact]
+        public void ARoundsTotalIsKeptAsTheStatsRoundBest()
+        {
+            Fresh.Launch();
+            EvergardenStats.UpdateStat(EvergardenStats.TOTAL_MONOLITHS, 2, EvergardenStats.StatType.ROUND_HIGHEST);
+            EvergardenStats.UpdateStat(EvergardenStats.TOTAL_MONOLITHS, 1, EvergardenStats.StatType.ROUND_HIGHEST);
+            EvergardenStats.SendAndClearRoundTotal();
+            EvergardenStats.UpdateStat(EvergardenStats.TOTAL_MONOLITHS, 2, EvergardenStats.StatType.ROUND_HIGHEST);
+            EvergardenStats.SendAndClearRoundTotal();
+            Assert.Equal(3, EvergardenStats.GetStat(EvergardenStats.TOTAL_MONOLITHS, EvergardenStats.StatType.ROUND_HIGHEST));
+        }
     }
 }
