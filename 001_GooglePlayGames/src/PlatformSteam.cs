@@ -279,7 +279,7 @@ public class PlatformSteam : MonoBehaviour, IPlatform
 
         // First, find out what the current leaderboard number is.
         bool completed = false;
-        SteamLeaderboard_t? leaderboardHandle = new SteamLeaderboard_t(0);
+        SteamLeaderboard_t? leaderboardHandle = null;
         SteamAPICall_t findLeaderboardHandle = SteamUserStats.FindLeaderboard(leaderboardName);
 
         CallResult<LeaderboardFindResult_t> findresult = CallResult<LeaderboardFindResult_t>.Create((pCallback, bIOFailure) =>
@@ -326,7 +326,8 @@ public class PlatformSteam : MonoBehaviour, IPlatform
         bool proceed = false;
         CallResult<LeaderboardScoresDownloaded_t> result = CallResult<LeaderboardScoresDownloaded_t>.Create((pCallback, bIOFailure) =>
         {
-            downloadedScores = pCallback;
+            if (!bIOFailure)
+                downloadedScores = pCallback;
             proceed = true;
         });
         result.Set(handle);
@@ -454,11 +455,19 @@ public class PlatformSteam : MonoBehaviour, IPlatform
         while (!completed)
             yield return null;
 
+        if (leaderboardHandle.m_SteamLeaderboard == 0)
+        {
+            OnFail("Could not find leaderboard " + leaderboardName);
+            yield break;
+        }
+
         allTimeSubmitHandle = SteamUserStats.UploadLeaderboardScore(leaderboardHandle, ELeaderboardUploadScoreMethod.k_ELeaderboardUploadScoreMethodKeepBest, truncatedScore, new int[] { }, 0);
 
         CallResult<LeaderboardScoreUploaded_t> result = CallResult<LeaderboardScoreUploaded_t>.Create((pCallback, bIOFailure) =>
         {
             Debug.Log("all-time score submitted! " + bIOFailure);
+            submitFailed = bIOFailure || pCallback.m_bSuccess == 0;
+            rank = pCallback.m_nGlobalRankNew;
             allTimeFinished = true;
         });
         result.Set(allTimeSubmitHandle);
@@ -466,6 +475,12 @@ public class PlatformSteam : MonoBehaviour, IPlatform
         while (!allTimeFinished)
             yield return null;
 
+        if (submitFailed)
+        {
+            OnFail("Network error");
+            yield break;
+        }
+        OnCalculatedRank(rank);
         OnCompleteSubmit();
     }
 
@@ -627,6 +642,7 @@ public class PlatformSteam : MonoBehaviour, IPlatform
                 onComplete(filename);
                 yield break;
             }
+            throw new System.IO.IOException("could not write " + filename);
         }
         catch(Exception e) {
             Debug.LogError("Error during DoSave: "+e.Message);
@@ -704,11 +720,13 @@ public class PlatformSteam : MonoBehaviour, IPlatform
         try
         {
             byte[] buffer = new byte[size];
-            SteamRemoteStorage.FileRead(filename, buf, size);
+            if (SteamRemoteStorage.FileRead(filename, buf, size) != size)
+                throw new System.IO.IOException("could not read " + filename);
         }
         catch (Exception e)
         {
             Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
+            yield break;
         }
 
         onComplete(buf, filename);

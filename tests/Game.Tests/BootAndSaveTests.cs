@@ -57,5 +57,37 @@ namespace Game.Tests
             EvergardenStats.SendAndClearRoundTotal();
             Assert.Equal(3, EvergardenStats.GetStat(EvergardenStats.TOTAL_MONOLITHS, EvergardenStats.StatType.ROUND_HIGHEST));
         }
+
+        [Fact]
+        public void AScoreForALeaderboardSteamLacksFails()
+        {
+            Fresh.Launch();
+            string[] boards = (string[])typeof(SteamUserStats).GetField("s_boards", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            boards[0] = "Weekly";   // Steam has no "High Score" board
+            string failed = null;
+            try
+            {
+                GardenGame.Instance().StartCoroutine(Platform.Get().SubmitScore(5, () => { }, r => { }, m => failed = m));
+                Assert.True(EngineLoop.RunUntil(() => failed != null, 60));
+            }
+            finally
+            {
+                boards[0] = "High Score";
+            }
+        }
+
+        [Fact]
+        public void ASaveSteamCannotWriteIsReported()
+        {
+            string data = Fresh.NewDataFolder();
+            Directory.CreateDirectory(Path.Combine(data, "steam"));
+            File.WriteAllText(Path.Combine(data, "steam", "remote"), "");   // remote storage cannot make its folder
+            List<string> errors = new List<string>();
+            Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Error) errors.Add(message); };
+            Fresh.Launch(data);
+            EngineLoop.RunFrames(40);
+            SaveGame.SetInt("testInt", 42);
+            Assert.Contains("Error during DoSave: could not write ever_save.bin", errors);
+        }
     }
 }
