@@ -61,7 +61,7 @@ public class CylelinAnalytics : MonoBehaviour
 	public static void SavePlaytime()
 	{
 		float secondsToday = Time.time - startPlayTime;
-		startPlayTime = Time.time;
+		startPlayTime = Time.time - secondsToday % 60f;
 		int minutesToday = (int)(secondsToday / 60f);
         playtimeInMinutes += minutesToday;
 		SaveGame.SetInt("playtime",playtimeInMinutes,true);
