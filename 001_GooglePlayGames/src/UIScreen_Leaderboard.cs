@@ -90,8 +90,9 @@ public class UIScreen_Leaderboard : UIScreen_Base
 		mDown.SetActive(true);
 		currentIndex -= mNames.Count;
 
-		if(currentIndex == 1)
+		if(currentIndex <= 1)
 		{
+			currentIndex = 1;
 			mUp.SetActive(false);
 		}
 

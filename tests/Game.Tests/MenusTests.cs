@@ -284,6 +284,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LeaderboardPagesUpFromThePlayersRankToTheTop()
+        {
+            Directory.CreateDirectory(Path.Combine(data, "steam"));
+            File.WriteAllText(Path.Combine(data, "steam", "leaderboards.json"), "{\"High Score\": {\"1\": 50, \"2\": 40, \"3\": 30, \"4\": 20, \"76561197960265729\": 10}}");
+            Boot();
+            Click("BTN_Leaderboard", 10);
+            UIScreen_Leaderboard board = UI.screen_Leaderboard;
+            Assert.Equal("#3", board.mRanks[0].text);   // the player's rank 5 in the middle
+            Click("BTN_PageUp", 10);
+            Assert.Equal("#1", board.mRanks[0].text);
+            Assert.Equal("#5", board.mRanks[4].text);
+            Assert.False(board.mUp.activeSelf);
+            Assert.True(board.mDown.activeSelf);
+        }
+
+        [Fact]
         public void MessagesOverlaysDialogAndCinematicModeShowAndClose()
         {
             Boot();
