@@ -43,7 +43,7 @@ public class ScreenFadeManager : MonoBehaviour {
   }
 
   private void Update() {
-    UpdateColorOverlay();
+    UpdateColorOverlay( Time.deltaTime );
   }
 
   public ScreenFadeInstance AddScreenFade( ScreenFadeParms parms  ) {
@@ -54,12 +54,13 @@ public class ScreenFadeManager : MonoBehaviour {
     };
 
     screenFades.Add( screenFadeInstance );
-    // Refreshing here also advances the new fade by the current frame time.
-    UpdateColorOverlay();
+    // Refreshing here shows the new fade at once without advancing any fade's time.
+    UpdateColorOverlay( 0.0f );
     return screenFadeInstance;
   }
 
   public void StopAllScreenFade() {
+    screenFades.ForEach( screenFade => screenFade.finishedOverride = true );
     screenFades.Clear();
     Update();
   }
@@ -75,19 +76,19 @@ public class ScreenFadeManager : MonoBehaviour {
     }
   }
 
-  private void UpdateColorOverlay() {
+  private void UpdateColorOverlay( float deltaTime ) {
     if (!colorOverlay) {
       return;
     }
 
     ScreenFadeInstance topFadeInstance = null;
 
-    float deltaTime = Time.deltaTime;
     float blendAmount = 0.0f;
 
     // go through our screenFades list in priority order, last one wins
     for ( int i = screenFades.Count - 1; i >= 0; --i ) {
       bool markedForDelete = false;
+      float fadeBlendAmount = 0.0f;
       ScreenFadeInstance screenFade = screenFades[i];
 
       if ( screenFade.durationLeft > 0.0f ) {
@@ -97,10 +98,10 @@ public class ScreenFadeManager : MonoBehaviour {
         float currentFadeTime = ( screenFade.parms.duration - screenFade.durationLeft );
 
         if ( screenFade.parms.blendInTime > 0.0f ) {
-          blendAmount = Mathf.Min( 1.0f, currentFadeTime / screenFade.parms.blendInTime );
+          fadeBlendAmount = Mathf.Min( 1.0f, currentFadeTime / screenFade.parms.blendInTime );
         }
         else {
-          blendAmount = 1.0f;
+          fadeBlendAmount = 1.0f;
         }
       }
       else {
@@ -114,12 +115,13 @@ public class ScreenFadeManager : MonoBehaviour {
           screenFade.finishedOverride = true;
         } 
         else {
-          blendAmount = screenFade.blendOutTimeLeft / screenFade.parms.blendOutTime;
+          fadeBlendAmount = screenFade.blendOutTimeLeft / screenFade.parms.blendOutTime;
         }
       }
 
       if ( topFadeInstance == null && !markedForDelete ) {
         topFadeInstance = screenFade;
+        blendAmount = fadeBlendAmount;
       }
     }
 

@@ -280,5 +280,21 @@ namespace Game.Tests
             Assert.Equal(Quaternion.identity, camera.myCamera.transform.localRotation);
             Assert.Empty(Fresh.Exceptions);
         }
+
+        // The newest fade tints at its own blend; stopping all ends every fade that its holder waits on.
+        [Fact]
+        public void TheNewestFadeTintsAtItsOwnBlendAndStoppingAllEndsEveryFade()
+        {
+            ScreenFadeManager fades = Enter().colorOverlayManager;
+            ScreenFadeInstance held = fades.AddScreenFade(new ScreenFadeParms { color = Color.red, duration = 5f });
+            ScreenFadeInstance newest = fades.AddScreenFade(new ScreenFadeParms { color = Color.blue, blendInTime = 1f, duration = 5f });
+            EngineLoop.RunFrames(30);
+            Assert.Equal(1f, fades.colorOverlay.color.b);
+            Assert.Equal(0.5f, fades.colorOverlay.color.a, 3);
+            fades.StopAllScreenFade();
+            Assert.True(held.finishedOverride && newest.finishedOverride);
+            Assert.False(fades.colorOverlay.enabled);
+        }
+
     }
 }
