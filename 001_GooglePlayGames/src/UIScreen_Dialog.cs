@@ -21,7 +21,7 @@ public class UIScreen_Dialog : MonoBehaviour
     public void ShowDialog(string msg, string button, ClickCallback callback)
     {
         mMessage.text = msg;
-        mCallbacks += callback;
+        mCallbacks = callback;
 
         mButton.SetActive(true);
 

@@ -305,6 +305,9 @@ namespace Game.Tests
             Click("BTN_OK");
             Assert.Equal(1, calls);
             Assert.False(UI.screen_Dialog.gameObject.activeSelf);
+            UI.screen_Dialog.ShowDialog("again", "OK", () => calls += 10);
+            Click("BTN_OK");
+            Assert.Equal(11, calls);
 
             PlayToMeta();
             UI.screen_UnlockOverlay.EnableWithTextAndPrefab("head", "content", "desc", new GameObject("Prize"));
@@ -323,5 +326,6 @@ namespace Game.Tests
             Assert.Null(GameObject.Find("Letterboxes/Top"));
             Assert.Empty(Fresh.Exceptions);
         }
+
     }
 }
