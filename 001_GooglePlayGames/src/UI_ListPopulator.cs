@@ -135,7 +135,7 @@ public class UI_ListPopulator : MonoBehaviour
         if (data is string)
         {
             string dataString = (data as string);
-            if (dataString.Contains("http:"))
+            if (dataString.Contains("http:") || dataString.Contains("https:"))
             {
                 StartCoroutine(FetchRemoteData(objectInstance, dataString));
             }

@@ -1,5 +1,7 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using I2.Loc;
 using UnityEngine;
 using UnityEngine.UI;
@@ -327,5 +329,21 @@ namespace Game.Tests
             Assert.Empty(Fresh.Exceptions);
         }
 
+        // A list item's secure web address is fetched as an image, not shown as its label.
+        [Fact]
+        public void AListItemsWebAddressIsFetchedNotShownAsText()
+        {
+            Boot();
+            GameObject row = new GameObject("Row");
+            GameObject label = new GameObject("Label");
+            label.transform.SetParent(row.transform);
+            label.AddComponent<Text>();
+            UI_ListPopulator list = new GameObject("List").AddComponent<UI_ListPopulator>();
+            list.prefabItem = row;
+            list.itemLookup = new[] { new UI_ListPopulator.ListItemLookup { objectLink = label, id = "icon" } };
+            string[] values = { "https://example.com/a.png", "words" };
+            list.SetListData(values.Select(v => new Hashtable { { "icon", v } }).ToList());
+            Assert.Equal(new[] { "", "words" }, values.Select((v, i) => list.transform.Find(i + "/Label").GetComponent<Text>().text ?? ""));
+        }
     }
 }
