@@ -235,10 +235,10 @@ public class UIManager : MonoBehaviour
     {
         currentPlayerMessage = msg;
         currentPlayerMessgeColor = overrideColor;
+        currentPlayerMessageID = id;
 
         if (forTime > 0)
         {
-            currentPlayerMessageID = id;
             StartCoroutine(CancelPlayerMessageAfterTime(forTime, id));
         }
 
