@@ -27,6 +27,15 @@ public class UIScreen_GameplayModes : MonoBehaviour
         leaderboardButton.SetActive(true);
     }
 
+    void OnDisable()
+    {
+        if (MetaWorldCamera.Instance())
+        {
+            MetaWorldCamera.Instance().onCameraMoved -= onCameraMoved;
+            MetaWorldCamera.Instance().OnCameraOverrideStarted -= onCameraOverriedStarted;
+        }
+    }
+
     private void Update()
     {
         if (ControlMode.GetPlayer().GetButtonDown("Cancel"))
