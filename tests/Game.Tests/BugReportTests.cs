@@ -60,6 +60,8 @@ namespace Game.Tests
             string desc = File.ReadAllText(Path.Combine(card, "desc.txt"));
             Assert.StartsWith("player@example.com\n\nThe gate stays shut\n\nConsole:", desc);
             Assert.Contains("before the report", desc);
+            Assert.DoesNotContain("Game Version", desc);
+            Assert.Contains("Game Version", File.ReadAllText(Path.Combine(card, "attachments", "0_ConsoleAndSystemInfo.txt")));
             string[] files = Directory.GetFiles(Path.Combine(card, "attachments")).Select(Path.GetFileName).OrderBy(f => f).ToArray();
             Assert.Equal(withScreenshot ? new[] { "0_ConsoleAndSystemInfo.txt", "ever_save.bin", "screenshot.png" }
                 : new[] { "0_ConsoleAndSystemInfo.txt", "ever_save.bin" }, files);

@@ -120,6 +120,7 @@ namespace ITBugReporter
 			Destroy(renderTex);
 
 			var bytes = capTex.EncodeToPNG();
+			Destroy(screenshotPreview.texture);
 			screenshotPreview.texture = capTex;
 			return bytes;
 	}
@@ -259,7 +260,7 @@ namespace ITBugReporter
 			var consoleEntriesBuilder = new StringBuilder();
 			SRDebugger.IReadOnlyList<ConsoleEntry> entries = SRDebugger.Internal.Service.Console.Entries;
 
-			for (int i = 0; i < entries.Count; i++)
+			for (int i = maxEntries < 0 ? 0 : Mathf.Max(0, entries.Count - maxEntries); i < entries.Count; i++)
 			{
 				// Each entry becomes its message, a newline and its stack trace.
 				consoleEntriesBuilder.AppendLine(entries[i].Message + "\n" + entries[i].StackTrace);
