@@ -164,6 +164,12 @@ public class WorldInteraction : MonoBehaviour {
         mControllerHover = new GridCoordAxial(0,0);
     }
 
+    void OnDestroy() {
+        if (game) {
+            game.OnGameStateChange -= OnGameStateChanged;
+        }
+    }
+
     /// <summary>
     /// Runs a whole Update pass at once, outside the normal frame loop.
     /// </summary>
@@ -739,6 +745,7 @@ public class WorldInteraction : MonoBehaviour {
             }
         }
         else {
+            rewiredPlayer = ControlMode.GetPlayer();
             float mv_horz = rewiredPlayer.GetAxis("Horizontal");
             float mv_vert = rewiredPlayer.GetAxis("Vertical");
 
@@ -777,7 +784,7 @@ public class WorldInteraction : MonoBehaviour {
                     GridCoordCube cubeOrigin = GridUtilities.ConvertAxialToCube(mControllerHover);
                     GridCoordCube cubeDestination = GridUtilities.CubeNeighbor(cubeOrigin, bestIndex);
                     GamePiece bestNeighbor = null;
-                    if (cubeDestination != null) {
+                    if (cubeDestination != null && currentGrid) {
                         GridCoordAxial neighborLocation = GridUtilities.ConvertCubeToAxial(cubeDestination);
                         bestNeighbor = currentGrid.GetGamePieceAt(neighborLocation, false);
                     }
@@ -796,11 +803,13 @@ public class WorldInteraction : MonoBehaviour {
                     }
                 }
             }
-            // If the stick did not move the hover, the piece at the current hover cell is returned
-            // again.
-            GamePiece hitPiece = currentGrid.GetGamePieceAt(mControllerHover, true);
-            hitPosition = hitPiece.transform.position;
-            return hitPiece.gameObject;
+            // If the stick did not move the hover, the piece at the current hover cell, if any, is
+            // returned again.
+            GamePiece hitPiece = currentGrid ? currentGrid.GetGamePieceAt(mControllerHover, true) : null;
+            if (hitPiece) {
+                hitPosition = hitPiece.transform.position;
+                return hitPiece.gameObject;
+            }
         }
 
         hitPosition = Vector3.zero;
@@ -828,7 +837,7 @@ public class WorldInteraction : MonoBehaviour {
             while (t.parent == true) { // if this is null we're at the top of the transform tree
                 t = t.parent;
                 piece = t.gameObject.GetComponent<GamePiece>();
-                if (piece && !piece.transform.IsChildOf(currentGrid.transform)) {
+                if (piece && !(currentGrid && piece.transform.IsChildOf(currentGrid.transform))) {
                     piece = null;
                     // Don't allow pieces from different grids to be clickable
                 }

@@ -296,5 +296,29 @@ namespace Game.Tests
             Assert.False(fades.colorOverlay.enabled);
         }
 
+        class Pad : Rewired.Controller
+        {
+            public Pad() : base(Rewired.ControllerType.Joystick, "Pad") { }
+        }
+
+        // A gamepad in use from the start: the world runs with the hover cell empty and no error.
+        [Fact]
+        public void AGamepadFromTheStartRunsTheWorldWithNoError()
+        {
+            System.Reflection.FieldInfo last = typeof(Rewired.Player.ControllerHelper).GetField("lastActive", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            object controllers = Rewired.ReInput.players.GetPlayer(0).controllers;
+            object keyboard = last.GetValue(controllers);
+            last.SetValue(controllers, new Pad());
+            try
+            {
+                Enter();
+                Assert.Equal(ControlMode.InputMode.GAMEPAD, ControlMode.GetCurrentControllerMode());
+            }
+            finally
+            {
+                last.SetValue(controllers, keyboard);
+            }
+            Assert.Empty(Fresh.Exceptions);
+        }
     }
 }
