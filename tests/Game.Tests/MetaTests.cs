@@ -280,5 +280,45 @@ namespace Game.Tests
             Assert.Equal(Quaternion.identity, camera.myCamera.transform.localRotation);
             Assert.Empty(Fresh.Exceptions);
         }
+
+        // The newest fade tints at its own blend; stopping all ends every fade that its holder waits on.
+        [Fact]
+        public void TheNewestFadeTintsAtItsOwnBlendAndStoppingAllEndsEveryFade()
+        {
+            ScreenFadeManager fades = Enter().colorOverlayManager;
+            ScreenFadeInstance held = fades.AddScreenFade(new ScreenFadeParms { color = Color.red, duration = 5f });
+            ScreenFadeInstance newest = fades.AddScreenFade(new ScreenFadeParms { color = Color.blue, blendInTime = 1f, duration = 5f });
+            EngineLoop.RunFrames(30);
+            Assert.Equal(1f, fades.colorOverlay.color.b);
+            Assert.Equal(0.5f, fades.colorOverlay.color.a, 3);
+            fades.StopAllScreenFade();
+            Assert.True(held.finishedOverride && newest.finishedOverride);
+            Assert.False(fades.colorOverlay.enabled);
+        }
+
+        class Pad : Rewired.Controller
+        {
+            public Pad() : base(Rewired.ControllerType.Joystick, "Pad") { }
+        }
+
+        // A gamepad in use from the start: the world runs with the hover cell empty and no error.
+        [Fact]
+        public void AGamepadFromTheStartRunsTheWorldWithNoError()
+        {
+            System.Reflection.FieldInfo last = typeof(Rewired.Player.ControllerHelper).GetField("lastActive", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            object controllers = Rewired.ReInput.players.GetPlayer(0).controllers;
+            object keyboard = last.GetValue(controllers);
+            last.SetValue(controllers, new Pad());
+            try
+            {
+                Enter();
+                Assert.Equal(ControlMode.InputMode.GAMEPAD, ControlMode.GetCurrentControllerMode());
+            }
+            finally
+            {
+                last.SetValue(controllers, keyboard);
+            }
+            Assert.Empty(Fresh.Exceptions);
+        }
     }
 }
