@@ -170,7 +170,7 @@ public class UI_ListPopulator : MonoBehaviour
 
     IEnumerator FetchRemoteData(GameObject widgetObj, string dataURL)
     {
-        WWW www = new WWW(dataURL);
+        using WWW www = new WWW(dataURL);
         yield return www;
         if(widgetObj == null)
         {

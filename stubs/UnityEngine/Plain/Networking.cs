@@ -2,7 +2,7 @@
 // done at once and reports an error.
 namespace UnityEngine
 {
-    public class WWW : CustomYieldInstruction
+    public class WWW : CustomYieldInstruction, System.IDisposable
     {
         public WWW(string url)
         {
@@ -21,6 +21,10 @@ namespace UnityEngine
         public override bool keepWaiting
         {
             get { return false; }
+        }
+
+        public void Dispose()
+        {
         }
     }
 }
