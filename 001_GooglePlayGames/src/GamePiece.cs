@@ -297,7 +297,7 @@ public class GamePiece : ScriptObjectBase, DragDestinationHandler
 	{
 		stackedPiece.tag = TAG_STACKED;
 
-		var finalParent = this.transform;
+		var finalParent = StackPositionTransform();
 
 		if(setPosition)
         {

@@ -37,8 +37,8 @@ public class HexGrid : MonoBehaviour {
 		}
 		if(setPositionInWorld)
 		{
-			gp.transform.localPosition = GridUtilities.CubeToPosition(GridUtilities.ConvertAxialToCube(gridPos), GridUtilities.GRID_RADIUS);
-			gp.transform.localRotation = Quaternion.identity;
+			obj.transform.localPosition = GridUtilities.CubeToPosition(GridUtilities.ConvertAxialToCube(gridPos), GridUtilities.GRID_RADIUS);
+			obj.transform.localRotation = Quaternion.identity;
 		}
 	}
 	public GameObject RemoveObjectAt(GridCoordAxial gridPos)
@@ -70,11 +70,13 @@ public class HexGrid : MonoBehaviour {
 
 	public GameObject GetStackedObject(GameObject baseObj)
 	{
-		for(int i = 0; i < baseObj.transform.childCount; i++)
+		GamePiece baseGamePiece = baseObj.GetComponent<GamePiece>();
+		Transform searchRoot = baseGamePiece ? baseGamePiece.StackPositionTransform() : baseObj.transform;
+		for(int i = 0; i < searchRoot.childCount; i++)
 		{
-			if(baseObj.transform.GetChild(i).CompareTag(GamePiece.TAG_STACKED))
+			if(searchRoot.GetChild(i).CompareTag(GamePiece.TAG_STACKED))
 			{
-				return baseObj.transform.GetChild(i).gameObject;
+				return searchRoot.GetChild(i).gameObject;
 			}
 		}
 		return null;
@@ -376,7 +378,10 @@ public class HexGrid : MonoBehaviour {
 
 		Transform parentTransform = obj.transform.parent;
 		GamePiece parentGamePiece = (parentTransform ? parentTransform.GetComponent<GamePiece>() : null);
-		gamePiece.OnGameplayEvent(GameplayEventType.Destroyed, gamePiece.myGrid, null);
+		if(gamePiece)
+		{
+			gamePiece.OnGameplayEvent(GameplayEventType.Destroyed, gamePiece.myGrid, null);
+		}
 
 		obj.transform.SetParent(null);
 		GameObject.Destroy(obj, destroyDelay);
@@ -664,10 +669,10 @@ public class HexGrid : MonoBehaviour {
 				{
 					plants.Add((GamePiece_Plant)other);
 				}
-			}
 
-			GameObject high = GameObject.Instantiate(GardenGame.Instance().patternHighlightPrefab, gp.transform.position, gp.transform.rotation);
-			highlights.Add(high);
+				GameObject high = GameObject.Instantiate(GardenGame.Instance().patternHighlightPrefab, gp.transform.position, gp.transform.rotation);
+				highlights.Add(high);
+			}
 		}
 
 		foreach(GamePiece_Plant old in plants)

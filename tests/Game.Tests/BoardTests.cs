@@ -248,6 +248,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AMonolithLoopAroundAHoleInTheBoardCombines()
+        {
+            BoardHandler board = Playing();
+            ICollection<GridCoordAxial> cells = board.grid.gridLookup.Keys;
+            GridCoordAxial middle = new GridCoordAxial((int)cells.Average(c => c.q), (int)cells.Average(c => c.r));
+            foreach (int[] d in new[] { new[] { -1, -1 }, new[] { 2, -1 }, new[] { -1, 2 } })    // a triangle of side 3 with the middle inside
+            {
+                GridCoordAxial at = new GridCoordAxial(middle.q + d[0], middle.r + d[1]);
+                ((GamePiece_Monolith)board.grid.SpawnGamePiece(at, board.gameDef.mMonolithPrefab, true)).DoActivate();
+                EngineLoop.RunFrames(90);
+            }
+            Assert.Equal(3, board.grid.mBeams.Count);
+            board.grid.gridLookup.Remove(middle);    // a hole
+            board.EndTurn();
+            EngineLoop.RunFrames(150);
+            Assert.Equal(2, Pieces<GamePiece_Monolith>(board).Single().mLevel);
+            Assert.Equal(0, board.monolithsCombining);
+            Fresh.NoExceptions();
+        }
+
+        [Fact]
         public void ARollingStonePlacedBesideAPlantRollsOverIt()
         {
             BoardHandler board = Playing(debugBuild: true);
