@@ -66,9 +66,9 @@ public class GamePiece_EndlessSeeds : GamePiece
         {
             //we found it, they are enslaved to our will!
             this.transform.parent = null;
-            for(int i = 0; i < parentP.transform.childCount; i++)
+            for(int i = parentP.transform.childCount; i > 0; i--)
             {
-                var child = parentP.transform.GetChild(i).GetComponent<GamePiece>();
+                var child = parentP.transform.GetChild(0).GetComponent<GamePiece>();
                 child.transform.SetParent(this.transform);
             }           
             this.transform.SetParent(parentP.transform);

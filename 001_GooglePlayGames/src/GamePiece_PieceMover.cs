@@ -20,7 +20,7 @@ public class GamePiece_PieceMover : GamePiece
 			foreach (GridCoordAxial item in list)
 			{
 				GamePiece gamePieceAt = ownerGrid.GetGamePieceAt(item);
-				if (gamePieceAt.mType == PieceType.None)
+				if (gamePieceAt != null && gamePieceAt.mType == PieceType.None)
 				{
 					mEmptyAndAdjacent.Add(item);
 					gamePieceAt.SetHighlightState(HighlightState.ValidTarget);

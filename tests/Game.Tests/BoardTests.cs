@@ -285,6 +285,42 @@ namespace Game.Tests
             Fresh.NoExceptions();
         }
 
+        [Fact]
+        public void PiecesStackAndSpawnOnTheBoardWhereTheGridFindsThem()
+        {
+            BoardHandler board = Playing();
+            GamePiece[] tiles = board.GetAllEmptyPieces().ToArray();
+
+            // a piece with a stack socket holds what is stacked on it, set in place or not, in that socket
+            GamePiece socketed = tiles[0];
+            socketed.stackedObjectSocket = new GameObject("Socket").transform;
+            socketed.stackedObjectSocket.SetParent(socketed.transform);
+            GamePiece onTop = new GameObject("OnTop").AddComponent<GamePiece>();
+            socketed.SetStackedGamePiece(onTop.gameObject);
+            Assert.Equal(onTop, socketed.StackedGamePiece());
+            Assert.Equal(onTop.gameObject, board.grid.GetObjectAt(socketed.gridLocation, true));
+
+            // endless seeds spawned on a test piece take all of its children
+            GamePiece test = new GameObject("Test").AddComponent<GamePiece>();    // a new piece's type is Test
+            GamePiece a = new GameObject("A").AddComponent<GamePiece>(), b = new GameObject("B").AddComponent<GamePiece>();
+            a.mType = PieceType.Rock;
+            test.SetStackedGamePiece(a.gameObject);
+            b.transform.SetParent(test.transform);
+            GamePiece_EndlessSeeds seeds = new GameObject("Seeds").AddComponent<GamePiece_EndlessSeeds>();
+            seeds.transform.SetParent(a.transform);
+            seeds.PostSpawnInit(board.grid);
+            Assert.Equal(new[] { seeds.transform }, test.transform.Cast<Transform>());
+            Assert.Equal(new[] { a.transform, b.transform }, seeds.transform.Cast<Transform>());
+
+            // a mover spawned at the board's edge moves to its empty neighbours
+            GamePiece edge = tiles.First(t => Neighbour(board, t) != null && Enumerable.Range(0, 6).Any(i => !board.grid.GetGamePieceAt(GridUtilities.ConvertCubeToAxial(GridUtilities.AddCubeCoord(GridUtilities.cubeDirection(i), GridUtilities.ConvertAxialToCube(t.gridLocation))))));
+            GamePiece_PieceMover mover = new GameObject("Mover").AddComponent<GamePiece_PieceMover>();
+            mover.gridLocation = edge.gridLocation;
+            mover.OnGameplayEvent(GameplayEventType.Spawned, board.grid);
+            Assert.True(mover.CanInteractWith(Neighbour(board, edge)));
+            Fresh.NoExceptions();
+        }
+
         static GamePiece At(BoardHandler board, GamePiece from, int dq, int dr)
         {
             return board.grid.GetGamePieceAt(new GridCoordAxial(from.gridLocation.q + dq, from.gridLocation.r + dr));
