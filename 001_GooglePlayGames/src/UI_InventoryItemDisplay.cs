@@ -286,10 +286,16 @@ public class UI_InventoryItemDisplay : MonoBehaviour
                 ResetObjectHighlight(lastHoveredObject as DragDestinationHandler);
             }
 
+            GamePiece piece = hovered as GamePiece;
+            if(itemDefinition.areaOfEffectRadius > 0 && piece)
+            {
+                HighlightRadiusPieces(piece.gridLocation, itemDefinition.areaOfEffectRadius);
+            }
+
             GameObject preview = hovered.GetDragHoverPreviewPrefab(itemDefinition);
             if(preview)
             {
-                dragDestinationPreviewObject = Instantiate(itemDefinition.spawnPrefab)
+                dragDestinationPreviewObject = Instantiate(preview)
                     .gameObject;
                 GamePiece gp = dragDestinationPreviewObject.GetComponent<GamePiece>();
                 Destroy(gp);
@@ -306,12 +312,6 @@ public class UI_InventoryItemDisplay : MonoBehaviour
             hovered.SetHighlightState(HighlightState.InventoryDragHover);
             highlightedPieces.Add(hovered);
             WorldInteraction.Instance().SetInventoryDragTarget(hovered as GamePiece);
-
-            GamePiece piece = hovered as GamePiece;
-            if(itemDefinition.areaOfEffectRadius > 0 && piece)
-            {
-                HighlightRadiusPieces(piece.gridLocation, itemDefinition.areaOfEffectRadius);
-            }
 
             TapticManager.Impact(ImpactFeedback.Light);
         }

@@ -321,6 +321,21 @@ namespace Game.Tests
             Fresh.NoExceptions();
         }
 
+        [Fact]
+        public void DraggingAnAreaItemOverATargetKeepsItHoveredAndLightsItsRing()
+        {
+            BoardHandler board = Playing(debugBuild: true);
+            Fresh.Cheat(0);
+            UI_InventoryItemDisplay item = UIManager.Instance().screen_playing.inventoryUI.GetComponentInChildren<UI_InventoryItemDisplay>();
+            item.itemDefinition = Object.Instantiate(item.itemDefinition);
+            item.itemDefinition.areaOfEffectRadius = 1;
+            GamePiece target = board.GetAllEmptyPieces().First(p => Neighbour(board, p) != null);
+            item.SetHoveredDragDestination(target, target.transform);
+            Assert.Equal(HighlightState.InventoryDragHover, target.CurrentState);
+            Assert.Equal(HighlightState.ValidTarget, Neighbour(board, target).CurrentState);
+            Fresh.NoExceptions();
+        }
+
         static GamePiece At(BoardHandler board, GamePiece from, int dq, int dr)
         {
             return board.grid.GetGamePieceAt(new GridCoordAxial(from.gridLocation.q + dq, from.gridLocation.r + dr));
