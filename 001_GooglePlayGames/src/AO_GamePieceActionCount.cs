@@ -21,7 +21,7 @@ public class AO_GamePieceActionCount:ActionObject
         }
         else
         {
-            Debug.LogError("AO_GamepieceActionCount wasn't targeted at a gamepiece.", context.eventTarget.gameObject);
+            Debug.LogError("AO_GamepieceActionCount wasn't targeted at a gamepiece.", context.eventTarget);
         }
         yield break;
     }

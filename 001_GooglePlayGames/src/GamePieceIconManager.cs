@@ -40,7 +40,7 @@ public class GamePieceIconManager : MonoBehaviour
 
         Vector3 spawnPos = transform.position + transform.forward * 1.5f;
 
-        var piece = Instantiate(gp.spawnPrefab, spawnPos, Quaternion.identity).gameObject;
+        var piece = Instantiate(gp.uiOverridePrefab ? gp.uiOverridePrefab : gp.spawnPrefab.gameObject, spawnPos, Quaternion.identity);
 
 		piece.transform.localScale = new Vector3(gp.uiPrefabScale, gp.uiPrefabScale, gp.uiPrefabScale);
 

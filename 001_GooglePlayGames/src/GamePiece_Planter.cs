@@ -332,7 +332,7 @@ public class GamePiece_Planter : ScriptObjectBase
                 if(pieceDef == null)
                 {
                     Debug.LogError("Couldn't find piece definition from gem index while loading: " + gemIndices[i], gameObject);
-                    break;
+                    continue;
                 }
                 if(childSlots[i])
                 {

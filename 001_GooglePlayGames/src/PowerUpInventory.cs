@@ -30,5 +30,6 @@ public class PowerUpInventory : MonoBehaviour
 
 	public void ClearInventory(){
 		itemList.Clear();
+		onInventoryChanged(this);
 	}
 }
