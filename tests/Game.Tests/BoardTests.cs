@@ -248,6 +248,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AMonolithLoopAroundAHoleInTheBoardCombines()
+        {
+            BoardHandler board = Playing();
+            ICollection<GridCoordAxial> cells = board.grid.gridLookup.Keys;
+            GridCoordAxial middle = new GridCoordAxial((int)cells.Average(c => c.q), (int)cells.Average(c => c.r));
+            foreach (int[] d in new[] { new[] { -1, -1 }, new[] { 2, -1 }, new[] { -1, 2 } })    // a triangle of side 3 with the middle inside
+            {
+                GridCoordAxial at = new GridCoordAxial(middle.q + d[0], middle.r + d[1]);
+                ((GamePiece_Monolith)board.grid.SpawnGamePiece(at, board.gameDef.mMonolithPrefab, true)).DoActivate();
+                EngineLoop.RunFrames(90);
+            }
+            Assert.Equal(3, board.grid.mBeams.Count);
+            board.grid.gridLookup.Remove(middle);    // a hole
+            board.EndTurn();
+            EngineLoop.RunFrames(150);
+            Assert.Equal(2, Pieces<GamePiece_Monolith>(board).Single().mLevel);
+            Assert.Equal(0, board.monolithsCombining);
+            Fresh.NoExceptions();
+        }
+
+        [Fact]
         public void ARollingStonePlacedBesideAPlantRollsOverIt()
         {
             BoardHandler board = Playing(debugBuild: true);
@@ -261,6 +282,57 @@ namespace Game.Tests
             Assert.False(plant);
             Assert.Equal(at, stone.gridLocation);
             Assert.Equal(8, board.GetTurnsLeft());
+            Fresh.NoExceptions();
+        }
+
+        [Fact]
+        public void PiecesStackAndSpawnOnTheBoardWhereTheGridFindsThem()
+        {
+            BoardHandler board = Playing();
+            GamePiece[] tiles = board.GetAllEmptyPieces().ToArray();
+
+            // a piece with a stack socket holds what is stacked on it, set in place or not, in that socket
+            GamePiece socketed = tiles[0];
+            socketed.stackedObjectSocket = new GameObject("Socket").transform;
+            socketed.stackedObjectSocket.SetParent(socketed.transform);
+            GamePiece onTop = new GameObject("OnTop").AddComponent<GamePiece>();
+            socketed.SetStackedGamePiece(onTop.gameObject);
+            Assert.Equal(onTop, socketed.StackedGamePiece());
+            Assert.Equal(onTop.gameObject, board.grid.GetObjectAt(socketed.gridLocation, true));
+
+            // endless seeds spawned on a test piece take all of its children
+            GamePiece test = new GameObject("Test").AddComponent<GamePiece>();    // a new piece's type is Test
+            GamePiece a = new GameObject("A").AddComponent<GamePiece>(), b = new GameObject("B").AddComponent<GamePiece>();
+            a.mType = PieceType.Rock;
+            test.SetStackedGamePiece(a.gameObject);
+            b.transform.SetParent(test.transform);
+            GamePiece_EndlessSeeds seeds = new GameObject("Seeds").AddComponent<GamePiece_EndlessSeeds>();
+            seeds.transform.SetParent(a.transform);
+            seeds.PostSpawnInit(board.grid);
+            Assert.Equal(new[] { seeds.transform }, test.transform.Cast<Transform>());
+            Assert.Equal(new[] { a.transform, b.transform }, seeds.transform.Cast<Transform>());
+
+            // a mover spawned at the board's edge moves to its empty neighbours
+            GamePiece edge = tiles.First(t => Neighbour(board, t) != null && Enumerable.Range(0, 6).Any(i => !board.grid.GetGamePieceAt(GridUtilities.ConvertCubeToAxial(GridUtilities.AddCubeCoord(GridUtilities.cubeDirection(i), GridUtilities.ConvertAxialToCube(t.gridLocation))))));
+            GamePiece_PieceMover mover = new GameObject("Mover").AddComponent<GamePiece_PieceMover>();
+            mover.gridLocation = edge.gridLocation;
+            mover.OnGameplayEvent(GameplayEventType.Spawned, board.grid);
+            Assert.True(mover.CanInteractWith(Neighbour(board, edge)));
+            Fresh.NoExceptions();
+        }
+
+        [Fact]
+        public void DraggingAnAreaItemOverATargetKeepsItHoveredAndLightsItsRing()
+        {
+            BoardHandler board = Playing(debugBuild: true);
+            Fresh.Cheat(0);
+            UI_InventoryItemDisplay item = UIManager.Instance().screen_playing.inventoryUI.GetComponentInChildren<UI_InventoryItemDisplay>();
+            item.itemDefinition = Object.Instantiate(item.itemDefinition);
+            item.itemDefinition.areaOfEffectRadius = 1;
+            GamePiece target = board.GetAllEmptyPieces().First(p => Neighbour(board, p) != null);
+            item.SetHoveredDragDestination(target, target.transform);
+            Assert.Equal(HighlightState.InventoryDragHover, target.CurrentState);
+            Assert.Equal(HighlightState.ValidTarget, Neighbour(board, target).CurrentState);
             Fresh.NoExceptions();
         }
 
