@@ -54,6 +54,7 @@ public class AO_AnimationTrigger : ActionObject
                     if (waitTime > 1.0f)
                     {
                         Debug.Log("Warning: waited more than 1 second for animation state called " + waitForStateToExit + " to start.");
+                        yield break;
                     }
                 }
 
@@ -113,6 +114,10 @@ public class AO_AnimationTrigger : ActionObject
         else if (!string.IsNullOrEmpty(floatName))
         {
             targetAnimation.SetFloat(floatName, floatValue);
+        }
+        else if (!string.IsNullOrEmpty(integerName))
+        {
+            targetAnimation.SetInteger(integerName, integerValue);
         }
 
         return targetAnimation;

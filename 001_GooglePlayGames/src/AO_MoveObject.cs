@@ -103,7 +103,7 @@ public class AO_MoveObject : ActionObject
         if (rotationType == RotationInterpolationType.IndividualAngleLerp)
         {
             //split rotation into euler
-            targetRotationEuler = targetRotation.eulerAngles + targetOffsetRotation;
+            targetRotationEuler = transformRot.eulerAngles + targetOffsetRotation;
         }
 
 

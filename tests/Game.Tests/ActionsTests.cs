@@ -354,6 +354,30 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnIntegerOnlyAnimationTriggerSetsItAndAnAngleLerpTurnsByTheOffsetOnce()
+        {
+            Fresh.Launch();
+            ScriptObjectBase obj = new GameObject("Obj").AddComponent<ScriptObjectBase>();
+            Animator anim = obj.gameObject.AddComponent<Animator>();
+            AO_AnimationTrigger trigger = ScriptableObject.CreateInstance<AO_AnimationTrigger>();
+            trigger.targetParameterName = "";
+            trigger.integerName = "n";
+            trigger.integerValue = 2;
+            AO_MoveObject turn = ScriptableObject.CreateInstance<AO_MoveObject>();
+            turn.moveObjectParameterName = turn.targetObjectParameterName = "";
+            turn.doRotation = true;
+            turn.rotationType = AO_MoveObject.RotationInterpolationType.IndividualAngleLerp;
+            turn.targetOffsetRotation = new Vector3(0, 30, 0);
+            ActionObjectList list = ScriptableObject.CreateInstance<ActionObjectList>();
+            list.actions.AddRange(new ActionObject[] { trigger, turn });
+            ActionObjectEngine.Instance().ExecuteAOL(list, obj);
+            Seconds(1);
+            Assert.Equal(2, anim.GetInteger("n"));
+            Assert.Equal(30f, obj.transform.rotation.eulerAngles.y, 3);
+            Fresh.NoExceptions();
+        }
+
+        [Fact]
         public void MoodOverridesLayerByPriorityAndExpireAfterTheirTime()
         {
             Fresh.Launch();

@@ -61,9 +61,19 @@ namespace UnityEngine
             Set(name, value, AnimatorControllerParameterType.Float);
         }
 
+        public void SetInteger(string name, int value)
+        {
+            Set(name, value, AnimatorControllerParameterType.Int);
+        }
+
         public bool GetBool(string name)
         {
             return Get<bool>(name);
+        }
+
+        public int GetInteger(string name)
+        {
+            return Get<int>(name);
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
