@@ -128,7 +128,12 @@ public class AO_PostProcessOverride : ActionObject
 			yield return null;
 		}
 
-        RuntimeUtilities.DestroyVolume(volume, false);
+        UnityEngine.Object.Destroy(volume.profile);
+        if (dofEffect)
+        {
+            UnityEngine.Object.Destroy(dofEffect);
+        }
+        RuntimeUtilities.DestroyVolume(volume, false, true);
 
 		//Remove override from item.
 		for (int i = 0; i < m_Overrides.Count; i++)

@@ -19,7 +19,7 @@ public class ActionObjectList : ActionObject {
     #region Execution
     public override IEnumerator Execute(ActionObject.ActionObjectExecuteContext context) {
 
-        GameObject targetObject = context.eventTarget.gameObject;
+        GameObject targetObject = context.eventTarget ? context.eventTarget.gameObject : null;
         ScriptObjectBase targetScriptObject = context.eventTarget;
 
         if(!MeetsRequirements(targetScriptObject)) {
