@@ -140,7 +140,7 @@ public class BendController : MonoBehaviour
 
     public void SetTargetBendPoint(Vector3 targetWorldSpace, bool snap)
     {
-        targetWorldSpace.y = Mathf.Max(transform.position.y + 1f);
+        targetWorldSpace.y = Mathf.Max(targetWorldSpace.y, transform.position.y + 1f);
         Vector3 offset = (targetWorldSpace - transform.position).normalized;
         targetBendOffset = offset;
 
