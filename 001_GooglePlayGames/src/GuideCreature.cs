@@ -60,7 +60,7 @@ public class GuideCreature : MonoBehaviour
 
 	public void UpdateHeadLook(float deltaTime)
 	{
-		if (!unlocked)
+		if (!unlocked || !headLookController)
 			return;
 
 		// Walks backwards so RemoveAt does not shift entries still to be visited; a destroyed
@@ -194,6 +194,7 @@ public class GuideCreature : MonoBehaviour
         thoughtBubble.transform.rotation = transform.rotation;
 
         thoughtBubble.StartThoughtBubble(false, targetCamera, textMode);
+        thoughtBubbleTimeLeft = lifetime;
 
         return thoughtBubble;
     }

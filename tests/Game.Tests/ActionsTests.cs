@@ -407,6 +407,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnUnlockedGuideWithoutAHeadLookControllerTakesALookOverride()
+        {
+            Fresh.Launch();
+            GuideCreature guide = new GameObject("Guide").AddComponent<GuideCreature>();
+            EngineLoop.Step();
+            guide.AOMSG_Unlock();
+            guide.AddHeadLookOverride(new GameObject("A").transform, 1, 0, Vector3.zero);
+            EngineLoop.RunFrames(2);
+            Fresh.NoExceptions();
+        }
+
+        [Fact]
         public void HeadLookFollowsTheFirstPriorityAndBlendsOutAfterItsTime()
         {
             Fresh.Enter();
