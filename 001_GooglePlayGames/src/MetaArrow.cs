@@ -121,6 +121,7 @@ public class MetaArrow : MonoBehaviour
                 anim.SetBool("disappear", true);
             }
             Destroy(highlightObject, 8);
+            highlightObject = null;
         }
     }
 }

@@ -262,6 +262,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnUnlockedArrowsHighlightHiddenBeforeItIsDestroyedIsNotHandedOutAgain()
+        {
+            Enter();
+            MetaArrow arrow = Arrow("NavNode_Home", "NavNode_Lookout").GetComponent<MetaArrow>();
+            arrow.SetHighlightActive(true);
+            arrow.DoUnlock();
+            arrow.SetHighlightActive(false);
+            EngineLoop.RunFrames(8 * 60 + 2);
+            arrow.SetHighlightActive(true);
+            Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name.StartsWith("ArrowHighlight") && t.position == arrow.transform.position);
+            Assert.Empty(Fresh.Exceptions);
+        }
+
+        [Fact]
         public void BlurAndShakeLastTheirTime()
         {
             MetaWorldCamera camera = Enter();
