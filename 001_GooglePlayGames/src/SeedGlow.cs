@@ -55,7 +55,10 @@ public class SeedGlow : MonoBehaviour {
 		if (!swappedMaterial)
 		{
 			var ren = GetComponent<MeshRenderer>();
-			ren.sharedMaterial = sharedMat;
+			if (ren)
+			{
+				ren.sharedMaterial = sharedMat;
+			}
 			swappedMaterial = true;
 		}
 	}

@@ -104,6 +104,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASeedWithoutAMeshRendererTakesTheSharedGlow()
+        {
+            Fresh.Launch();
+            MeshRenderer seed = new GameObject("Seed").AddComponent<MeshRenderer>();
+            seed.sharedMaterial = new Material(Shader.Find("Standard"));
+            seed.gameObject.AddComponent<SeedGlow>();
+            new GameObject("Bare").AddComponent<SeedGlow>();
+            EngineLoop.RunFrames(2);
+            Assert.Same(SeedGlow.sharedGlowMaterial, seed.sharedMaterial);
+            Fresh.NoExceptions();
+        }
+
+        [Fact]
         public void DailyMosaicIsMadeForTodaySolvedByCheatAndReset()
         {
             Fresh.Enter(null, true);
