@@ -62,7 +62,7 @@ public class PCTriGridUnlock : PlanterCollectionUnlock
 
 	public void Update()
 	{
-		int today = DateTime.Now.DayOfYear + DateTime.Now.Year * 365;
+		int today = DateTime.Now.DayOfYear + DateTime.Now.Year * 366;
 		if (initalized && seed != today)
 		{
 			seed = today;
@@ -76,7 +76,7 @@ public class PCTriGridUnlock : PlanterCollectionUnlock
 		{
 			return;
 		}
-		int today = DateTime.Now.DayOfYear + DateTime.Now.Year * 365;
+		int today = DateTime.Now.DayOfYear + DateTime.Now.Year * 366;
 		seed = SaveGame.GetInt("DailyMosaicLastUnlock", 0);
 		GridInitialize();
 		if (today == seed)
@@ -149,11 +149,11 @@ public class PCTriGridUnlock : PlanterCollectionUnlock
 		{
 			for (int i = 0; i < item.count; i++)
 			{
-				int index = UnityEngine.Random.Range(1, allCoords.Count);
+				int index = UnityEngine.Random.Range(0, allCoords.Count);
 				GridCoordTri coord = allCoords[index];
 				while (patternOffsets.Contains(coord))
 				{
-					index = UnityEngine.Random.Range(1, allCoords.Count);
+					index = UnityEngine.Random.Range(0, allCoords.Count);
 					coord = allCoords[index];
 				}
 				patternOffsets.Add(coord);
@@ -179,11 +179,11 @@ public class PCTriGridUnlock : PlanterCollectionUnlock
 		previewRoot.transform.localRotation = localRotation;
 		for (int j = 0; j < blankCount; j++)
 		{
-			int blankIndex = UnityEngine.Random.Range(1, allCoords.Count);
+			int blankIndex = UnityEngine.Random.Range(0, allCoords.Count);
 			GridCoordTri blankCoord = allCoords[blankIndex];
 			while (usedCoords.Contains(blankCoord))
 			{
-				blankIndex = UnityEngine.Random.Range(1, allCoords.Count);
+				blankIndex = UnityEngine.Random.Range(0, allCoords.Count);
 				blankCoord = allCoords[blankIndex];
 			}
 			Transform blankSlot = gridLookup[blankCoord];

@@ -7,7 +7,7 @@ namespace Game.Tests
 {
     public class GardenTests
     {
-        static readonly int Today = System.DateTime.Now.DayOfYear + System.DateTime.Now.Year * 365;
+        static readonly int Today = System.DateTime.Now.DayOfYear + System.DateTime.Now.Year * 366;
 
         static T Find<T>(string name)
         {
@@ -162,6 +162,7 @@ namespace Game.Tests
                         Fresh.ClickAt(Camera.main.WorldToScreenPoint(planter.childPieces[i].transform.position), 60);   // taken back out
                         Assert.Null(planter.childPieces[i]);
                         Fresh.DragTo(wanted == PieceType.Meta_GemRed ? 0 : 1, planter.childSlots[i].gameObject);
+                        EngineLoop.RunFrames(20);   // the item flies back to its slot before it can be dragged again
                     }
                 }
             }
