@@ -7,7 +7,7 @@ namespace Game.Tests
 {
     public class GardenTests
     {
-        static readonly int Today = System.DateTime.Now.DayOfYear + System.DateTime.Now.Year * 365;
+        static readonly int Today = System.DateTime.Now.DayOfYear + System.DateTime.Now.Year * 366;
 
         static T Find<T>(string name)
         {
@@ -104,6 +104,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASeedWithoutAMeshRendererTakesTheSharedGlow()
+        {
+            Fresh.Launch();
+            MeshRenderer seed = new GameObject("Seed").AddComponent<MeshRenderer>();
+            seed.sharedMaterial = new Material(Shader.Find("Standard"));
+            seed.gameObject.AddComponent<SeedGlow>();
+            new GameObject("Bare").AddComponent<SeedGlow>();
+            EngineLoop.RunFrames(2);
+            Assert.Same(SeedGlow.sharedGlowMaterial, seed.sharedMaterial);
+            Fresh.NoExceptions();
+        }
+
+        [Fact]
         public void DailyMosaicIsMadeForTodaySolvedByCheatAndReset()
         {
             Fresh.Enter(null, true);
@@ -149,6 +162,7 @@ namespace Game.Tests
                         Fresh.ClickAt(Camera.main.WorldToScreenPoint(planter.childPieces[i].transform.position), 60);   // taken back out
                         Assert.Null(planter.childPieces[i]);
                         Fresh.DragTo(wanted == PieceType.Meta_GemRed ? 0 : 1, planter.childSlots[i].gameObject);
+                        EngineLoop.RunFrames(20);   // the item flies back to its slot before it can be dragged again
                     }
                 }
             }
