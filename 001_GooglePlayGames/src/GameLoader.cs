@@ -126,6 +126,9 @@ public class GameLoader : MonoBehaviour
 		HexGrid.StaticReset();
 		WorldInteraction.StaticReset();                 // carry hack
 		UI_InventoryDisplay.StaticReset();              // carry hack
+		SeedGlow.StaticReset();
+		GamePiece.StaticReset();
+		MetaArrow.StaticReset();
 
 		// Go to title
 		if (loadEntryScene)

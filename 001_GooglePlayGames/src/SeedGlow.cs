@@ -16,6 +16,11 @@ public class SeedGlow : MonoBehaviour {
 
 	private static float glowAddColor = 0.2f;
 
+	public static void StaticReset()
+	{
+		initializedGlobalMaterial = false;
+	}
+
 	// Use this for initialization
 	void Start ()
 	{
