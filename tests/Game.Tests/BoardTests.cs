@@ -313,7 +313,7 @@ namespace Game.Tests
             Assert.Equal(new[] { a.transform, b.transform }, seeds.transform.Cast<Transform>());
 
             // a mover spawned at the board's edge moves to its empty neighbours
-            GamePiece edge = tiles.First(t => Neighbour(board, t) != null && Enumerable.Range(0, 6).Any(i => !board.grid.GetGamePieceAt(GridUtilities.ConvertCubeToAxial(GridUtilities.AddCubeCoord(GridUtilities.cubeDirection(i), GridUtilities.ConvertAxialToCube(t.gridLocation))))));
+            GamePiece edge = tiles.First(t => Neighbour(board, t) != null && Enumerable.Range(0, 6).Any(i => !board.grid.GetGamePieceAt(GridUtilities.ConvertCubeToAxial(GridUtilities.CubeNeighbor(GridUtilities.ConvertAxialToCube(t.gridLocation), i)))));
             GamePiece_PieceMover mover = new GameObject("Mover").AddComponent<GamePiece_PieceMover>();
             mover.gridLocation = edge.gridLocation;
             mover.OnGameplayEvent(GameplayEventType.Spawned, board.grid);
