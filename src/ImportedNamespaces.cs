@@ -1,8 +1,7 @@
 /*
  * Namespaces that some scripts import but take nothing from: States (HexGrid, HintArrow),
  * Serializer and RTFlappID.SF (GardenGame), SharedSave (PlatformSteam), RewiredConsts
- * (GamePiece, GamePiece_Armadillo, GamePiece_Egg) and ProtobufSaveFile (SaveFileSerializer). A
- * namespace exists only while a type is in it, so each holds one empty class that keeps those
+ * (GamePiece, GamePiece_Armadillo, GamePiece_Egg). A namespace exists only while a type is in it, so each holds one empty class that keeps those
  * using directives resolving.
  */
 namespace States
@@ -34,13 +33,6 @@ namespace SharedSave
 }
 
 namespace RewiredConsts
-{
-    internal static class NamespaceAnchor
-    {
-    }
-}
-
-namespace ProtobufSaveFile
 {
     internal static class NamespaceAnchor
     {

@@ -4,11 +4,10 @@ using System.Collections;
 using ProtoBuf;
 using ProtoBuf.Meta;
 #pragma warning disable CS1591, CS0612
-using ProtobufSaveFile;
 
 public sealed class SaveFileSerializer: TypeModel {
     static void Write(SaveFile value, ProtoWriter dest) {
-        if (((object)value).GetType() != typeof(SaveFile)) ThrowUnexpectedSubtype(typeof(SaveFile), ((object)value).GetType());
+        if (value.GetType() != typeof(SaveFile)) ThrowUnexpectedSubtype(typeof(SaveFile), value.GetType());
         {
             if (value.stringValues != null) {
                 foreach (var pair in value.stringValues) {
@@ -29,119 +28,107 @@ public sealed class SaveFileSerializer: TypeModel {
                 }
             }
         }
-        ProtoWriter.AppendExtensionData((IExtensible)value, dest);
+        ProtoWriter.AppendExtensionData(value, dest);
     }
     static SaveFile Read(SaveFile value, ProtoReader source) {
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0) {
-            switch (num) {
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0) {
+            switch (fieldNumber) {
             case 1: {
-                if ((object)value == null) {
-                    SaveFile object2;
-                    ProtoReader.NoteObject(object2 = new SaveFile(), source);
-                    value = object2;
+                if (value == null) {
+                    ProtoReader.NoteObject(value = new SaveFile(), source);
                 }
-                var tmp = value.stringValues;
-                if (tmp == null) tmp = new Dictionary<string, string>();
-                var field1 = source.FieldNumber;
+                var stringValues = value.stringValues;
+                if (stringValues == null) stringValues = new Dictionary<string, string>();
                 do {
                     SubItemToken subItemToken = ProtoReader.StartSubItem(source);
                     var pair = Read(default(KeyValuePair<string, string>), source);
                     ProtoReader.EndSubItem(subItemToken, source);
-                    ((ICollection<KeyValuePair<string, string>>)tmp).Add(pair);
+                    ((ICollection<KeyValuePair<string, string>>)stringValues).Add(pair);
                 }
-                while (source.TryReadFieldHeader(field1));
+                while (source.TryReadFieldHeader(fieldNumber));
                 break;
             }
             case 2: {
-                if ((object)value == null) {
-                    SaveFile object3;
-                    ProtoReader.NoteObject(object3 = new SaveFile(), source);
-                    value = object3;
+                if (value == null) {
+                    ProtoReader.NoteObject(value = new SaveFile(), source);
                 }
-                var tmp = value.intValues;
-                if (tmp == null) tmp = new Dictionary<string, int>();
-                var field2 = source.FieldNumber;
+                var intValues = value.intValues;
+                if (intValues == null) intValues = new Dictionary<string, int>();
                 do {
                     SubItemToken subItemToken = ProtoReader.StartSubItem(source);
                     var pair = Read(default(KeyValuePair<string, int>), source);
                     ProtoReader.EndSubItem(subItemToken, source);
-                    ((ICollection<KeyValuePair<string, int>>)tmp).Add(pair);
+                    ((ICollection<KeyValuePair<string, int>>)intValues).Add(pair);
                 }
-                while (source.TryReadFieldHeader(field2));
+                while (source.TryReadFieldHeader(fieldNumber));
                 break;
             }
             default:
-                if ((object)value == null) {
-                    SaveFile value2;
-                    ProtoReader.NoteObject(value2 = new SaveFile(), source);
-                    value = value2;
+                if (value == null) {
+                    ProtoReader.NoteObject(value = new SaveFile(), source);
                 }
-                source.AppendExtensionData((IExtensible)value);
+                source.AppendExtensionData(value);
                 break;
             }
         }
-        if ((object)value == null) {
-            SaveFile value3;
-            ProtoReader.NoteObject(value3 = new SaveFile(), source);
-            value = value3;
+        if (value == null) {
+            ProtoReader.NoteObject(value = new SaveFile(), source);
         }
         return value;
     }
 
     static void Write(KeyValuePair<string, string> keyValuePair, ProtoWriter dest) {
-        string value = keyValuePair.Key;
-        if (value != null) {
+        string key = keyValuePair.Key;
+        if (key != null) {
             ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-            ProtoWriter.WriteString(value, dest);
+            ProtoWriter.WriteString(key, dest);
         }
-        string value2 = keyValuePair.Value;
-        if (value2 != null) {
+        string value = keyValuePair.Value;
+        if (value != null) {
             ProtoWriter.WriteFieldHeader(2, WireType.String, dest);
-            ProtoWriter.WriteString(value2, dest);
+            ProtoWriter.WriteString(value, dest);
         }
     }
 
     static KeyValuePair<string, string> Read(KeyValuePair<string, string> keyValuePair, ProtoReader source) {
         string key = keyValuePair.Key;
         string value = keyValuePair.Value;
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0) {
-            string value2;
-            switch (num) {
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0) {
+            string text;
+            switch (fieldNumber) {
             case 1:
-                if ((value2 = source.ReadString()) != null) key = value2;
+                if ((text = source.ReadString()) != null) key = text;
                 break;
             case 2:
-                if ((value2 = source.ReadString()) != null) value = value2;
+                if ((text = source.ReadString()) != null) value = text;
                 break;
             default:
                 source.SkipField();
                 break;
             }
         }
-        keyValuePair = new KeyValuePair<string, string>(key, value);
-        return keyValuePair;
+        return new KeyValuePair<string, string>(key, value);
     }
 
     static void Write(KeyValuePair<string, int> keyValuePair, ProtoWriter dest) {
-        string value = keyValuePair.Key;
-        if (value != null) {
+        string key = keyValuePair.Key;
+        if (key != null) {
             ProtoWriter.WriteFieldHeader(1, WireType.String, dest);
-            ProtoWriter.WriteString(value, dest);
+            ProtoWriter.WriteString(key, dest);
         }
-        int value2 = keyValuePair.Value;
         ProtoWriter.WriteFieldHeader(2, WireType.Variant, dest);
-        ProtoWriter.WriteInt32(value2, dest);
+        ProtoWriter.WriteInt32(keyValuePair.Value, dest);
     }
 
     static KeyValuePair<string, int> Read(KeyValuePair<string, int> keyValuePair, ProtoReader source) {
         string key = keyValuePair.Key;
         int value = keyValuePair.Value;
-        int num;
-        while ((num = source.ReadFieldHeader()) > 0) {
+        int fieldNumber;
+        while ((fieldNumber = source.ReadFieldHeader()) > 0) {
             string text;
-            switch (num) {
+            switch (fieldNumber) {
             case 1:
                 if ((text = source.ReadString()) != null) key = text;
                 break;
@@ -153,8 +140,7 @@ public sealed class SaveFileSerializer: TypeModel {
                 break;
             }
         }
-        keyValuePair = new KeyValuePair<string, int>(key, value);
-        return keyValuePair;
+        return new KeyValuePair<string, int>(key, value);
     }
 
     static readonly System.Type[] knownTypes = new[] {
