@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using RewiredConsts;
 using DG.Tweening;
 
 public class GamePiece : ScriptObjectBase, DragDestinationHandler

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using RewiredConsts;
 
 public class GamePiece_Armadillo : GamePiece
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using RewiredConsts;
 
 public class GamePiece_Egg : GamePiece
 {

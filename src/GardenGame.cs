@@ -1,9 +1,7 @@
 using UnityEngine;
 using DG.Tweening;
 using System.IO;
-using Serializer;
 using UnityEngine.SceneManagement;
-using RTFlappID.SF;
 using System;
 using UnityEngine.Audio;
 

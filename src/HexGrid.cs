@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using States;
 public class HexGrid : MonoBehaviour {
 
 	public float heightIncrement = 0.25f;

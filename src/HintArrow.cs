@@ -1,5 +1,4 @@
 using UnityEngine;
-using States;
 public class HintArrow : MonoBehaviour
 {
 	public bool scheduledDeath = false;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Networking;
-using SharedSave;
 using Steamworks;
 
 #pragma warning disable 649
