@@ -191,12 +191,12 @@ public class PCTriGridUnlock : PlanterCollectionUnlock
 			usedCoords.Add(blankCoord);
 			for (int k = 0; k < planters.Length; k++)
 			{
-				GamePiece_Planter gamePiece_Planter = planters[k];
-				for (int l = 0; l < gamePiece_Planter.childSlots.Count; l++)
+				GamePiece_Planter planter = planters[k];
+				for (int l = 0; l < planter.childSlots.Count; l++)
 				{
-					if (blankSlot == gamePiece_Planter.childSlots[l])
+					if (blankSlot == planter.childSlots[l])
 					{
-						gamePiece_Planter.desiredPieceTypes[l] = PieceType.Meta_Dirt;
+						planter.desiredPieceTypes[l] = PieceType.Meta_Dirt;
 					}
 				}
 			}
@@ -211,12 +211,12 @@ public class PCTriGridUnlock : PlanterCollectionUnlock
 		{
 			origin = planters[0].childSlots[0].position;
 		}
-		foreach (GamePiece_Planter gamePiece_Planter in planters)
+		foreach (GamePiece_Planter planter in planters)
 		{
-			if (gamePiece_Planter)
+			if (planter)
 			{
-				gamePiece_Planter.onGemStatusChanged += OnStatusChanged;
-				foreach (Transform childSlot in gamePiece_Planter.childSlots)
+				planter.onGemStatusChanged += OnStatusChanged;
+				foreach (Transform childSlot in planter.childSlots)
 				{
 					Vector3 axisA = Quaternion.Euler(0f, 30f, 0f) * new Vector3(0f, 0f, 1f);
 					Vector3 axisB = Quaternion.Euler(0f, -30f, 0f) * new Vector3(0f, 0f, 1f);
@@ -254,23 +254,23 @@ public class PCTriGridUnlock : PlanterCollectionUnlock
 
 	public void ClearTable()
 	{
-		foreach (GamePiece_Planter gamePiece_Planter in planters)
+		foreach (GamePiece_Planter planter in planters)
 		{
-			for (int j = 0; j < gamePiece_Planter.childSlots.Count; j++)
+			for (int j = 0; j < planter.childSlots.Count; j++)
 			{
-				if (gamePiece_Planter.childPieces[j] != null)
+				if (planter.childPieces[j] != null)
 				{
-					gamePiece_Planter.childPieces[j].transform.SetParent(null);
-					UnityEngine.Object.Destroy(gamePiece_Planter.childPieces[j].gameObject);
-					gamePiece_Planter.childPieces[j] = null;
+					planter.childPieces[j].transform.SetParent(null);
+					UnityEngine.Object.Destroy(planter.childPieces[j].gameObject);
+					planter.childPieces[j] = null;
 				}
-				gamePiece_Planter.desiredPieceTypes[j] = PieceType.Empty;
-				for (int k = 0; k < gamePiece_Planter.childSlots[j].childCount; k++)
+				planter.desiredPieceTypes[j] = PieceType.Empty;
+				for (int k = 0; k < planter.childSlots[j].childCount; k++)
 				{
-					UnityEngine.Object.Destroy(gamePiece_Planter.childSlots[j].GetChild(k).gameObject);
+					UnityEngine.Object.Destroy(planter.childSlots[j].GetChild(k).gameObject);
 				}
 			}
-			gamePiece_Planter.SaveGemState();
+			planter.SaveGemState();
 		}
 		foreach (GameObject previewObj in previewObjs)
 		{
@@ -283,9 +283,9 @@ public class PCTriGridUnlock : PlanterCollectionUnlock
 	{
 		yield return new WaitForEndOfFrame();
 		int gemCount = 0;
-		foreach (GamePiece_Planter gamePiece_Planter in planters)
+		foreach (GamePiece_Planter planter in planters)
 		{
-			foreach (Transform childSlot in gamePiece_Planter.childSlots)
+			foreach (Transform childSlot in planter.childSlots)
 			{
 				if (childSlot.GetComponentInChildren<GamePiece>() != null)
 				{
@@ -309,9 +309,9 @@ public class PCTriGridUnlock : PlanterCollectionUnlock
 				GeneratePattern();
 				break;
 			}
-			foreach (GamePiece_Planter gamePiece_Planter2 in planters)
+			foreach (GamePiece_Planter planter in planters)
 			{
-				gamePiece_Planter2.SetChallengeCompleted(true);
+				planter.SetChallengeCompleted(true);
 			}
 			if (aolSequencePerPlanter.Length > 0)
 			{
