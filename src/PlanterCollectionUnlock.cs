@@ -14,11 +14,11 @@ public class PlanterCollectionUnlock : UnlockableWorldObject
 	public override void Start()
 	{
 		base.Start();
-		foreach (GamePiece_Planter gamePiece_Planter in planters)
+		foreach (GamePiece_Planter planter in planters)
 		{
-			if (gamePiece_Planter)
+			if (planter)
 			{
-				gamePiece_Planter.onGemStatusChanged += OnPlanterStatusChanged;
+				planter.onGemStatusChanged += OnPlanterStatusChanged;
 			}
 			else
 			{
@@ -32,12 +32,12 @@ public class PlanterCollectionUnlock : UnlockableWorldObject
 		if (GetUnlocked() || SaveGame.unlockAll)
 		{
 			unlocked = true;
-			foreach (GamePiece_Planter gamePiece_Planter in planters)
+			foreach (GamePiece_Planter planter in planters)
 			{
-				gamePiece_Planter.SetChallengeCompleted(false);
+				planter.SetChallengeCompleted(false);
 				if (aolSequencePerPlanter.Length > 0)
 				{
-					ActionObjectEngine.Instance().ExecuteAOLSaveRestore(aolSequencePerPlanter, gamePiece_Planter, false);
+					ActionObjectEngine.Instance().ExecuteAOLSaveRestore(aolSequencePerPlanter, planter, false);
 				}
 			}
 			if (targetAOLExecutor)
@@ -67,11 +67,11 @@ public class PlanterCollectionUnlock : UnlockableWorldObject
 
 	public void DoCheatSolve()
 	{
-		foreach (GamePiece_Planter gamePiece_Planter in planters)
+		foreach (GamePiece_Planter planter in planters)
 		{
-			if (gamePiece_Planter)
+			if (planter)
 			{
-				gamePiece_Planter.DoCheatSolve();
+				planter.DoCheatSolve();
 			}
 		}
 	}
@@ -84,9 +84,9 @@ public class PlanterCollectionUnlock : UnlockableWorldObject
 			yield break;
 		}
 		bool anyLocked = false;
-		foreach (GamePiece_Planter gamePiece_Planter in planters)
+		foreach (GamePiece_Planter planter in planters)
 		{
-			if (!gamePiece_Planter.HasCorrectGems())
+			if (!planter.HasCorrectGems())
 			{
 				anyLocked = true;
 			}
@@ -98,9 +98,9 @@ public class PlanterCollectionUnlock : UnlockableWorldObject
 				UI_InventoryDisplay.ForceReleaseDraggedItem();
 			}
 			SetUnlocked();
-			foreach (GamePiece_Planter gamePiece_Planter2 in planters)
+			foreach (GamePiece_Planter planter in planters)
 			{
-				gamePiece_Planter2.SetChallengeCompleted(true);
+				planter.SetChallengeCompleted(true);
 			}
 			if (aolSequencePerPlanter.Length > 0)
 			{
