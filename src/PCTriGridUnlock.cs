@@ -226,14 +226,14 @@ public class PCTriGridUnlock : PlanterCollectionUnlock
 					float dot = Vector3.Dot(axisA, delta);
 					if (dot > 0f)
 					{
-						distA = 0f - distA;
+						distA = -distA;
 					}
 					Vector3 projB = Vector3.Project(delta, axisB);
 					float distB = Vector3.Distance(Vector3.zero, projB);
 					dot = Vector3.Dot(axisB, delta);
 					if (dot < 0f)
 					{
-						distB = 0f - distB;
+						distB = -distB;
 					}
 					float distX = childSlot.position.x - origin.x;
 					GridCoordTri key = new GridCoordTri(Mathf.RoundToInt(distX / stepSize), Mathf.RoundToInt(distB / stepSize), Mathf.RoundToInt(distA / stepSize));
