@@ -242,7 +242,7 @@ public class PCTriGridUnlock : PlanterCollectionUnlock
 			}
 			else
 			{
-				Debug.LogError("PCTriGridUnlock has a null planter reference", base.gameObject);
+				Debug.LogError("PCTriGridUnlock has a null planter reference", gameObject);
 			}
 		}
 	}

@@ -22,7 +22,7 @@ public class PlanterCollectionUnlock : UnlockableWorldObject
 			}
 			else
 			{
-				Debug.LogError("PlanterCollectionUnlock has a null planter reference", base.gameObject);
+				Debug.LogError("PlanterCollectionUnlock has a null planter reference", gameObject);
 			}
 		}
 	}
@@ -46,7 +46,7 @@ public class PlanterCollectionUnlock : UnlockableWorldObject
 			}
 			else
 			{
-				Debug.LogWarning("PlanterCollectionUnlock doesn't point at any targetAOLExecutor", base.gameObject);
+				Debug.LogWarning("PlanterCollectionUnlock doesn't point at any targetAOLExecutor", gameObject);
 			}
 		}
 		for (int j = 0; j < planters.Length; j++)
