@@ -295,8 +295,7 @@ public class UI_InventoryItemDisplay : MonoBehaviour
             GameObject preview = hovered.GetDragHoverPreviewPrefab(itemDefinition);
             if(preview)
             {
-                dragDestinationPreviewObject = Instantiate(preview)
-                    .gameObject;
+                dragDestinationPreviewObject = Instantiate(preview);
                 GamePiece gp = dragDestinationPreviewObject.GetComponent<GamePiece>();
                 Destroy(gp);
                 Collider col = dragDestinationPreviewObject.GetComponent<Collider>();
