@@ -204,7 +204,7 @@ public class UI_InventoryItemDisplay : MonoBehaviour
 
         if(isPlaying || isMetaGarden)
         {
-            GameState state = isPlaying ? GameState.Playing : GameState.Puzzle;
+            GameState state = isPlaying ? GameState.Playing : GameState.Meta;
             List<DragDestination> usableObjects = WorldInteraction.Instance().GetDragDestinations(state);
             for(int i = 0; i < usableObjects.Count; i++)
             {
