@@ -48,11 +48,11 @@ public class UI_CheckpointButton : MonoBehaviour {
 
         bool PlayingTutorial = GlobalSceneState.GetInstance().IsTutorial();
 
-        bool isHomeAvailable = MetaWorldCamera.Instance().targetNode.disableHomeCheckpoint;
+        bool homeCheckpointDisabled = MetaWorldCamera.Instance().targetNode.disableHomeCheckpoint;
 
         // The button is shown only away from its own node, outside the tutorial, and when the
         // target node's disableHomeCheckpoint is false.
-        bool show = !atButtonsNode && !PlayingTutorial && !isHomeAvailable;
+        bool show = !atButtonsNode && !PlayingTutorial && !homeCheckpointDisabled;
 
         gameObject.SetActive(show);
     }
