@@ -111,10 +111,10 @@ public class UIScreen_Meta : MonoBehaviour
 		MetaWorldCamera camera = MetaWorldCamera.Instance();
 		CameraOverrideInstance zoomOutTrigger = MetaWorldCamera.Instance().GetActiveOverride();
 
-		bool shouldNew = zoomOutTrigger != null && zoomOutTrigger.triggerOwner != null && !camera.IsDoingBlend;
-		if(shouldNew != cameraBackBtn.gameObject.activeSelf)
+		bool shouldShow = zoomOutTrigger != null && zoomOutTrigger.triggerOwner != null && !camera.IsDoingBlend;
+		if(shouldShow != cameraBackBtn.gameObject.activeSelf)
 		{
-			cameraBackBtn.SetActive(shouldNew);
+			cameraBackBtn.SetActive(shouldShow);
 		}
 	}
 
