@@ -362,10 +362,10 @@ public class UI_InventoryItemDisplay : MonoBehaviour
         for(int i = 0; i < len; ++i)
         {
             GameObject obj = raycasts[i].gameObject;
-            UI_InventoryItemSlot inventoryItem = obj.GetComponent<UI_InventoryItemSlot>();
-            if (inventoryItem != null && inventoryItem.transform.IsChildOf(dragTargetInventory.transform))
+            UI_InventoryItemSlot slot = obj.GetComponent<UI_InventoryItemSlot>();
+            if (slot != null && slot.transform.IsChildOf(dragTargetInventory.transform))
             {
-                dragTargetUnderMouse = inventoryItem;
+                dragTargetUnderMouse = slot;
             }
         }
     }
