@@ -204,7 +204,7 @@ public class UI_InventoryItemDisplay : MonoBehaviour
 
         if(isPlaying || isMetaGarden)
         {
-            GameState state = isPlaying ? GameState.Playing : GameState.Puzzle;
+            GameState state = isPlaying ? GameState.Playing : GameState.Meta;
             List<DragDestination> usableObjects = WorldInteraction.Instance().GetDragDestinations(state);
             for(int i = 0; i < usableObjects.Count; i++)
             {
@@ -295,8 +295,7 @@ public class UI_InventoryItemDisplay : MonoBehaviour
             GameObject preview = hovered.GetDragHoverPreviewPrefab(itemDefinition);
             if(preview)
             {
-                dragDestinationPreviewObject = Instantiate(preview)
-                    .gameObject;
+                dragDestinationPreviewObject = Instantiate(preview);
                 GamePiece gp = dragDestinationPreviewObject.GetComponent<GamePiece>();
                 Destroy(gp);
                 Collider col = dragDestinationPreviewObject.GetComponent<Collider>();
@@ -363,10 +362,10 @@ public class UI_InventoryItemDisplay : MonoBehaviour
         for(int i = 0; i < len; ++i)
         {
             GameObject obj = raycasts[i].gameObject;
-            UI_InventoryItemSlot inventoryItem = obj.GetComponent<UI_InventoryItemSlot>();
-            if (inventoryItem != null && inventoryItem.transform.IsChildOf(dragTargetInventory.transform))
+            UI_InventoryItemSlot slot = obj.GetComponent<UI_InventoryItemSlot>();
+            if (slot != null && slot.transform.IsChildOf(dragTargetInventory.transform))
             {
-                dragTargetUnderMouse = inventoryItem;
+                dragTargetUnderMouse = slot;
             }
         }
     }
