@@ -26,7 +26,7 @@ public abstract class ActionObject : ScriptableObject {
     }
 
     public override string ToString() {
-        return base.GetType().ToString();
+        return GetType().ToString();
     }
 
     protected UnityEngine.Object FindObjectFromContext(ActionObject.ActionObjectExecuteContext context, string parameterName) {
@@ -71,7 +71,7 @@ public abstract class ActionObject : ScriptableObject {
                 outputObj = GlobalObjectVariables.GetGameVariable(parameterName);
             }
         } else {
-            outputObj = (context.eventTarget).gameObject;
+            outputObj = context.eventTarget.gameObject;
         }
 
         if(outputObj && !String.IsNullOrEmpty(child) ) {

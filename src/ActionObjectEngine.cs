@@ -46,7 +46,7 @@ public class ActionObjectEngine : MonoBehaviour {
                         }
                     }
                     else {
-                        Debug.Log("ExecuteAOLForGameplayEvent encountered null AOL reference at index " + i + " for target object: " + targetObject, ((MonoBehaviour)targetObject).gameObject);
+                        Debug.Log("ExecuteAOLForGameplayEvent encountered null AOL reference at index " + i + " for target object: " + targetObject, targetObject.gameObject);
                     }
                 }
             }

@@ -167,7 +167,7 @@ public class ActionObjectExecutor : ScriptObjectBase {
     }
 
     string SaveKey() {
-        return this.gameObject.scene.name + ((Object)this.gameObject).name;
+        return this.gameObject.scene.name + this.gameObject.name;
     }
 
 
