@@ -22,7 +22,7 @@ public class EffectsUtilities : MonoBehaviour
         GardenGame game = GardenGame.Instance();
         if(amount > 0)
         {
-            GameObject f = (GameObject)GameObject.Instantiate(game.scoreTextPrefab.gameObject, location, game.scoreTextPrefab.transform.rotation);
+            GameObject f = GameObject.Instantiate(game.scoreTextPrefab.gameObject, location, game.scoreTextPrefab.transform.rotation);
             TextMesh tm = f.GetComponent<TextMesh>();
             tm.text = "+" + amount;
             f.SetActive(false);
@@ -34,7 +34,7 @@ public class EffectsUtilities : MonoBehaviour
 	public static void AddMessageEffect(string msg, Vector3 location, float delay = 0f, float scale=1f)
 	{
 		GardenGame game = GardenGame.Instance();
-		GameObject f = (GameObject)GameObject.Instantiate(game.scoreTextPrefab.gameObject, location, game.scoreTextPrefab.transform.rotation);
+		GameObject f = GameObject.Instantiate(game.scoreTextPrefab.gameObject, location, game.scoreTextPrefab.transform.rotation);
 		TextMesh tm = f.GetComponent<TextMesh>();
 		tm.text = string.Empty + msg;
 		f.SetActive(false);
@@ -44,21 +44,20 @@ public class EffectsUtilities : MonoBehaviour
 
     public static GameObject PlayFX(GameObject prefab, Vector3 loc, float lifetime = 2.5f)
     {
-        GameObject fx_instance = (GameObject)GameObject.Instantiate(prefab, loc, prefab.transform.rotation);
+        GameObject fx_instance = GameObject.Instantiate(prefab, loc, prefab.transform.rotation);
         GameObject.Destroy(fx_instance, lifetime);
         return fx_instance;
     }
 
     public static void PlayPatternGlow(GameObject prefab, GamePiece piece)
     {
-        GameObject fx_instance = (GameObject)GameObject.Instantiate(prefab, piece.transform.position, piece.transform.rotation);
+        GameObject fx_instance = GameObject.Instantiate(prefab, piece.transform.position, piece.transform.rotation);
         GameObject.Destroy(fx_instance, 2.5f);
     }
 
     public static GameObject SpawnPatternGlow(GameObject prefab, GamePiece piece)
     {
-        GameObject fx_instance = (GameObject)GameObject.Instantiate(prefab, piece.transform.position, piece.transform.rotation);
-        return fx_instance;
+        return GameObject.Instantiate(prefab, piece.transform.position, piece.transform.rotation);
     }
 
     static IEnumerator floatUpObj(GameObject obj, float delay=0f)
