@@ -27,7 +27,7 @@ public class ActionObjectList : ActionObject {
         }
 
         for (int i = 0; i < actions.Count; ++i) {
-            ActionObject Action = actions[i];
+            ActionObject action = actions[i];
 
             if (targetObject == null) {
                 yield break;
@@ -38,13 +38,13 @@ public class ActionObjectList : ActionObject {
                 yield break;
             }
 
-           if (Action != null && Action.MeetsRequirements(targetScriptObject)) {
+           if (action != null && action.MeetsRequirements(targetScriptObject)) {
 
-                if(Action.runAsyncronously) {
-                    ActionObjectEngine.Instance().StartCoroutine(Action.Execute(context));
+                if(action.runAsyncronously) {
+                    ActionObjectEngine.Instance().StartCoroutine(action.Execute(context));
 
                 } else {
-                    Coroutine actionRoutine = ActionObjectEngine.Instance().StartCoroutine(Action.Execute(context));
+                    Coroutine actionRoutine = ActionObjectEngine.Instance().StartCoroutine(action.Execute(context));
                     if (actionRoutine != null) {
                         yield return actionRoutine;
                     }
@@ -56,8 +56,7 @@ public class ActionObjectList : ActionObject {
     #endregion
 
     public override string ToString() {
-        string base_output = "Action List - items: " + ((actions != null) ? actions.Count.ToString() : "0");
-        return base_output;
+        return "Action List - items: " + ((actions != null) ? actions.Count.ToString() : "0");
     }
 
     public override bool CanRunAsync() {
