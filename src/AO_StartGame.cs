@@ -9,19 +9,19 @@ public class AO_StartGame : ActionObject
 
     public override IEnumerator Execute(ActionObject.ActionObjectExecuteContext context)
     {
-        GameObject obj = FindObjectFromContext(context, targetParameterName) as GameObject;
+        GameObject targetObject = FindObjectFromContext(context, targetParameterName) as GameObject;
 
-        if (obj)
+        if (targetObject)
         {
-            PointOfInterest_GameBoard b = obj.GetComponentInChildren<PointOfInterest_GameBoard>();
+            PointOfInterest_GameBoard gameBoard = targetObject.GetComponentInChildren<PointOfInterest_GameBoard>();
 
-            if (b)
+            if (gameBoard)
             {
-                b.StartGame();
+                gameBoard.StartGame();
             }
             else
             {
-                Debug.Log("AOL_UnlockNavNode couldn't find target PointOfInterest_GameBoard!", obj);
+                Debug.Log("AOL_UnlockNavNode couldn't find target PointOfInterest_GameBoard!", targetObject);
             }
         }
         else

@@ -8,17 +8,17 @@ public class AO_UnlockNavNode : ActionObject
 
     public override IEnumerator Execute(ActionObject.ActionObjectExecuteContext context)
     {
-        GameObject obj = FindObjectFromContext(context, targetParameterName) as GameObject;
+        GameObject targetObject = FindObjectFromContext(context, targetParameterName) as GameObject;
 
-        if(obj)
+        if(targetObject)
         {
-            NavNode n = obj.GetComponent<NavNode>();
+            NavNode node = targetObject.GetComponent<NavNode>();
 
-            if(n)
+            if(node)
             {
-                n.DoUnlock(true);
+                node.DoUnlock(true);
 
-                CylelinAnalytics.SendUnlock(CylelinAnalytics.UnlockType.UN, obj.name); 
+                CylelinAnalytics.SendUnlock(CylelinAnalytics.UnlockType.UN, targetObject.name); 
             }
             else
             {
@@ -40,11 +40,11 @@ public class AO_UnlockNavNode : ActionObject
 
     public override void DoSaveRestore(ActionObjectExecuteContext context)
     {
-        GameObject obj = FindObjectFromContext(context, targetParameterName) as GameObject;
-        NavNode n = obj ? obj.GetComponent<NavNode>() : null;
-        if(n)
+        GameObject targetObject = FindObjectFromContext(context, targetParameterName) as GameObject;
+        NavNode node = targetObject ? targetObject.GetComponent<NavNode>() : null;
+        if(node)
 		{
-            n.DoUnlock(false);
+            node.DoUnlock(false);
 		}
     }
 }
