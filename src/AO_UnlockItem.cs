@@ -48,8 +48,7 @@ public class AO_UnlockItem : ActionObject
             return;
         }
 
-        bool unlockWithInventory = addToPowerupInventory;
-        if (unlockWithInventory)
+        if (addToPowerupInventory)
         {
             if (!GardenGame.Instance().powerupInventory.HasAtLeastOne(itemDefinitionToGive))
             {
