@@ -37,10 +37,10 @@ public class CameraOverrideTrigger : MonoBehaviour
 	public void DoOverride()
 	{
 		// With no target assigned, the override is anchored to this trigger's own transform.
-		Transform parent = targetTransform ? targetTransform : transform;
+		Transform target = targetTransform ? targetTransform : transform;
         // OnOverrideEnded is handed over as the end callback, so the collider comes back on only
         // when the camera reports the override finished.
-        MetaWorldCamera.Instance().AddCameraOverride(overrideParms, parent, OnOverrideEnded, this);
+        MetaWorldCamera.Instance().AddCameraOverride(overrideParms, target, OnOverrideEnded, this);
 		if (myCollider)
 		{
 			// With the collider off, the trigger cannot start the same override again while it is
