@@ -179,13 +179,13 @@ public class CinematicCamera : MonoBehaviour
         float newX = ClampAngles180(oldX + lookInput.y);
         float newY = rotation.y + lookInput.x;
 
-        float clampedX = -45f;
+        float clampedXMin = -45f;
         float clampedXMax = 65f;
         // Pitch is kept between -45 and 65 degrees, yaw is unbounded, and roll is always reset to
         // zero.
-        newX = Mathf.Clamp(newX, clampedX, clampedXMax);
+        newX = Mathf.Clamp(newX, clampedXMin, clampedXMax);
 
-        lookTransform.transform.rotation = Quaternion.Euler(newX, newY, 0);
+        lookTransform.rotation = Quaternion.Euler(newX, newY, 0);
     }
 
     /// <summary>
