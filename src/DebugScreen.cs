@@ -331,9 +331,9 @@ public class DebugScreen : MonoBehaviour
         {
             // Same hide-and-cache pattern as particles, applied to plant pieces.
             mGamePieces = FindObjectsOfType<GamePiece_Plant>();
-            foreach (GamePiece_Plant meshHolders in mGamePieces)
+            foreach (GamePiece_Plant plant in mGamePieces)
             {
-                meshHolders.gameObject.SetActive(false);
+                plant.gameObject.SetActive(false);
             }
             showGamePieces = false;
         }
@@ -343,9 +343,9 @@ public class DebugScreen : MonoBehaviour
             {
                 return;
             }
-            foreach (GamePiece_Plant meshHolders in mGamePieces)
+            foreach (GamePiece_Plant plant in mGamePieces)
             {
-                meshHolders.gameObject.SetActive(true);
+                plant.gameObject.SetActive(true);
             }
             showGamePieces = true;
         }
@@ -360,7 +360,7 @@ public class DebugScreen : MonoBehaviour
             mWaterPieces = FindObjectsOfType(typeof(GameObject)).Select(g => g as GameObject).Where(g => g.name == "Meta1_WaterPiece1").ToArray();
             foreach (GameObject waterPiece in mWaterPieces)
             {
-                waterPiece.gameObject.SetActive(false);
+                waterPiece.SetActive(false);
             }
             showWater = false;
         }
@@ -372,7 +372,7 @@ public class DebugScreen : MonoBehaviour
             }
             foreach (GameObject waterPiece in mWaterPieces)
             {
-                waterPiece.gameObject.SetActive(true);
+                waterPiece.SetActive(true);
             }
             showWater = true;
         }
