@@ -12,9 +12,9 @@ public class GamePiece_Pickup : GamePiece
 		base.OnGameplayEvent(type, ownerGrid, customEventName);
 		if (type == GameplayEventType.OnMouseClick)
 		{
-			if (BoardHandler.Instance().inventory.TryAddItem(pickupPieceDef, base.transform.position))
+			if (BoardHandler.Instance().inventory.TryAddItem(pickupPieceDef, transform.position))
 			{
-				BoardHandler.Instance().grid.DestroyGridObject(base.gameObject);
+				BoardHandler.Instance().grid.DestroyGridObject(gameObject);
 			}
 			WorldInteraction.Instance().ForceDeselectObject();
 		}
@@ -24,26 +24,24 @@ public class GamePiece_Pickup : GamePiece
 	{
 		pickupPieceDef = pieceDef;
 		GamePiece spawnPrefab = pieceDef.spawnPrefab;
-		GameObject gameObject = pieceDef.uiOverridePrefab;
-		if (gameObject == null)
+		GameObject previewPrefab = pieceDef.uiOverridePrefab;
+		if (previewPrefab == null)
 		{
-			gameObject = spawnPrefab.gameObject;
+			previewPrefab = spawnPrefab.gameObject;
 		}
 		gridLocation = targetGridPiece.gridLocation;
-		targetGridPiece.SetStackedGamePiece(base.gameObject, true);
-		base.gameObject.transform.localRotation = Quaternion.identity;
-		GameObject gameObject2 = Object.Instantiate(gameObject, previewRoot);
-		gameObject2.tag = "Untagged";
-		gameObject2.transform.SetPositionAndRotation(previewRoot.position, previewRoot.rotation);
-		Vector3 position = previewRoot.position;
-		StartCoroutine(DropIntoPlace(previewRoot, spawnLocation, position));
+		targetGridPiece.SetStackedGamePiece(gameObject, true);
+		gameObject.transform.localRotation = Quaternion.identity;
+		GameObject preview = Object.Instantiate(previewPrefab, previewRoot);
+		preview.tag = "Untagged";
+		preview.transform.SetPositionAndRotation(previewRoot.position, previewRoot.rotation);
+		StartCoroutine(DropIntoPlace(previewRoot, spawnLocation, previewRoot.position));
 	}
 
 	private IEnumerator DropIntoPlace(Transform moveTransform, Vector3 spawnLocation, Vector3 endLocation)
 	{
 		IncrementActionCount();
-		Vector3 startLoc = spawnLocation;
-		moveTransform.position = startLoc;
+		moveTransform.position = spawnLocation;
 		yield return null;
 		WorldInteraction.Instance().ForceDeselectObject();
 		yield return new WaitForSeconds(0.25f);
@@ -54,8 +52,7 @@ public class GamePiece_Pickup : GamePiece
 		{
 			time += Time.deltaTime;
 			float t = Mathf.Clamp(time / lerpTime, 0f, 1f);
-			Vector3 position = Parabola(spawnLocation, endLocation, 2f, t);
-			moveTransform.position = position;
+			moveTransform.position = Parabola(spawnLocation, endLocation, 2f, t);
 			yield return null;
 		}
 		DecrementActionCount();
@@ -63,12 +60,11 @@ public class GamePiece_Pickup : GamePiece
 
 	public static Vector3 Parabola(Vector3 start, Vector3 end, float height, float t)
 	{
-		System.Func<float, float> func = delegate(float x)
+		System.Func<float, float> arc = delegate(float x)
 		{
-			float num2 = -4f * height;
-			return num2 * x * x + 4f * height * x;
+			return -4f * height * x * x + 4f * height * x;
 		};
-		Vector3 vector = Vector3.Lerp(start, end, t);
-		return new Vector3(vector.x, func(t) + Mathf.Lerp(start.y, end.y, t), vector.z);
+		Vector3 straight = Vector3.Lerp(start, end, t);
+		return new Vector3(straight.x, arc(t) + Mathf.Lerp(start.y, end.y, t), straight.z);
 	}
 }
