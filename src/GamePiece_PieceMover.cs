@@ -15,15 +15,15 @@ public class GamePiece_PieceMover : GamePiece
 		base.OnGameplayEvent(type, ownerGrid, customEventName);
 		if (type == GameplayEventType.Spawned)
 		{
-			List<GridCoordAxial> list = new List<GridCoordAxial>();
-			GridUtilities.GetRingLocations(gridLocation, 1, list);
-			foreach (GridCoordAxial item in list)
+			List<GridCoordAxial> ringLocations = new List<GridCoordAxial>();
+			GridUtilities.GetRingLocations(gridLocation, 1, ringLocations);
+			foreach (GridCoordAxial location in ringLocations)
 			{
-				GamePiece gamePieceAt = ownerGrid.GetGamePieceAt(item);
-				if (gamePieceAt != null && gamePieceAt.mType == PieceType.None)
+				GamePiece piece = ownerGrid.GetGamePieceAt(location);
+				if (piece != null && piece.mType == PieceType.None)
 				{
-					mEmptyAndAdjacent.Add(item);
-					gamePieceAt.SetHighlightState(HighlightState.ValidTarget);
+					mEmptyAndAdjacent.Add(location);
+					piece.SetHighlightState(HighlightState.ValidTarget);
 				}
 			}
 			WorldInteraction.Instance().StartMoveMode(this);
@@ -33,12 +33,12 @@ public class GamePiece_PieceMover : GamePiece
 
 	public override bool PrefabCheckIsValidDragTarget(GamePiece target)
 	{
-		List<GridCoordAxial> list = new List<GridCoordAxial>();
-		GridUtilities.GetRingLocations(target.gridLocation, 1, list);
-		foreach (GridCoordAxial item in list)
+		List<GridCoordAxial> ringLocations = new List<GridCoordAxial>();
+		GridUtilities.GetRingLocations(target.gridLocation, 1, ringLocations);
+		foreach (GridCoordAxial location in ringLocations)
 		{
-			GamePiece gamePieceAt = target.myGrid.GetGamePieceAt(item);
-			if (gamePieceAt != null && gamePieceAt.mType == PieceType.None)
+			GamePiece piece = target.myGrid.GetGamePieceAt(location);
+			if (piece != null && piece.mType == PieceType.None)
 			{
 				return true;
 			}
@@ -63,14 +63,14 @@ public class GamePiece_PieceMover : GamePiece
 	private IEnumerator DoMove(GamePiece other)
 	{
 		IncrementActionCount();
-		GamePiece parent = base.transform.parent.GetComponent<GamePiece>();
-		base.transform.parent = null;
+		GamePiece parent = transform.parent.GetComponent<GamePiece>();
+		transform.parent = null;
 		other.SetHighlightState(HighlightState.Default);
-		if ((bool)warpParticlePrefab)
+		if (warpParticlePrefab)
 		{
-			GameObject gameObject = Object.Instantiate(warpParticlePrefab, base.transform.position, warpParticlePrefab.transform.rotation);
-			gameObject.transform.SetParent(parent.transform);
-			Object.Destroy(gameObject, 10f);
+			GameObject warpParticles = Object.Instantiate(warpParticlePrefab, transform.position, warpParticlePrefab.transform.rotation);
+			warpParticles.transform.SetParent(parent.transform);
+			Object.Destroy(warpParticles, 10f);
 		}
 		yield return new WaitForSeconds(moveDelay);
 		Vector3 position = myGrid.CalculateObjectWorldPosForGridPosition(other.gridLocation);
@@ -78,24 +78,23 @@ public class GamePiece_PieceMover : GamePiece
 		parent.transform.position = position;
 		parent.transform.parent = other.transform;
 		parent.gridLocation = other.gridLocation;
-		GamePiece_Monolith component = parent.GetComponent<GamePiece_Monolith>();
-		if (component != null)
+		GamePiece_Monolith movedMonolith = parent.GetComponent<GamePiece_Monolith>();
+		if (movedMonolith != null)
 		{
-			component.CleanupBeams();
-			component.CheckForBrokenBeams();
-			component.mProcessed = false;
+			movedMonolith.CleanupBeams();
+			movedMonolith.CheckForBrokenBeams();
+			movedMonolith.mProcessed = false;
 		}
-		foreach (GamePiece_Monolith mMonolith in myGrid.mMonoliths)
+		foreach (GamePiece_Monolith monolith in myGrid.mMonoliths)
 		{
-			mMonolith.CheckForConnections();
+			monolith.CheckForConnections();
 		}
-		foreach (GridCoordAxial item in mEmptyAndAdjacent)
+		foreach (GridCoordAxial location in mEmptyAndAdjacent)
 		{
-			GamePiece gamePieceAt = myGrid.GetGamePieceAt(item);
-			gamePieceAt.SetHighlightState(HighlightState.Default);
+			myGrid.GetGamePieceAt(location).SetHighlightState(HighlightState.Default);
 		}
 		MetaWorldCamera.Instance().EndCameraOverrideByID("MoverZoom");
 		DecrementActionCount();
-		Object.Destroy(base.gameObject);
+		Object.Destroy(gameObject);
 	}
 }
