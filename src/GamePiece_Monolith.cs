@@ -79,21 +79,20 @@ public class GamePiece_Monolith : GamePiece
 	{
 		if (mLevel > 1)
 		{
-			List<GamePieceDefinition> list = new List<GamePieceDefinition>();
+			List<GamePieceDefinition> heldRewards = new List<GamePieceDefinition>();
 			if (GardenGame.Instance().powerupInventory.HasAtLeastOneItem())
 			{
 				foreach (GamePieceDefinition possibleReward in possibleRewards)
 				{
 					if (GardenGame.Instance().powerupInventory.HasAtLeastOne(possibleReward))
 					{
-						list.Add(possibleReward);
+						heldRewards.Add(possibleReward);
 					}
 				}
 			}
-			if (list.Count > 0)
+			if (heldRewards.Count > 0)
 			{
-				int index = Random.Range(0, list.Count);
-				mPendingRewardSpawn = list[index];
+				mPendingRewardSpawn = heldRewards[Random.Range(0, heldRewards.Count)];
 				OnGameplayEvent(GameplayEventType.CustomEventName, myGrid, "DoPowerupRewardOpen");
 			}
 		}
@@ -101,7 +100,7 @@ public class GamePiece_Monolith : GamePiece
 
 	public void DoPowerupRewardSpawn()
 	{
-		BoardHandler.Instance().TryDropPickupOnBoard(mPendingRewardSpawn, base.transform.position + Vector3.up * 0.5f);
+		BoardHandler.Instance().TryDropPickupOnBoard(mPendingRewardSpawn, transform.position + Vector3.up * 0.5f);
 		mPendingRewardSpawn = null;
 	}
 
@@ -117,44 +116,44 @@ public class GamePiece_Monolith : GamePiece
 
 	public void CleanupBeams()
 	{
-		List<MonolithBeam> list = new List<MonolithBeam>();
+		List<MonolithBeam> beamsToRemove = new List<MonolithBeam>();
 		for (int i = 0; i < myGrid.mBeams.Count; i++)
 		{
-			MonolithBeam monolithBeam = myGrid.mBeams[i];
-			if (this == monolithBeam.mMonoA || this == monolithBeam.mMonoB)
+			MonolithBeam beam = myGrid.mBeams[i];
+			if (this == beam.mMonoA || this == beam.mMonoB)
 			{
-				list.Add(monolithBeam);
+				beamsToRemove.Add(beam);
 			}
 		}
-		foreach (MonolithBeam item in list)
+		foreach (MonolithBeam beam in beamsToRemove)
 		{
-			item.mMonoA.mConnected.Remove(item.mMonoB);
-			item.mMonoB.mConnected.Remove(item.mMonoA);
-			myGrid.mBeams.Remove(item);
-			Object.Destroy(item.mBeam);
+			beam.mMonoA.mConnected.Remove(beam.mMonoB);
+			beam.mMonoB.mConnected.Remove(beam.mMonoA);
+			myGrid.mBeams.Remove(beam);
+			Object.Destroy(beam.mBeam);
 		}
 	}
 
 	public void CheckForBrokenBeams()
 	{
-		List<MonolithBeam> list = new List<MonolithBeam>();
+		List<MonolithBeam> beamsToRemove = new List<MonolithBeam>();
 		for (int i = 0; i < myGrid.mBeams.Count; i++)
 		{
-			MonolithBeam monolithBeam = myGrid.mBeams[i];
-			foreach (GridCoordAxial mCoveredTile in monolithBeam.mCoveredTiles)
+			MonolithBeam beam = myGrid.mBeams[i];
+			foreach (GridCoordAxial coveredTile in beam.mCoveredTiles)
 			{
-				if (mCoveredTile == gridLocation)
+				if (coveredTile == gridLocation)
 				{
-					list.Add(monolithBeam);
+					beamsToRemove.Add(beam);
 				}
 			}
 		}
-		foreach (MonolithBeam item in list)
+		foreach (MonolithBeam beam in beamsToRemove)
 		{
-			item.mMonoA.mConnected.Remove(item.mMonoB);
-			item.mMonoB.mConnected.Remove(item.mMonoA);
-			myGrid.mBeams.Remove(item);
-			Object.Destroy(item.mBeam);
+			beam.mMonoA.mConnected.Remove(beam.mMonoB);
+			beam.mMonoB.mConnected.Remove(beam.mMonoA);
+			myGrid.mBeams.Remove(beam);
+			Object.Destroy(beam.mBeam);
 		}
 	}
 
@@ -170,7 +169,7 @@ public class GamePiece_Monolith : GamePiece
 	private IEnumerator DoExtraTurn()
 	{
 		yield return new WaitForSeconds(0.75f);
-		BoardHandler.Instance().AddBonusTurns(1, base.transform.position);
+		BoardHandler.Instance().AddBonusTurns(1, transform.position);
 	}
 
 	public bool IsActivated()
@@ -180,61 +179,61 @@ public class GamePiece_Monolith : GamePiece
 
 	public void CheckForConnections()
 	{
-		GridCoordCube gridCoordCube = GridUtilities.ConvertAxialToCube(gridLocation);
+		GridCoordCube myCube = GridUtilities.ConvertAxialToCube(gridLocation);
 		if (!IsActivated())
 		{
 			return;
 		}
 		for (int i = 0; i < 6; i++)
 		{
-			List<GridCoordAxial> list = new List<GridCoordAxial>();
+			List<GridCoordAxial> coveredTiles = new List<GridCoordAxial>();
 			for (int j = 0; j < 10; j++)
 			{
-				GridCoordCube b = GridUtilities.ScaleCubeCoord(GridUtilities.cubeDirection(i), 1 + j);
-				GridCoordCube a2 = GridUtilities.AddCubeCoord(b, gridCoordCube);
-				GamePiece gamePieceAt = myGrid.GetGamePieceAt(GridUtilities.ConvertCubeToAxial(a2), true);
-				if (!gamePieceAt || gamePieceAt.mType == PieceType.Rock || gamePieceAt.mType == PieceType.Water)
+				GridCoordCube offset = GridUtilities.ScaleCubeCoord(GridUtilities.cubeDirection(i), 1 + j);
+				GridCoordCube tileCube = GridUtilities.AddCubeCoord(offset, myCube);
+				GamePiece piece = myGrid.GetGamePieceAt(GridUtilities.ConvertCubeToAxial(tileCube), true);
+				if (!piece || piece.mType == PieceType.Rock || piece.mType == PieceType.Water)
 				{
 					j = 10;
 					continue;
 				}
-				if (gamePieceAt.mType == PieceType.Monolith)
+				if (piece.mType == PieceType.Monolith)
 				{
-					GamePiece_Monolith gamePiece_Monolith = (GamePiece_Monolith)gamePieceAt;
-					if (!gamePiece_Monolith.IsActivated() || gamePiece_Monolith.mLevel != mLevel)
+					GamePiece_Monolith otherMonolith = (GamePiece_Monolith)piece;
+					if (!otherMonolith.IsActivated() || otherMonolith.mLevel != mLevel)
 					{
 						j = 10;
 						continue;
 					}
-					bool flag = false;
-					foreach (MonolithBeam mBeam in myGrid.mBeams)
+					bool alreadyConnected = false;
+					foreach (MonolithBeam beam in myGrid.mBeams)
 					{
-						if (mBeam.mMonoB == this && mBeam.mMonoA == gamePiece_Monolith)
+						if (beam.mMonoB == this && beam.mMonoA == otherMonolith)
 						{
-							flag = true;
+							alreadyConnected = true;
 						}
 					}
-					if (!flag)
+					if (!alreadyConnected)
 					{
-						GameObject gameObject = Object.Instantiate(beamPrefab, base.transform);
-						LineRenderer component = gameObject.GetComponent<LineRenderer>();
-						component.SetPosition(0, connectionPoints[i].position);
-						component.SetPosition(1, gamePiece_Monolith.connectionPoints[i].position);
-						mConnected.Add(gamePiece_Monolith);
-						gamePiece_Monolith.mConnected.Add(this);
-						MonolithBeam item = default(MonolithBeam);
-						item.mMonoA = this;
-						item.mMonoB = gamePiece_Monolith;
-						item.mBeam = gameObject;
-						item.mCoveredTiles = list;
-						myGrid.mBeams.Add(item);
+						GameObject beamObject = Object.Instantiate(beamPrefab, transform);
+						LineRenderer line = beamObject.GetComponent<LineRenderer>();
+						line.SetPosition(0, connectionPoints[i].position);
+						line.SetPosition(1, otherMonolith.connectionPoints[i].position);
+						mConnected.Add(otherMonolith);
+						otherMonolith.mConnected.Add(this);
+						MonolithBeam newBeam = default(MonolithBeam);
+						newBeam.mMonoA = this;
+						newBeam.mMonoB = otherMonolith;
+						newBeam.mBeam = beamObject;
+						newBeam.mCoveredTiles = coveredTiles;
+						myGrid.mBeams.Add(newBeam);
 						EvergardenStats.UnlockAchievement("BeamCreated");
 					}
 					j = 10;
 				}
 				else
 				{
-					list.Add(GridUtilities.ConvertCubeToAxial(a2));
+					coveredTiles.Add(GridUtilities.ConvertCubeToAxial(tileCube));
 				}
 			}
 		}
