@@ -10,7 +10,7 @@ public class GamePiece_Plant : GamePiece
 	public override void PostSpawnInit(HexGrid grid)
 	{
 		base.PostSpawnInit(grid);
-		base.gameObject.AddComponent<BendController>();
+		gameObject.AddComponent<BendController>();
 	}
 
 	public override bool CanInteractWith(GamePiece other)
@@ -39,48 +39,45 @@ public class GamePiece_Plant : GamePiece
 	{
 		if (other.mType == PieceType.None)
 		{
-			GamePiece_Plant gamePiece_Plant = myGrid.SpawnGamePiece(other.gridLocation, BoardHandler.Instance().gameDef.mPlantPrefabs[0]) as GamePiece_Plant;
-			if ((bool)gamePiece_Plant)
+			GamePiece_Plant seedling = myGrid.SpawnGamePiece(other.gridLocation, BoardHandler.Instance().gameDef.mPlantPrefabs[0]) as GamePiece_Plant;
+			if (seedling)
 			{
-				gamePiece_Plant.SetIsMature(false, false);
+				seedling.SetIsMature(false, false);
 			}
 			SetIsMature(false, false);
-			AudioManager.Instance().Event_PlantPlaced(gamePiece_Plant.transform.position);
-			StartCoroutine(DoReseedAnimation(gamePiece_Plant.transform.position));
-			CylelinAnalytics.AddToCumulativeStat(EvergardenStats.pieceNames[(int)gamePiece_Plant.mType], 1f);
+			AudioManager.Instance().Event_PlantPlaced(seedling.transform.position);
+			StartCoroutine(DoReseedAnimation(seedling.transform.position));
+			CylelinAnalytics.AddToCumulativeStat(EvergardenStats.pieceNames[(int)seedling.mType], 1f);
 		}
 		else if (other.IsMaturePlant())
 		{
 			Vector3 position = other.transform.position;
 			other.RecycleHighlightPiece();
-			GamePiece component = other.gameObject.GetComponent<GamePiece>();
-			if ((bool)component)
+			GamePiece otherPiece = other.gameObject.GetComponent<GamePiece>();
+			if (otherPiece)
 			{
-				component.OnGameplayEvent(GameplayEventType.CustomEventName, component.myGrid, "combineTarget");
+				otherPiece.OnGameplayEvent(GameplayEventType.CustomEventName, otherPiece.myGrid, "combineTarget");
 			}
 			myGrid.DestroyGridObject(other.gameObject, false, 0.5f);
-			GamePiece gamePiece = myGrid.SpawnGamePiece(other.gridLocation, nextPlantLevelPrefab);
-			gamePiece.OnGameplayEvent(GameplayEventType.CustomEventName, myGrid, "combined");
+			GamePiece combinedPlant = myGrid.SpawnGamePiece(other.gridLocation, nextPlantLevelPrefab);
+			combinedPlant.OnGameplayEvent(GameplayEventType.CustomEventName, myGrid, "combined");
 			float time = 0.3f;
-			BendController component2 = GetComponent<BendController>();
-			component2.StartSmear(position, time);
+			GetComponent<BendController>().StartSmear(position, time);
 			RecycleHighlightPiece();
-			myGrid.DestroyGridObject(base.gameObject, false, time);
-			CylelinAnalytics.AddToCumulativeStat(EvergardenStats.pieceNames[(int)gamePiece.mType], 1f);
+			myGrid.DestroyGridObject(gameObject, false, time);
+			CylelinAnalytics.AddToCumulativeStat(EvergardenStats.pieceNames[(int)combinedPlant.mType], 1f);
 		}
 	}
 
 	public void SetIsMature(bool mature, bool animateGrowth, bool triggerGlowEvent = false, float seedGrowDelay = 0f)
 	{
-		bool flag = true;
-		bool flag2 = mature == flag;
-		if ((bool)myFruit)
+		if (myFruit)
 		{
-			bool flag3 = animateGrowth && seedGrowDelay > 0f;
-			myFruit.SetActive(flag2 && !flag3);
+			bool growsLater = animateGrowth && seedGrowDelay > 0f;
+			myFruit.SetActive(mature && !growsLater);
 		}
 		isMature = mature;
-		if (animateGrowth && (bool)myFruit)
+		if (animateGrowth && myFruit)
 		{
 			StartCoroutine(AnimateFruitGrowth(triggerGlowEvent, seedGrowDelay));
 		}
@@ -92,7 +89,7 @@ public class GamePiece_Plant : GamePiece
 		{
 			yield return new WaitForSeconds(growDelay);
 		}
-		myFruit.SetActive(value: true);
+		myFruit.SetActive(true);
 		float growTime = 0.75f;
 		if (triggerGlowEvent)
 		{
@@ -101,8 +98,8 @@ public class GamePiece_Plant : GamePiece
 		float time = 0f;
 		while (time < growTime)
 		{
-			float num = Mathf.Lerp(0f, 1f, time / growTime);
-			myFruit.transform.localScale = new Vector3(num, num, num);
+			float scale = Mathf.Lerp(0f, 1f, time / growTime);
+			myFruit.transform.localScale = new Vector3(scale, scale, scale);
 			time += Time.deltaTime;
 			yield return null;
 		}
@@ -114,7 +111,7 @@ public class GamePiece_Plant : GamePiece
 		if (!IsMaturePlant())
 		{
 			SetIsMature(true, true, triggerGlowEvent: true);
-			EffectsUtilities.PlayFX(GardenGame.Instance().fx_plantGrowthPrefab, base.transform.position);
+			EffectsUtilities.PlayFX(GardenGame.Instance().fx_plantGrowthPrefab, transform.position);
 		}
 	}
 
@@ -125,10 +122,10 @@ public class GamePiece_Plant : GamePiece
 
 	private IEnumerator DoReseedAnimation(Vector3 seedTargetPos)
 	{
-		if ((bool)myFruit)
+		if (myFruit)
 		{
 			GameObject fruitCopy = Object.Instantiate(myFruit);
-			fruitCopy.SetActive(value: true);
+			fruitCopy.SetActive(true);
 			fruitCopy.transform.SetParent(null);
 			float lerpTime = 0.25f;
 			Vector3 startPos = myFruit.transform.position;
