@@ -4,13 +4,13 @@ public class GamePiece_Plant_Meta : GamePiece_Plant
 {
 	public override bool CanBeSelected()
 	{
-		GamePiece_Planter componentInParent = base.gameObject.GetComponentInParent<GamePiece_Planter>();
-		return base.CanBeSelected() && (componentInParent == null || !componentInParent.CompletedChallenge());
+		GamePiece_Planter planter = gameObject.GetComponentInParent<GamePiece_Planter>();
+		return base.CanBeSelected() && (planter == null || !planter.CompletedChallenge());
 	}
 
 	public override bool CanInteractWith(GamePiece other)
 	{
-		if ((bool)base.transform.parent.GetComponent<GamePiece>() && base.transform.parent.GetComponent<GamePiece>().mType == PieceType.TriGem)
+		if (transform.parent.GetComponent<GamePiece>() && transform.parent.GetComponent<GamePiece>().mType == PieceType.TriGem)
 		{
 			return false;
 		}
@@ -34,24 +34,24 @@ public class GamePiece_Plant_Meta : GamePiece_Plant
 			break;
 		case GameplayEventType.OnMouseClick:
 		{
-			bool flag = true;
-			GamePiece_Planter componentInParent = base.gameObject.GetComponentInParent<GamePiece_Planter>();
-			if ((bool)componentInParent && componentInParent.CompletedChallenge())
+			bool canPickUp = true;
+			GamePiece_Planter planter = gameObject.GetComponentInParent<GamePiece_Planter>();
+			if (planter && planter.CompletedChallenge())
 			{
-				flag = false;
+				canPickUp = false;
 			}
-			if (flag)
+			if (canPickUp)
 			{
-				if ((bool)componentInParent)
+				if (planter)
 				{
-					componentInParent.RemoveGem(this);
+					planter.RemoveGem(this);
 					GetComponent<Collider>().enabled = false;
 				}
 				else
 				{
-					WorldInteraction.Instance().currentGrid.DestroyGridObject(base.gameObject);
+					WorldInteraction.Instance().currentGrid.DestroyGridObject(gameObject);
 				}
-				GardenGame.Instance().metaInventory.TryAddItem(pieceDefinition, base.transform.position, false, -1, true);
+				GardenGame.Instance().metaInventory.TryAddItem(pieceDefinition, transform.position, false, -1, true);
 			}
 			break;
 		}
