@@ -40,10 +40,10 @@ public class GamePiece_WildCard : GamePiece
 
 	public override void DoInteraction(GamePiece other)
     {
-		Vector3 vector = this.myGrid.CalculateObjectWorldPosForGridPosition(other.gridLocation);
-		vector.y = other.transform.position.y;
-		base.transform.position = vector;
-		base.transform.parent = other.transform;
+		Vector3 position = this.myGrid.CalculateObjectWorldPosForGridPosition(other.gridLocation);
+		position.y = other.transform.position.y;
+		transform.position = position;
+		transform.parent = other.transform;
 		this.gridLocation = other.gridLocation;
 	}
 
