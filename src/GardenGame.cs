@@ -275,7 +275,7 @@ public class GardenGame : MonoBehaviour
 			{
 				if(Input.GetKey(KeyCode.LeftShift) && Input.GetKeyDown((KeyCode)i) && Input.GetKey(KeyCode.LeftAlt))
 				{
-					int inum = (int)((KeyCode)i) - 48;
+					int inum = i - (int)KeyCode.Alpha0;
 					GameLoader.debugLoadSuffix = "_" + inum.ToString();
 					GameLoader.DoGameReset(false);
 					return;
@@ -284,7 +284,7 @@ public class GardenGame : MonoBehaviour
 
 			for(int i = (int)KeyCode.Alpha1; i <= (int)KeyCode.Alpha9; i++)
 			{
-				int inum = (int)i - 48;
+				int inum = i - (int)KeyCode.Alpha0;
 				if(Input.GetKey(KeyCode.LeftShift) && Input.GetKeyDown((KeyCode)i) && !Input.GetKey(KeyCode.LeftAlt))
 				{ SaveGame.DebugSave("_" + inum.ToString()); }
 			}
