@@ -74,7 +74,7 @@ public class GameOptions : MonoBehaviour
         else
         {
             percent/=100f;
-            vol = Mathf.Lerp( MIN_DB, 0f, Mathf.Sqrt( 1f - (percent-1f)*(percent-1f) ) );
+            vol = Mathf.Lerp( MIN_DB, MAX_DB, Mathf.Sqrt( 1f - (percent-1f)*(percent-1f) ) );
         }
 
         bool result = GardenGame.Instance().audioMixer.SetFloat("SoundFX", vol);
@@ -97,7 +97,7 @@ public class GameOptions : MonoBehaviour
         else
         {
             percent/=100f;
-            vol = Mathf.Lerp( MIN_DB, 0f, Mathf.Sqrt( 1f - (percent-1f)*(percent-1f) ) );
+            vol = Mathf.Lerp( MIN_DB, MAX_DB, Mathf.Sqrt( 1f - (percent-1f)*(percent-1f) ) );
         }
 
         bool result = GardenGame.Instance().audioMixer.SetFloat("Music", vol);
