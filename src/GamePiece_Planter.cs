@@ -66,7 +66,7 @@ public class GamePiece_Planter : ScriptObjectBase
     {
         Init();
 
-        var piece = (GamePiece) Instantiate(prefab, gemSocket);
+        var piece = Instantiate(prefab, gemSocket);
         piece.transform.SetPositionAndRotation(gemSocket.position, gemSocket.rotation);
         
         piece.gameObject.name = "plant";
@@ -237,7 +237,7 @@ public class GamePiece_Planter : ScriptObjectBase
         {
             if (desiredPieceTypes[i] != PieceType.Meta_Dirt && childPieces[i] == null)
             {
-                var dragTarget = (GemTableDragTarget)ObjectPools.Instance().GetGeneric(GardenGame.Instance().dragTargetPrefab.gameObject).GetComponent<GemTableDragTarget>();
+                var dragTarget = ObjectPools.Instance().GetGeneric(GardenGame.Instance().dragTargetPrefab.gameObject).GetComponent<GemTableDragTarget>();
                 dragTarget.transform.SetPositionAndRotation(childSlots[i].position, childSlots[i].rotation);
                 dragTarget.transform.SetParent(childSlots[i], true);
                 dragTarget.name = "GemDragTargetHighlight";
