@@ -428,7 +428,7 @@ public class HexGrid : MonoBehaviour {
 		
 		spawnPosition.y = spawnHeight;
 
-		GameObject newObject = (GameObject)GameObject.Instantiate(prefab.gameObject, spawnPosition, this.transform.rotation);
+		GameObject newObject = GameObject.Instantiate(prefab.gameObject, spawnPosition, this.transform.rotation);
 
 		GamePiece newPiece = newObject.GetComponent<GamePiece>();
 		newPiece.transform.parent = this.transform;
