@@ -60,7 +60,7 @@ namespace Host
 
         static partial void World1_Actions()
         {
-            // Job 1: a clickable gate in view of the lookout node, opened by its click script while its conditions hold;
+            // A clickable gate in view of the lookout node, opened by its click script while its conditions hold;
             // opening it starts the meta-world actions.
             GameObject door = new GameObject("Act_Door");
             ActionObjectExecutor gate = Executor("AOE_Gate", Pair(Aol("OpenGate", Act<AO_ActivateDeactivate>(a => a.targetParameterName = "door"), Act<AO_TriggerAOLExecutor>(a => a.executorObjectName = "AOE_Meta")), "door", door));
@@ -94,7 +94,7 @@ namespace Host
             View("Act_PlanterView", planter, unlock);
             planter.SetActive(true);
 
-            // Job 2: the actions that stand alone, in one list, run on arrival at the node that the gate opens.
+            // The actions that stand alone, in one list, run on arrival at the node that the gate opens.
             GameObject lamp = new GameObject("Act_Lamp");
             GameObject anim = new GameObject("Act_Anim");
             anim.AddComponent<Animator>();
@@ -137,7 +137,7 @@ namespace Host
             path.pointOfInterest = path.gameObject.AddComponent<PointOfInterest>();
             path.pointOfInterest.cameraArrivalAOL = all;
 
-            // Job 3: a piece on the world grid whose definition links the end of a board round to lists: the bloom runs
+            // A piece on the world grid whose definition links the end of a board round to lists: the bloom runs
             // unawaited and holds the piece busy, the wilt a second later lets it go.
             GamePieceDefinition def = ScriptableObject.CreateInstance<GamePieceDefinition>();
             def.eventActions = new[]
@@ -159,7 +159,7 @@ namespace Host
             piece.transform.position = world.CalculateObjectWorldPosForGridPosition(piece.gridLocation);
             piece.gameObject.SetActive(true);
 
-            // Job 4: the guide creature, in view on the way to the lookout and from it, its head on a neck, and a thought
+            // The guide creature, in view on the way to the lookout and from it, its head on a neck, and a thought
             // bubble to show as the camera approaches the lookout.
             GameObject creature = new GameObject("Act_Creature");
             creature.transform.position = new Vector3(16, 0, 20);
@@ -191,7 +191,7 @@ namespace Host
                 Act<AO_ThoughtBubbleEnd>()),
                 "creature", creature, "lookAt", lookAt, "camera", hintCamera));
 
-            // Job 2, the actions on the meta-world camera, its nodes and the post-processing: the way to a locked node
+            // The actions on the meta-world camera, its nodes and the post-processing: the way to a locked node
             // opens, and the camera goes home, where that way's arrow shows its highlight.
             PostProcessProfile profile = ScriptableObject.CreateInstance<PostProcessProfile>();
             profile.settings.Add(ScriptableObject.CreateInstance<DepthOfField>());
@@ -212,7 +212,7 @@ namespace Host
                 SaveKey("meta_done", 1)),
                 "node", GameObject.Find("NavNode_PathA(1)"), "home", GameObject.Find("NavNode_Home"), "lookAt", lookAt));
 
-            // Job 2, the actions on the board round, run by a click on a sign beside the board, and the overlay screens.
+            // The actions on the board round, run by a click on a sign beside the board, and the overlay screens.
             GameObject gameBoard = GameObject.Find("GameBoard");
             ActionObjectExecutor bonus = Executor("AOE_Board", Pair(Aol("Board",
                 Act<AO_StartGame>(a => a.targetParameterName = "board"),
@@ -232,7 +232,7 @@ namespace Host
                 SaveKey("overlay_done", 1),
                 Act<AO_TriggerAOLExecutor>(a => a.executorObjectName = "AOE_TextOverlay"))));
 
-            // Job 5, the tutorial: until it is finished, arriving at the board starts a round in tutorial mode, where a
+            // The tutorial: until it is finished, arriving at the board starts a round in tutorial mode, where a
             // plant sows only onto the dirt (tagged "tutorial"); a sown seed's growth ends the round, and the takedown
             // leaves tutorial mode before it marks the tutorial finished, as no save is written in tutorial mode.
             ActionObjectCondition[] unfinished = { new ActionObjectCondition { type = ActionObjectCondition.VariableType.SaveKey, value1 = "finishedTutorial", value2 = "0" } };

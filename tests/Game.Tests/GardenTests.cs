@@ -142,7 +142,7 @@ namespace Game.Tests
         [Fact]
         public void DailyMosaicIsCompletedByGemsPlacedByHand()
         {
-            List<string> errors = new List<string>();     // issue 15: a gem taken out once logged a null highlighted handler
+            List<string> errors = new List<string>();     // a gem taken out once logged a null highlighted handler
             Application.LogCallback log = (message, stack, type) => { if (type == LogType.Error) errors.Add(message); };
             Application.logMessageReceived += log;
             Fresh.Enter(null, false, Fresh.GemsCheat);
