@@ -83,10 +83,12 @@ namespace Game.Tests
             Directory.CreateDirectory(Path.Combine(data, "steam"));
             File.WriteAllText(Path.Combine(data, "steam", "remote"), "");   // remote storage cannot make its folder
             List<string> errors = new List<string>();
-            Application.logMessageReceived += (message, stack, type) => { if (type == LogType.Error) errors.Add(message); };
+            Application.LogCallback log = (message, stack, type) => { if (type == LogType.Error) errors.Add(message); };
+            Application.logMessageReceived += log;
             Fresh.Launch(data);
             EngineLoop.RunFrames(40);
             SaveGame.SetInt("testInt", 42);
+            Application.logMessageReceived -= log;
             Assert.Contains("Error during DoSave: could not write ever_save.bin", errors);
         }
     }

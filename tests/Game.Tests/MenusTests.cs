@@ -256,8 +256,10 @@ namespace Game.Tests
             Assert.Equal(5, SaveGame.GetInt("someProgress", 0));
 
             List<string> logs = new List<string>();
-            Application.logMessageReceived += (message, stack, type) => logs.Add(message);
+            Application.LogCallback log = (message, stack, type) => logs.Add(message);
+            Application.logMessageReceived += log;
             Keys(KeyCode.LeftShift, KeyCode.S);
+            Application.logMessageReceived -= log;
             Assert.Contains("someProgress:5", logs);
             Assert.Empty(Fresh.Exceptions);
         }
